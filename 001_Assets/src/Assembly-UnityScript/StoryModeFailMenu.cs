@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityScript.Lang;
+using System;
+
+[System.Serializable]
+public class StoryModeFailMenu : MonoBehaviour
+{
+	public CustomButton okBtn;
+	public CustomButton shipUpgradeBtn;
+	public CustomButton catUpgradeBtn;
+	public CustomButton toCatSlotBtn;
+	public GameObject bgPreview;
+	public UIButtonNum catUpgradeBtnNum;
+	public UIButtonNum shipUpgradeBtnNum;
+	public Transform bgTransform;
+
+	public StoryModeFailMenu()
+	{
+	}
+
+	public virtual void Start()
+	{
+		MenuSystem menuSystem  =  MenuSystem.Instance();
+		this.okBtn.releaseFunc = new CompilerGenerated.hu(SlideToGotoBase);
+		this.shipUpgradeBtn.releaseFunc = new CompilerGenerated.hu(((ShipUpgradeMenu)menuSystem.shipUpgradeMenu).ShowMenu);
+		this.catUpgradeBtn.releaseFunc = new CompilerGenerated.hu(((CatUpgradeMenu)menuSystem.catUpgradeMenu).ShowMenuWithCatBar);
+		this.toCatSlotBtn.releaseFunc = new CompilerGenerated.hu(SlideToCatSlotMenu);
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void ShowMenu()
+	{
+		this.gameObject.SetActive(true);
+		if (this.bgPreview != null)
+		    UnityEngine.Object.Destroy(this.bgPreview);
+		this.bgPreview = (GameObject)UnityEngine.Object.Instantiate(EnemyManager.Instance().GetCurLevel().GetPreview());
+		this.bgPreview.transform.parent = this.bgTransform;
+		this.bgPreview.transform.localPosition = Vector3.zero;
+		this.UpdateLevelUpTimes();
+	}
+
+	public virtual void SlideToGotoBase()
+	{
+		this.gameObject.SetActive(false);
+		GameManager.Instance().SlideToGotobase();
+	}
+
+	public virtual void SlideToCatSlotMenu()
+	{
+		this.gameObject.SetActive(false);
+		GameManager.Instance().SlideToCatSlotMenu();
+	}
+
+	public virtual void UpdateLevelUpTimes()
+	{
+		int shipLevelUpTime  =  (int)Database.Instance().GetCurShip().GetAvailableLevelUpTimes();
+		this.shipUpgradeBtnNum.ShowWithNum(shipLevelUpTime);
+		int weaponLevelUpTime  =  0;
+		int i = 0;
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(Database.Instance().GetCurTeam().weapons); i++)
+			weaponLevelUpTime = weaponLevelUpTime + (int)WeaponManager.Instance().weapons[(int)Database.Instance().GetCurTeam().weapons[i]].GetAvailableLevelUpTimes();
+		this.catUpgradeBtnNum.ShowWithNum(weaponLevelUpTime);
+	}
+
+
+}

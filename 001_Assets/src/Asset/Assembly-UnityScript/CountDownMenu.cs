@@ -1,0 +1,204 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+[System.Serializable]
+public class CountDownMenu : BasePanel
+{
+	public exSpriteFont countDownText;
+
+	private float countDnwonToggle;
+
+	public float countDownInterval;
+
+	public CustomButton countDownYesBtn;
+
+	public CustomButton countDownNoBtn;
+
+	public CustomButton countDownFreeBtn;
+
+	public CustomButton payToRebornBtn;
+
+	public CustomButton shipUpgradeBtn;
+
+	public CustomButton catUpgradeBtn;
+
+	public exSpriteFont fishText;
+
+	public GameObject countDownFishObj;
+
+	public exSpriteFont tReborn;
+
+	public exSpriteFont textFree;
+
+	public CustomButton presentBtn;
+
+	public UIButtonNum presentBtnNum;
+
+	public exSpriteFont presentText;
+
+	public CountDownMenu()
+    {
+        countDnwonToggle = 5f;
+    }
+
+	public override void Awake()
+	{
+	}
+
+	public override void Start()
+	{
+		shipUpgradeBtn.releaseFunc = new CallableAction(ShowShipUpgradeMenu);
+		catUpgradeBtn.releaseFunc = new CallableAction(ShowCatUpgradeMenu);
+		presentBtn.releaseFunc = new CallableAction(ShowPresentMenu);
+		payToRebornBtn.releaseFunc = new CallableAction(PayToReborn);
+	}
+
+	public override void Update()
+	{
+		PlayerController playerController = PlayerController.Instance();
+		countDownText.text = string.Format(Language.Get("ContinueTip", "Tip"), playerController.countDnwonToggle.ToString("n0"));
+	}
+
+	public override void ShowMenu()
+	{
+		PlayerController playerController = PlayerController.Instance();
+		base.ShowMenu();
+		int num = (int)Mathf.Pow(2f, (float)playerController.continueCount);
+		num = Mathf.Clamp(num, 0, 0x20);
+		countDownFreeBtn.gameObject.SetActive(false);
+		fishText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("x", num.ToString());
+		tReborn.text = Language.Get("YES", "Menu");
+		tReborn.gameObject.SetActive(false);
+		countDownYesBtn.releaseFunc = new CallableAction(playerController.RebornWithFish);
+		countDownNoBtn.releaseFunc = new CallableAction(playerController.GameOver);
+		payToRebornBtn.releaseFunc = new CallableAction(PayToReborn);
+		countDownText.text = string.Format(Language.Get("ContinueTip", "Tip"), playerController.countDnwonToggle.ToString("n0"));
+		payToRebornBtn.gameObject.SetActive(false);
+		shipUpgradeBtn.gameObject.SetActive(false);
+		catUpgradeBtn.gameObject.SetActive(false);
+		presentBtn.gameObject.SetActive(false);
+		DisplayCountDownMenuWithFreeButton();
+		countDownText.text = string.Format(Language.Get("ContinueTip", "Tip"), playerController.countDnwonToggle.ToString("n0"));
+	}
+
+	public override void BackToCountDownMenu()
+	{
+	}
+
+	public override void DisplayCountDownMenuWithFreeButton()
+	{
+		PlayerController playerController = PlayerController.Instance();
+		Database database = Database.Instance();
+		int num = (int)(Mathf.Pow(2f, (float)playerController.continueCount) * 6f);
+		num = Mathf.Clamp(num, 0, 0xC0);
+		countDownFreeBtn.releaseFunc = new CallableAction(playerController.RebornWithVideo);
+		countDownYesBtn.releaseFunc = new CallableAction(playerController.RebornWithFish);
+		countDownNoBtn.releaseFunc = new CallableAction(playerController.GameOver);
+		countDownYesBtn.gameObject.SetActive(true);
+		countDownFreeBtn.gameObject.SetActive(true);
+		bool flag = true;
+		bool flag2 = true;
+		if (database.player.GetFish() < num || Database.Instance().tutorials[2] == 1)
+			flag = false;
+		if (WatchVideoManager.Instance().GetFreeButtonStatus(Placement.reborn) != FreeButtonStatus.show || playerController.continueCount >= 2 || Database.Instance().tutorials[2] == 1)
+			flag2 = false;
+		Vector3 localPosition = countDownNoBtn.transform.localPosition;
+		localPosition.y = -110f;
+		countDownNoBtn.transform.localPosition = localPosition;
+		Vector3 localPosition2 = countDownYesBtn.transform.localPosition;
+		localPosition2.y = -110f;
+		countDownYesBtn.transform.localPosition = localPosition2;
+		Vector3 localPosition3 = countDownFreeBtn.transform.localPosition;
+		localPosition3.y = -110f;
+		countDownFreeBtn.transform.localPosition = localPosition3;
+		((exSpriteBorder)countDownFreeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(database.blueBorder.guiBorder, database.blueBorder.atlas, database.blueBorder.index);
+		textFree.outlineColor = new Color(0.15686275f, 0.5882353f, 0.78431374f);
+		textFree.Commit();
+		DebugMgr.Log("a");
+		if (flag2 && flag != false)
+		{
+			DebugMgr.Log("b");
+			Vector3 localPosition4 = countDownNoBtn.transform.localPosition;
+			localPosition4.x = -450f;
+			countDownNoBtn.transform.localPosition = localPosition4;
+			Vector3 localPosition5 = countDownFreeBtn.transform.localPosition;
+			localPosition5.x = 0f;
+			countDownFreeBtn.transform.localPosition = localPosition5;
+			Vector3 localPosition6 = countDownYesBtn.transform.localPosition;
+			localPosition6.x = 450f;
+			countDownYesBtn.transform.localPosition = localPosition6;
+		}
+		else if (!flag2 && flag != false)
+		{
+			DebugMgr.Log("c");
+			countDownFreeBtn.releaseFunc = new CallableAction(playerController.NoVideo);
+			Vector3 localPosition7 = countDownNoBtn.transform.localPosition;
+			localPosition7.x = -450f;
+			countDownNoBtn.transform.localPosition = localPosition7;
+			Vector3 localPosition8 = countDownFreeBtn.transform.localPosition;
+			localPosition8.x = 0f;
+			countDownFreeBtn.transform.localPosition = localPosition8;
+			Vector3 localPosition9 = countDownYesBtn.transform.localPosition;
+			localPosition9.x = 450f;
+			countDownYesBtn.transform.localPosition = localPosition9;
+			((exSpriteBorder)countDownFreeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(database.grayBorder.guiBorder, database.grayBorder.atlas, database.grayBorder.index);
+			textFree.outlineColor = new Color(0.5882353f, 0.5882353f, 0.5882353f);
+			textFree.Commit();
+		}
+		else if (flag2 && !flag)
+		{
+			DebugMgr.Log("d");
+			Vector3 localPosition10 = countDownNoBtn.transform.localPosition;
+			localPosition10.x = -340f;
+			countDownNoBtn.transform.localPosition = localPosition10;
+			Vector3 localPosition11 = countDownFreeBtn.transform.localPosition;
+			localPosition11.x = 340f;
+			countDownFreeBtn.transform.localPosition = localPosition11;
+			countDownYesBtn.gameObject.SetActive(false);
+		}
+		else
+		{
+			DebugMgr.Log("e");
+			Vector3 localPosition12 = countDownNoBtn.transform.localPosition;
+			localPosition12.x = -340f;
+			countDownNoBtn.transform.localPosition = localPosition12;
+			Vector3 localPosition13 = countDownFreeBtn.transform.localPosition;
+			localPosition13.x = 340f;
+			countDownFreeBtn.transform.localPosition = localPosition13;
+			countDownYesBtn.gameObject.SetActive(false);
+			countDownFreeBtn.releaseFunc = new CallableAction(playerController.NoVideo);
+			((exSpriteBorder)countDownFreeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(database.grayBorder.guiBorder, database.grayBorder.atlas, database.grayBorder.index);
+		}
+	}
+
+	private void ShowShipUpgradeMenu()
+	{
+		MenuSystem.Instance().shipUpgradeMenu.ShowMenu();
+		PlayerController.Instance().FreezeCountDown();
+	}
+
+	private void ShowCatUpgradeMenu()
+	{
+		MenuSystem.Instance().catUpgradeMenu.ShowMenuWithCatBar();
+		PlayerController.Instance().FreezeCountDown();
+	}
+
+	private void ShowPresentMenu()
+	{
+		MenuSystem.Instance().presentMenu.ShowMenu();
+		PlayerController.Instance().FreezeCountDown();
+	}
+
+	private void PayToReborn()
+	{
+		PlayerController.Instance().FreezeCountDown();
+		MessageManager.Instance().AddYNMessage(Language.Get("Message", "Menu"), ShopManager.Instance().PurchaseMessage("Continue"), new CallableAction(BuyContinue), new CallableAction(PlayerController.Instance().ResumeCountDown));
+		MessageManager.Instance().SetYNDisplay("购买", "否");
+	}
+
+	private void BuyContinue()
+	{
+		ShopManager.Instance().Reborn();
+	}
+}

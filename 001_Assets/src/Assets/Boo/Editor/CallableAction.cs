@@ -1,0 +1,17 @@
+using System;
+
+public class CallableAction : Boo.Lang.ICallable
+{
+    Action action;
+
+    public CallableAction(Action action)
+    {
+        this.action = action;
+    }
+
+    public object Call(object[] args)
+    {
+        action();
+        return null;
+    }
+}

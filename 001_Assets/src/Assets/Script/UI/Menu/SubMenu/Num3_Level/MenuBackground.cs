@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MenuBackground : MonoBehaviour
+{
+	public virtual void Start ()
+	{
+	}
+
+	public virtual void Update ()
+	{
+
+	}
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ThrowObject : MonoBehaviour
+{
+	// ent
+	public Entity ent;
+	
+	// throw angle
+	protected float angle;
+	
+	// local start pos
+	protected Vector3 startPos;
+	
+	// direction
+	protected Vector3 dir;
+	
+	// first velocity
+	protected Vector2 initVel;
+	
+	// for different throw speed
+	public virtual Vector2 GetInitVel (float speed, float g, Vector3 bp, Vector3 tp)
+	{
+		float deltaX = tp.x - bp.x;
+		float deltaY = tp.y - bp.y;
+		float a = g * deltaX / (2 * speed * speed);
+		float theta1 = (1 + Mathf.Sqrt(1 - 4 * a * (a + deltaY / deltaX))) / (2 * a);
+		float theta2 = (1 - Mathf.Sqrt(1 - 4 * a * (a + deltaY / deltaX))) / (2 * a);
+		
+		Vector2 vel;
+		if (float.IsNaN(theta2))
+		{
+			vel.x = 1;
+			vel.y = 0;
+		}
+		else
+		{
+			vel.x = 1;
+			vel.y = theta2 * vel.x;
+		}
+		
+		vel = vel.normalized * speed;
+		return vel;
+	}
+	
+	public virtual Vector3 GetPathPos (float _speed, float _timer)
+	{
+		Vector3 pos;
+		
+		Quaternion rot = Quaternion.Euler(0, 0, 0);
+		Vector3 translate = startPos;
+		Vector3 scale = new Vector3(1, 1, 1);
+		Matrix4x4 m = Matrix4x4.TRS(translate, rot, scale);
+		
+		pos.x = _speed * _timer;
+		pos.y = _timer * initVel.y - _timer * _timer * 1250 / 2;
+		pos.z = 0;
+		
+		return m.MultiplyPoint(pos);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ShopPackPanel : BasePanel {
+    public override void ShowMenu() {
+        base.ShowMenu();
+
+        ConfigHelper.Instance().CheckOnline();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SkillPanel : BasePanel {
+    public ItemList itemList;
+
+    public override void ShowMenu() {
+        base.ShowMenu();
+        itemList.ShowList();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class SPVideoAdapter : VideoAdapter
+{
+
+public SPVideoAdapter() {
+	}
+
+}

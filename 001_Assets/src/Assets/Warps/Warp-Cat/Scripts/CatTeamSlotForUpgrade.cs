@@ -1,0 +1,24 @@
+using UnityEngine;
+
+[System.Serializable] 
+public class CatTeamSlotForUpgrade : CatTeamSlot
+{
+	public  SelectUI selectUI;
+	
+	public override void	Select(){				
+		if(locked == true)			return;				
+		if(alive == false)			return;	
+		if( releaseFunc !=  null )
+			releaseFunc.Call(new object[] { this }); 
+	}	
+	
+	public override void	Selected()
+	{ 
+		selectUI.Select();		                                          
+	}
+	
+	public override void	Unselected()
+	{ 
+		selectUI.Unselect();                                          
+	}		
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class OnPlayHavenPurchase : MonoBehaviour
+{
+
+public OnPlayHavenPurchase() {
+	}
+
+public virtual void  Main (){
+	}
+}

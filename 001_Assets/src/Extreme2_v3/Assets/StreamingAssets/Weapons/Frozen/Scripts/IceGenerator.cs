@@ -1,0 +1,28 @@
+using UnityEngine;
+
+[System.Serializable] 
+public class IceGenerator : MonoBehaviour 
+{
+	public GameObject[] iceObjs;
+	public int count;
+	
+	public virtual void Explode()
+	{
+		int i = 0;
+		float step = 360f/count;
+		for(i=0;i<count;i++)
+		{
+			GameObject iceObj = Instantiate(iceObjs[Random.Range(0,iceObjs.Length)],transform.position,Quaternion.identity) as GameObject;
+			IceSword nice = iceObj.GetComponent<IceSword>() as IceSword;
+			
+			float angle = i*step+Random.Range(-10,10);
+			
+			Vector3 angles = nice.transform.eulerAngles;
+			angles.z = angle;
+			nice.transform.eulerAngles = angles;
+			
+			nice.speed = Random.Range(4,6);
+			
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PreviewEnemy : Enemy
+{
+	public override void Start()
+	{
+		base.Start();
+		ent = GetComponent<Entity>() as Entity;
+	}
+	
+	public override void Update()
+	{
+		
+	}
+}

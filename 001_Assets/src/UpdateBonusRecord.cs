@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class UpdateBonusRecord {
+	public int id;
+	public int fish;
+	public int stamina;
+	public int coins;
+	public bool @checked;
+}
