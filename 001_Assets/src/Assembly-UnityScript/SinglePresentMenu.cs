@@ -33,7 +33,7 @@ public class SinglePresentMenu : BasePanel
 			SinglePresentMenu.PresentClosure closure  =  new SinglePresentMenu.PresentClosure();
 			closure.btnIndex = btnIndex;
 			closure.presentManager = PresentManager.Instance();
-			return closure.btnIndex == SINGLE_MENU_NUM - 1 ? new CompilerGenerated.hu(BuyFishPack) : new CompilerGenerated.hu(new SinglePresentMenu.PresentInvoker(closure).Invoke);
+			return closure.btnIndex == SINGLE_MENU_NUM - 1 ? new CallableAction(BuyFishPack) : new CallableAction(new SinglePresentMenu.PresentInvoker(closure).Invoke);
 		}
 		public override void ShowMenu()
 		{

@@ -21,10 +21,10 @@ public class StoryModeFailMenu : MonoBehaviour
 	public virtual void Start()
 	{
 		MenuSystem menuSystem  =  MenuSystem.Instance();
-		this.okBtn.releaseFunc = new CompilerGenerated.hu(SlideToGotoBase);
-		this.shipUpgradeBtn.releaseFunc = new CompilerGenerated.hu(((ShipUpgradeMenu)menuSystem.shipUpgradeMenu).ShowMenu);
-		this.catUpgradeBtn.releaseFunc = new CompilerGenerated.hu(((CatUpgradeMenu)menuSystem.catUpgradeMenu).ShowMenuWithCatBar);
-		this.toCatSlotBtn.releaseFunc = new CompilerGenerated.hu(SlideToCatSlotMenu);
+		this.okBtn.releaseFunc = new CallableAction(SlideToGotoBase);
+		this.shipUpgradeBtn.releaseFunc = new CallableAction(((ShipUpgradeMenu)menuSystem.shipUpgradeMenu).ShowMenu);
+		this.catUpgradeBtn.releaseFunc = new CallableAction(((CatUpgradeMenu)menuSystem.catUpgradeMenu).ShowMenuWithCatBar);
+		this.toCatSlotBtn.releaseFunc = new CallableAction(SlideToCatSlotMenu);
 	}
 
 	public virtual void Update()
@@ -61,7 +61,7 @@ public class StoryModeFailMenu : MonoBehaviour
 		int weaponLevelUpTime  =  0;
 		int i = 0;
 		for (i = 0; i < UnityScript.Lang.Extensions.get_length(Database.Instance().GetCurTeam().weapons); i++)
-			weaponLevelUpTime = weaponLevelUpTime + (int)WeaponManager.Instance().weapons[(int)Database.Instance().GetCurTeam().weapons[i]].GetAvailableLevelUpTimes();
+			if (Database.Instance().GetCurTeam().weapons[i] != WeaponType.None) weaponLevelUpTime = weaponLevelUpTime + (int)WeaponManager.Instance().weapons[(int)Database.Instance().GetCurTeam().weapons[i]].GetAvailableLevelUpTimes();
 		this.catUpgradeBtnNum.ShowWithNum(weaponLevelUpTime);
 	}
 

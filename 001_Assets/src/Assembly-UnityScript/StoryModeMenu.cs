@@ -40,17 +40,17 @@ public class StoryModeMenu : GameMenu
 		{
 			base.ShowMenu();
 			TutorialManager.Instance().CheckTutorialEndlessMode();
-			InputManager.Instance().AddBackFunction(new CompilerGenerated.hu(this.SlideToReadyMenu));
+			InputManager.Instance().AddBackFunction(new CallableAction(this.SlideToReadyMenu));
 			this.Init();
 		}
 		void Init()
 		{
 			EnemyManager enemyManager  =  EnemyManager.Instance();
 			int i = 0;
-			leftBtn.releaseFunc = new CompilerGenerated.hu(Left);
-			rightBtn.releaseFunc = new CompilerGenerated.hu(Right);
-			backBtn.releaseFunc = new CompilerGenerated.hu(SlideToReadyMenu);
-			scrollingList.afterSetIndexFunc = new CompilerGenerated.hu(this.AfterScrolling);
+			leftBtn.releaseFunc = new CallableAction(Left);
+			rightBtn.releaseFunc = new CallableAction(Right);
+			backBtn.releaseFunc = new CallableAction(SlideToReadyMenu);
+			scrollingList.afterSetIndexFunc = new CallableAction(this.AfterScrolling);
 			Level level  =  null;
 			int missionNum  =  0;
 			latestLevel = 0;
@@ -168,7 +168,7 @@ public class StoryModeMenu : GameMenu
 		{
 			StoryModeMenu.StoryLevelClosure closure  =  new StoryModeMenu.StoryLevelClosure();
 			closure.level = _level;
-			return new CompilerGenerated.hu(new StoryModeMenu.StoryLevelInvoker(closure).Invoke);
+			return new CallableAction(new StoryModeMenu.StoryLevelInvoker(closure).Invoke);
 		}
 		void SetEndlessLevelPoint(LevelPoint _levelPoint, bool _active, int _levelIndex)
 		{
@@ -190,7 +190,7 @@ public class StoryModeMenu : GameMenu
 		{
 			StoryModeMenu.EndlessLevelClosure closure  =  new StoryModeMenu.EndlessLevelClosure();
 			closure.levelIndex = _levelIndex;
-			return new CompilerGenerated.hu(new StoryModeMenu.EndlessLevelInvoker(closure).Invoke);
+			return new CallableAction(new StoryModeMenu.EndlessLevelInvoker(closure).Invoke);
 		}
 		void AfterScrolling()
 		{

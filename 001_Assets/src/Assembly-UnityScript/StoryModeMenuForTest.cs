@@ -13,13 +13,13 @@ using System;
 		int level;
 		public virtual void Awake()
 		{
-			this.nextLevelBtn.releaseFunc = new CompilerGenerated.hu(NextLevel);
-			this.previousLevelBtn.releaseFunc = new CompilerGenerated.hu(PreviousLevel);
-			this.backBtn.releaseFunc = new CompilerGenerated.hu(HideMenu);
-			this.startGameBtn.releaseFunc = new CompilerGenerated.hu(StartGame);
+			this.nextLevelBtn.releaseFunc = new CallableAction(NextLevel);
+			this.previousLevelBtn.releaseFunc = new CallableAction(PreviousLevel);
+			this.backBtn.releaseFunc = new CallableAction(HideMenu);
+			this.startGameBtn.releaseFunc = new CallableAction(StartGame);
 			this.level = 1;
-			this.cheat1Btn.releaseFunc = new CompilerGenerated.hu(Cheat1);
-			this.cheat2Btn.releaseFunc = new CompilerGenerated.hu(Cheat2);
+			this.cheat1Btn.releaseFunc = new CallableAction(Cheat1);
+			this.cheat2Btn.releaseFunc = new CallableAction(Cheat2);
 		}
 		public override void ShowMenu()
 		{
@@ -56,7 +56,7 @@ using System;
 			if (weaponManager.GetCatCount() < database.GetCurShip().cats)
 			{
 				audioManager.PlaySound(audioManager.errorClip);
-				messageManager.AddMessage(Language.Get("Message", "Menu"), Language.Get("NotEnoughCat", "Tip"), new CompilerGenerated.hu(((CatsMenu)MenuSystem.Instance().catsMenu).SlideToSlotMenu));
+				messageManager.AddMessage(Language.Get("Message", "Menu"), Language.Get("NotEnoughCat", "Tip"), new CallableAction(((CatsMenu)MenuSystem.Instance().catsMenu).SlideToSlotMenu));
 				messageManager.SetYNDisplay(Language.Get("GotoSlot", "Menu"), Language.Get("I SEE", "Menu"));
 				return;
 			}

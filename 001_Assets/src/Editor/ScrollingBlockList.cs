@@ -26,11 +26,11 @@ public class ScrollingBlockList : ScrollingList
         base.Start();
     }
 
-    public override int GetIndex()
+    public virtual int GetIndex()
     {
         return index;
     }
-    public override void SetIndex(int _index)
+    public virtual void SetIndex(int _index)
     {
         index = Mathf.Clamp(_index, 0, blockNum - 1);
 
@@ -49,7 +49,7 @@ public class ScrollingBlockList : ScrollingList
             target.transform.localPosition = temp;
         }
     }
-    public override void MoveToIndex(int _index)
+    public virtual void MoveToIndex(int _index)
     {
         index = Mathf.Clamp(_index, 0, blockNum - 1);
 
@@ -59,7 +59,7 @@ public class ScrollingBlockList : ScrollingList
             iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "x", -blockListEnd - (_index + 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
     }
 
-    public override void RemoveBlock(int _blockIndex)
+    public virtual void RemoveBlock(int _blockIndex)
     {
         if (_blockIndex < 0 || _blockIndex >= blockNum)
             return;

@@ -187,7 +187,7 @@ public class InfoMenu : MonoBehaviour
 		ProfileManager pm = ProfileManager.Instance();
 		if(pm.getDiscountCount() > 0)
 		{			
-			discountEndTime = pm.getDiscountEndTimeByIndex(0);
+			discountEndTime = (DateTime)pm.getDiscountEndTimeByIndex(0);
 
 			bool timeChk = true;
 			bool prodReady = true;

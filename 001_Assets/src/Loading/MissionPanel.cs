@@ -45,7 +45,7 @@ public class MissionPanel : BasePanel
 	/// <summary>
 	/// Updates the mission.
 	/// </summary>
-	override public void UpdateMission()
+	virtual public void UpdateMission()
 	{	
 		MissionManager mm = MissionManager.Instance();		
 		MissionDetail curMission = mm.GetCurMission();
@@ -105,7 +105,7 @@ public class MissionPanel : BasePanel
 		UpdateMission();
 	}
 	
-	override public IEnumerator ShowResultMissionMenu()
+	virtual public IEnumerator ShowResultMissionMenu()
 	{
 		MenuSystem ms = MenuSystem.Instance();
 		ShowMenu();		

@@ -82,11 +82,11 @@ public class CountDownMenu : BasePanel
 		countDownText.text = string.Format(Language.Get("ContinueTip", "Tip"), playerController.countDnwonToggle.ToString("n0"));
 	}
 
-	public override void BackToCountDownMenu()
+	public virtual void BackToCountDownMenu()
 	{
 	}
 
-	public override void DisplayCountDownMenuWithFreeButton()
+	public virtual void DisplayCountDownMenuWithFreeButton()
 	{
 		PlayerController playerController = PlayerController.Instance();
 		Database database = Database.Instance();

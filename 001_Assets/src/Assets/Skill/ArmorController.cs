@@ -8,6 +8,8 @@ public class ArmorController : ShipSkill
   	public override void Awake ()
 	{
 		base.Awake ();
+		openFunc = (System.Action)Open;
+		rebornFunc = (System.Action)Reborn;
 		this.itemName = "ITEM_3";
 	}
 

@@ -82,6 +82,20 @@ public class GameMenu : MonoBehaviour {
 		this.gameObject.SetActive(false);
 		navigate.SetActive(false);
 	}
+	
+	// the navigation of the menu left behind goes away once this one's is up
+	public virtual void HideNav()
+	{
+		GameMenu last = MenuSystem.Instance().lastMenu;
+		if(last != null && last != this && last.navigate != null)
+			last.navigate.SetActive(false);
+	}
+	
+	public virtual void ChangedLanguage(LanguageCode _code)
+	{
+		foreach(WrapText w in GetComponentsInChildren<WrapText>(true))
+			w.Wrap();
+	}
 		
 	void Sliding(){
 		AudioManager am = AudioManager.Instance();

@@ -55,7 +55,7 @@ public class ShipUpgradeMenu : BasePanel
         ShowMenuWithShipID(Database.Instance().player.curShip);
     }
 
-    public override void ShowMenuWithItemID(string _itemID)
+    public virtual void ShowMenuWithItemID(string _itemID)
     {
         Database database = Database.Instance();
 
@@ -76,7 +76,7 @@ public class ShipUpgradeMenu : BasePanel
         ShowMenuWithShipID(_shipID);
     }
 
-    public override void ShowMenuWithShipID(int _shipID)
+    public virtual void ShowMenuWithShipID(int _shipID)
     {
         base.ShowMenu();
 
@@ -100,13 +100,13 @@ public class ShipUpgradeMenu : BasePanel
             menuSystem.resultMenu.UpdateLevelUpTimes();
     }
 
-    public override void Upgrade()
+    public virtual void Upgrade()
     {
         Database database = Database.Instance();
         ItemManager itemManager = ItemManager.Instance();
         AudioManager audioManager = AudioManager.Instance();
 
-        ShipData shipData = database.GetCurShip();
+        ShipData shipData = this.shipData;
         ItemData blueprintData = database.GetBlueprintData(shipData.id);
 
         if (shipData.itemState != ItemState.Bought)
@@ -191,17 +191,17 @@ public class ShipUpgradeMenu : BasePanel
             TutorialManager.Instance().curTutorial.NextStage();
     }
 
-    public override void GoBack()
+    public virtual void GoBack()
     {
 
     }
 
 
-    public override void GoToSlotCat()
+    public virtual void GoToSlotCat()
     {
         SlideToCatsSlotMenu();
     }
-    public override void SlideToCatsSlotMenu()
+    public virtual void SlideToCatsSlotMenu()
     {
         MenuSystem menuSystem = MenuSystem.Instance();
 
@@ -222,7 +222,7 @@ public class ShipUpgradeMenu : BasePanel
         }
     }
 
-    public override void RequestUpgradeMax()
+    public virtual void RequestUpgradeMax()
     {
         MenuSystem menuSystem = MenuSystem.Instance();
         Database database = Database.Instance();
@@ -251,13 +251,13 @@ public class ShipUpgradeMenu : BasePanel
         }
     }
 
-    public override void BuyUpgradeMax()
+    public virtual void BuyUpgradeMax()
     {
         int shipID = Database.Instance().GetCurShip().id;
         ShopManager.Instance().UpgradeShipToMax(shipID);
     }
 
-    public override void UpgradeToFull(int _shipID)
+    public virtual void UpgradeToFull(int _shipID)
     {
         ShipData shipData = Database.Instance().GetShipByID(_shipID);
         shipData.LevelupMax();
@@ -419,7 +419,7 @@ public class ShipUpgradeMenu : BasePanel
         AudioManager audioManager = AudioManager.Instance();
         ItemManager itemManager = ItemManager.Instance();
 
-        ShipData shipData = database.GetCurShip();
+        ShipData shipData = this.shipData;
 
         if (shipData.itemState != ItemState.Bought)
             return 0;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class BeamWeapon : MonoBehaviour {
-	public Beam beam;
+	public Positron beam;
 	public exSpriteAnimation beamHalo;
 	public exSpriteAnimation beamAnimation;
 	public AudioClip beamClip;

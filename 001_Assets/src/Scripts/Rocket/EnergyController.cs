@@ -10,6 +10,8 @@ public class EnergyController : ShipSkill {
 	public GameObject heartPrefab;
 	
 	public override void Awake () {
+		base.Awake();
+		levelUpFunc = (System.Action)LevelUp;
 		openFunc = Open;
 		rebornFunc = Reborn;
 	}

@@ -53,19 +53,19 @@ public class OptionPanel : BasePanel
 
 	public override void Start()
 	{
-		backBtn.releaseFunc = delegate
+		backBtn.releaseFunc = delegate()
 		{
 			HideMenu();
 		};
-		languageBtn.releaseFunc = delegate
+		languageBtn.releaseFunc = delegate()
 		{
 			languagePanel.ShowMenu();
 		};
-		resetBtn.releaseFunc = delegate
+		resetBtn.releaseFunc = delegate()
 		{
 			ShowDeleteSaveData();
 		};
-		playTutorialBtn.releaseFunc = delegate
+		playTutorialBtn.releaseFunc = delegate()
 		{
 			SlideToTutorial();
 		};
@@ -73,11 +73,11 @@ public class OptionPanel : BasePanel
 		((Component)facebookBtn).gameObject.SetActive(true);
 		((Component)twitterBtn).gameObject.SetActive(true);
 		((Component)languageBtn).gameObject.SetActive(true);
-		facebookBtn.releaseFunc = delegate
+		facebookBtn.releaseFunc = delegate()
 		{
 			OpenFacebookPage();
 		};
-		twitterBtn.releaseFunc = delegate
+		twitterBtn.releaseFunc = delegate()
 		{
 			OpenTwitterPage();
 		};
@@ -289,7 +289,7 @@ public class OptionPanel : BasePanel
 			yield return null;
 		}
 	}
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

@@ -63,14 +63,14 @@ public class QuestionMenu : BasePanel
 			answersText[i].text = questions[questionIndex].answers[i];
 			if (i == questions[questionIndex].result)
 			{
-				answerBtn[i].releaseFunc = delegate
+				answerBtn[i].releaseFunc = delegate()
 				{
 					RightAnswer();
 				};
 			}
 			else
 			{
-				answerBtn[i].releaseFunc = delegate
+				answerBtn[i].releaseFunc = delegate()
 				{
 					WrongAnswer();
 				};

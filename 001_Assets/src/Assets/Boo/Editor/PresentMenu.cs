@@ -22,7 +22,7 @@ public class PresentMenu : BasePanel
     public override void Awake()
     {
         index = 0;
-        scrollingList.afterSetIndexFunc = new CallableAction(AfterScrolling);
+        scrollingList.afterSetIndexFunc = new CallableAction(AfterScrolling); InitPresentNum();
     }
     public override void Start()
     {
@@ -84,7 +84,7 @@ public class PresentMenu : BasePanel
             TutorialManager.Instance().curTutorial.ShowMenu();
         }
     }
-    public override void ShowMenuWithIndex(int _index)
+    public virtual void ShowMenuWithIndex(int _index)
     {
         base.ShowMenu();
         PresentManager presentManager = PresentManager.Instance();
@@ -98,7 +98,7 @@ public class PresentMenu : BasePanel
         if (TutorialManager.Instance().InTutorial(TutorialStage.GetGift))
             TutorialManager.Instance().curTutorial.ShowMenu();
     }
-    public override void ShowMenuWithRandom()
+    public virtual void ShowMenuWithRandom()
     {
         base.ShowMenu();
         Init();
@@ -163,7 +163,7 @@ public class PresentMenu : BasePanel
         }
     }
 
-    public override void SetIndex(int _index)
+    public virtual void SetIndex(int _index)
     {
         PresentManager presentManager = PresentManager.Instance();
 
@@ -173,7 +173,7 @@ public class PresentMenu : BasePanel
 
         scrollingList.SetIndex(index);
     }
-    public override int GetPresentNotGotNum()
+    public virtual int GetPresentNotGotNum()
     {
         PresentManager presentManager = PresentManager.Instance();
 
@@ -190,7 +190,7 @@ public class PresentMenu : BasePanel
         return ret;
     }
 
-    public override void InitPresentNum()
+    public virtual void InitPresentNum()
     {
         int i;
         PRESENT_SHOW_NUM = 6;

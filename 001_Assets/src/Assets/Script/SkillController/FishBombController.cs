@@ -72,7 +72,7 @@ public class FishBombController : ShipSkill {
 		}
 	}
 
-	public override void OnDestroy(){
+	public virtual void OnDestroy(){
 		for(int i = 0; i < fishPool.Length; i ++){
 			if(fishPool[i].ent.alive){
 				fishPool[i].toDestroy = true;
@@ -98,7 +98,7 @@ public class FishBombController : ShipSkill {
 		gameObject.SetActive(true);
 	}
 
-	public override void Finish () {
+	public virtual void Finish () {
 		ship.animation.Play("WhaleMouthClose");
 		stage = 0;
 	}

@@ -9,6 +9,8 @@ public class HealthController : ShipSkill {
 	public float baseHPadd = 500;
 	public float HPAdd;
 	public override void Awake () {
+		base.Awake();
+		levelUpFunc = delegate(){LevelUp();};
 		openFunc = delegate(){Open();};
 		rebornFunc = delegate() {Reborn();};
 	}

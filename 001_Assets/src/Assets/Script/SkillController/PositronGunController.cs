@@ -58,11 +58,11 @@ public class PositronGunController : ShipSkill {
 		}
 	}
 
-	public override void Close () {
+	public virtual void Close () {
 		stage = 0;
 	}
 
-	public override void Finish () {
+	public virtual void Finish () {
 		glow.FadeOut(1);
 		iTween.MoveTo(up, iTween.Hash("islocal", true, "x", 390, "y",0, "time", 1, "delay", 1));
 		iTween.MoveTo(down, iTween.Hash("islocal", true, "x", 390, "y", -120, "time", 1, "oncompletetarget", gameObject, "oncomplete", "Close", "delay", 1));

@@ -61,7 +61,7 @@ public class ShieldController : ShipSkill {
 		}
 	}
 
-	public override void CloseShield () {
+	public virtual void CloseShield () {
 		stage = 0;
 		TweenHelper.FadeTo(shield.gameObject, 0.5f, 0);
 		shield.collider.enabled = false;

@@ -72,7 +72,7 @@ public class SkullheartController : ShipSkill {
 		gameObject.SetActive(true);
 	}
 
-	public override IEnumerator Finish () {
+	public virtual IEnumerator Finish () {
 		Color targetColor;
 		targetColor = eye1.color;
 		targetColor.a = 0;

@@ -7,6 +7,8 @@ public class SlotController : ShipSkill {
 	public float baseDuration = 5f;
 
 	public override void Awake () {
+		base.Awake();
+		levelUpFunc = delegate(){LevelUp();};
 		openFunc = delegate(){Open();};
 		rebornFunc = delegate(){Reborn();};
 	}

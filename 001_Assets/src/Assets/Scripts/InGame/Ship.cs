@@ -111,12 +111,12 @@ public class Ship : MonoBehaviour
 	public virtual void FireWeapon ()
 	{
 		MissionManager.Instance().ReportCannonFired();
-		fire.openFunc.Call(new object[0]);
+		((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(fire.openFunc, typeof(Boo.Lang.ICallable))).Call(new object[0]);
 	}
 	
 	public virtual void FireSkill ()
 	{
-		skill.openFunc.Call(new object[0]);
+		((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(skill.openFunc, typeof(Boo.Lang.ICallable))).Call(new object[0]);
 	}
 	
 	public virtual void BuyWeapon ()
@@ -208,9 +208,9 @@ public class Ship : MonoBehaviour
 		
 		HP = maxHP;
 		if (fire != null)
-			fire.rebornFunc.Call(new object[0]);
+			((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(fire.rebornFunc, typeof(Boo.Lang.ICallable))).Call(new object[0]);
 		if (skill != null)
-			skill.rebornFunc.Call(new object[0]);
+			((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(skill.rebornFunc, typeof(Boo.Lang.ICallable))).Call(new object[0]);
 		
 		// refresh weapon slots
 		WeaponManager.Instance().RefreshSlots();

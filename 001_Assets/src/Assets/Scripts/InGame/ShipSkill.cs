@@ -4,9 +4,9 @@ using UnityEngine;
 public class ShipSkill : MonoBehaviour
 {
 	// Function
-	public Boo.Lang.ICallable openFunc;
-	public Boo.Lang.ICallable rebornFunc;
-	public Boo.Lang.ICallable levelUpFunc;
+	public object openFunc;
+	public object rebornFunc;
+	public object levelUpFunc;
 	
 	// level
 	public int level;
@@ -149,7 +149,18 @@ public class ShipSkill : MonoBehaviour
 		
 		// call level up fucntion
 		if (levelUpFunc != null)
-			levelUpFunc.Call(new object[0]);
+			((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(levelUpFunc, typeof(Boo.Lang.ICallable))).Call(new object[0]);
+	}
+	
+	// apply the current level again
+	public virtual void LevelUp ()
+	{
+		LevelUp(level);
+	}
+	
+	public virtual void Reborn ()
+	{
+		gameObject.SetActive(true);
 	}
 	
 	// inner

@@ -18,6 +18,74 @@ public class ThrowObject : MonoBehaviour
 	// first velocity
 	protected Vector2 initVel;
 	
+	// flight
+	protected Vector3 targetPos;
+	protected float life;
+	protected float lifeTime = 1;
+	protected int stage;
+	protected bool toDestroy;
+	
+	public virtual void ToDestroy ()
+	{
+		toDestroy = true;
+	}
+	
+	public virtual void Awake ()
+	{
+		ent = GetComponent(typeof(Entity)) as Entity;
+	}
+	
+	public virtual void Reset (Transform t)
+	{
+		gameObject.SetActive(true);
+		life = 0;
+		stage = 0;
+		ent.alive = true;
+		transform.position = t.position;
+		transform.rotation = t.rotation;
+		startPos = transform.position;
+	}
+	
+	public virtual void SetTargetPos (Vector3 _targetPos)
+	{
+		targetPos = _targetPos;
+		UpdateTarget();
+	}
+	
+	public virtual void UpdateTarget ()
+	{
+		dir = targetPos - startPos;
+		initVel = GetInitVel(2000, 1250, startPos, targetPos);
+		lifeTime = dir.x / initVel.x;
+	}
+	
+	public virtual void Update ()
+	{
+		if (!ent.alive)
+		{
+			if (toDestroy)
+				Destroy(gameObject);
+			else
+				gameObject.SetActive(false);
+			return;
+		}
+		if (stage == 0)
+		{
+			life += TimerController.deltaTime;
+			if (life >= lifeTime)
+				Explode();
+			else
+				transform.position = GetPathPos(initVel.x, life);
+		}
+	}
+	
+	// landed or hit: done
+	public virtual void Explode ()
+	{
+		stage = 1;
+		ent.alive = false;
+	}
+	
 	// for different throw speed
 	public virtual Vector2 GetInitVel (float speed, float g, Vector3 bp, Vector3 tp)
 	{

@@ -22,14 +22,14 @@ public class ListItem : CustomButton {
         btn.releaseFunc = this.Buy;
     }
 
-    public override void Select() {
+    public virtual void Select() {
         StartCoroutine(Expand());
 
         list.Select(this);
         list.UpdateLayout(false);
     }
     
-    public override void Shrink(bool _immediate) {
+    public virtual void Shrink(bool _immediate) {
         if (_immediate) border.height = 150;
         else TweenHelper.BorderHeightTo(gameObject,0.1f,150,iTween.EaseType.linear);
 
@@ -38,7 +38,7 @@ public class ListItem : CustomButton {
         tDescription.gameObject.SetActive(false);
     }
 
-    public override IEnumerator Expand() {
+    public virtual IEnumerator Expand() {
         TweenHelper.BorderHeightTo(gameObject,0.1f,270,iTween.EaseType.linear);
         yield return new WaitForSeconds(0.1f);
         collider.enabled = false;
@@ -51,7 +51,7 @@ public class ListItem : CustomButton {
         UpdateState();
     }
 
-    public override void UpdateState() {
+    public virtual void UpdateState() {
         var database = Database.Instance();
         var sData = database.shipSkills[(int)skill];
 
@@ -63,7 +63,7 @@ public class ListItem : CustomButton {
         skillIcon.SetSprite(sData.graphics.atlas,sData.graphics.index,true);
     }
     
-    public override void Buy() {
+    public virtual void Buy() {
         var player = Database.Instance().player;
         var am = AudioManager.Instance();
         var skillData = Database.Instance().shipSkills[(int)skill];

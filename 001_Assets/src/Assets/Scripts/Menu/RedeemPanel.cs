@@ -23,17 +23,17 @@ public class RedeemPanel : BasePanel {
         tapArea.releaseFunc = ShowKeyboard;
     }
     
-    public override void ShowKeyboard() {
+    public virtual void ShowKeyboard() {
         Debug.Log("Show keyboard");
         keyboard = TouchScreenKeyboard.Open(redeemCode, TouchScreenKeyboardType.ASCIICapable, false);
     }
 
-    public override void RedeemAction() {
+    public virtual void RedeemAction() {
         StartCoroutine(Redeem());
         keyboard.active = false;
     }
 
-    public override IEnumerator Redeem() {
+    public virtual IEnumerator Redeem() {
         var ui = MenuSystem.Instance();
         if (Application.internetReachability==NetworkReachability.NotReachable) {
             MessageManager.Instance().AddMessage(Language.Get("Message","Menu"),

@@ -24,11 +24,11 @@ public class SkillButton : CustomButton {
         }
     }
 
-    public override void SetIcon(exSprite _icon) {
+    public virtual void SetIcon(exSprite _icon) {
         icon.SetSprite(_icon.atlas,_icon.index,true);
     }
 
-    public override void SetCount(bool _show, int _count) {
+    public virtual void SetCount(bool _show, int _count) {
         if (_show) {
             tCount.gameObject.SetActive(true);
             textResupply.gameObject.SetActive(false);
@@ -43,7 +43,7 @@ public class SkillButton : CustomButton {
         }
     }
 
-    public override void SetCoolDown(bool _show, float _rate) {
+    public virtual void SetCoolDown(bool _show, float _rate) {
         float rate = Mathf.Clamp(_rate,0.01f,0.99f);
         if (_show) {
             HPCircle.gameObject.SetActive(true);
@@ -54,14 +54,14 @@ public class SkillButton : CustomButton {
         }
     }
 
-    public override void EnableButton() {
+    public virtual void EnableButton() {
         flashing.Flash();
         door.Play("SkillButtonOpen");
         readyPtc.SetActive(true);
         icon.color = Color.white;
     }
 
-    public override void DisableButton() {
+    public virtual void DisableButton() {
         door.Play("SkillButtonClose");
         readyPtc.SetActive(false);
         icon.color = Color.gray;

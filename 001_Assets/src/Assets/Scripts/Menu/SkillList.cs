@@ -29,7 +29,7 @@ public class ItemList : ScrollingList {
         base.Start();
     }
     
-    public override void ShowList() {
+    public virtual void ShowList() {
         curIndex = -1;
         for (int i=0;i<items.Count;i++) {
             items[i].UpdateState();
@@ -43,7 +43,7 @@ public class ItemList : ScrollingList {
             items[0].Select();
     }
 
-    public override void Select(ListItem _item) {
+    public virtual void Select(ListItem _item) {
         if (curIndex != -1)
             items[curIndex].Shrink(false);
 
@@ -52,7 +52,7 @@ public class ItemList : ScrollingList {
                 curIndex = i;
     }
 
-    public override void UpdateLayout(bool _immediate) {
+    public virtual void UpdateLayout(bool _immediate) {
         float sum = 0;
         for (int i=0;i<items.Count;i++) {
             if (_immediate) {

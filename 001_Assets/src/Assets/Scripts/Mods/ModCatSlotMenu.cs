@@ -164,7 +164,7 @@ public class CatSlotMenu : GameMenu
 		}
 	}
 
-	public override void CrazySlot()
+	public virtual void CrazySlot()
 	{
 		WeaponManager wm = WeaponManager.Instance();
 		int catCount = wm.GetCatCount();
@@ -174,12 +174,12 @@ public class CatSlotMenu : GameMenu
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), coinString, RequestCrazySlot);
 	}
 
-	public override void FreeSlot()
+	public virtual void FreeSlot()
 	{
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdAskSlot", "Tip"), PlayVideoToNormalSlot);
 	}
 
-	public override void PlayVideoToNormalSlot()
+	public virtual void PlayVideoToNormalSlot()
 	{
 		WatchVideoManager.Instance().Play(
 			()=>{},
@@ -207,7 +207,7 @@ public class CatSlotMenu : GameMenu
 		);
 	}
 
-	public override void ShowFreeButton()
+	public virtual void ShowFreeButton()
 	{
 		Database data = Database.Instance();
 		freeSlotBtn.gameObject.SetActive(true);
@@ -217,12 +217,12 @@ public class CatSlotMenu : GameMenu
 																data.blueBorder.index);
 	}
 
-	public override void HideFreeButton()
+	public virtual void HideFreeButton()
 	{
 		freeSlotBtn.gameObject.SetActive(false);
 	}
 
-	public override void GrayFreeButton()
+	public virtual void GrayFreeButton()
 	{
 		Database data = Database.Instance();
 		freeSlotBtn.gameObject.SetActive(true);
@@ -232,12 +232,12 @@ public class CatSlotMenu : GameMenu
 																data.grayBorder.index);
 	}
 
-	public override void NoVideo()
+	public virtual void NoVideo()
 	{
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("VideoAdNoVideo", "Tip"));
 	}
 
-	public override void RequestCrazySlot()
+	public virtual void RequestCrazySlot()
 	{
 		if (Database.Instance().player.GetFish() < advanceFish * 10)
 		{
@@ -254,13 +254,13 @@ public class CatSlotMenu : GameMenu
 		}
 	}
 	
-	public override void BuyCrazySlotCat()
+	public virtual void BuyCrazySlotCat()
 	{
 		catLevel = 0;
 		ShopManager.Instance().CrazySlotCat();
 	}
 
-	public override void NormalSlot()
+	public virtual void NormalSlot()
 	{
 		if(!canFreeNormalSlot)
 		{
@@ -275,7 +275,7 @@ public class CatSlotMenu : GameMenu
 		catLevel = 0;	
 	}
 	
-	public override void AdvanceSlot()
+	public virtual void AdvanceSlot()
 	{
 		WeaponManager wm = WeaponManager.Instance();
 		int catCount = wm.GetCatCount();
@@ -293,7 +293,7 @@ public class CatSlotMenu : GameMenu
 		catLevel = 0;
 	}
 
-	public override void UpdateAdvanceSlot()
+	public virtual void UpdateAdvanceSlot()
 	{
 		WeaponManager wm = WeaponManager.Instance();
 		int catCount = wm.GetCatCount();
@@ -347,7 +347,7 @@ public class CatSlotMenu : GameMenu
 		tNormalFish.text = string.Format("x{0}", normalCoins.ToString());
 	}
 	
-	public override void UseCoinsToNormalSlot()
+	public virtual void UseCoinsToNormalSlot()
 	{
 		if(!canFreeNormalSlot)
 		{
@@ -377,7 +377,7 @@ public class CatSlotMenu : GameMenu
 		ConfirmNormalSlot();
 	}
 	
-	public override void ConfirmNormalSlot()
+	public virtual void ConfirmNormalSlot()
 	{
 		Stats.Analytics.LogEventCount("SpendFish", normalCoins, "Item", "SlotNormal");
 
@@ -404,7 +404,7 @@ public class CatSlotMenu : GameMenu
 		GetCat();
 	}
 	
-	public override void PerformAdvanceSlot()
+	public virtual void PerformAdvanceSlot()
 	{
 		UpdateAdvanceSlot();
 
@@ -451,7 +451,7 @@ public class CatSlotMenu : GameMenu
 		GetCat();
 	}
 
-	public override void ConfirmAdcanceSlot()
+	public virtual void ConfirmAdcanceSlot()
 	{
 		if(!TutorialManager.Instance().InTutorial(TutorialStage.SlotCat))
 		{
@@ -471,7 +471,7 @@ public class CatSlotMenu : GameMenu
 		PerformAdvanceSlot();
 	}
 	
-	public override void PerformCrazySlot()
+	public virtual void PerformCrazySlot()
 	{
 		slotPanel.times = 11;
 
@@ -490,7 +490,7 @@ public class CatSlotMenu : GameMenu
 		GetCat();
 	}
 
-	public override void GetSpecialGift(int _randomLeft, int _randomRight, string[] _itemPool, int _times)
+	public virtual void GetSpecialGift(int _randomLeft, int _randomRight, string[] _itemPool, int _times)
 	{
 		int items = UnityEngine.Random.Range(_randomLeft, _randomRight);
 		ItemData data = Database.Instance().GetItemData(_itemPool[items]);
@@ -502,7 +502,7 @@ public class CatSlotMenu : GameMenu
 		Database.Instance().Save();
 	}
 
-	public override void GetCat()
+	public virtual void GetCat()
 	{
 		stage = 0;
 		string[] pool = null;
@@ -785,7 +785,7 @@ public class CatSlotMenu : GameMenu
 		Database.Instance().Save();
 	}
 
-	public override void ShowGetCat()
+	public virtual void ShowGetCat()
 	{
 		if(slotInfos.Count == 0)
 		{
@@ -824,12 +824,12 @@ public class CatSlotMenu : GameMenu
 		UpdateAdvanceSlot();
 	}
 
-	public override void SlideToReadyMenu()
+	public virtual void SlideToReadyMenu()
 	{
 		SlideTo(MenuSystem.Instance().readyMenu);
 	}
 	
-	public override void SlideToCatsMenu()
+	public virtual void SlideToCatsMenu()
 	{
 		if(stage != 0)
 		{

@@ -65,12 +65,12 @@ private void  OnVideoFinished ( bool ad_was_shown  ){
 		if (ad_was_shown){
 			if (finishVideoWithSuccess != null){
 				DebugMgr.Log( "On ADC Video Successed" );
-				finishVideoWithSuccess.Call( new object[0] );
+				((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(finishVideoWithSuccess, typeof(Boo.Lang.ICallable))).Call( new object[0] );
 			}
 		}else{
 			if (finishVideoWithFailure != null){
 				DebugMgr.Log( "On ADC Video Failed" );
-				finishVideoWithFailure.Call( new object[0] );
+				((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(finishVideoWithFailure, typeof(Boo.Lang.ICallable))).Call( new object[0] );
 			}
 		}
 	}

@@ -69,11 +69,11 @@ public virtual void didFinishRewardedVideoEvent ( string location , string reaso
 			if (videoFinished){
 				if (finishVideoWithSuccess!=null){
 					videoFinished = false;
-					finishVideoWithSuccess.Call( new object[0] );
+					((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(finishVideoWithSuccess, typeof(Boo.Lang.ICallable))).Call( new object[0] );
 				}
 			}else{
 				if (finishVideoWithFailure!=null)
-					finishVideoWithFailure.Call( new object[0] );
+					((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(finishVideoWithFailure, typeof(Boo.Lang.ICallable))).Call( new object[0] );
 			}
 		}
 	}

@@ -6,9 +6,9 @@ using Boo.Lang;
 public class VideoAdapter : MonoBehaviour
 {
 
-public Boo.Lang.ICallable finishVideoWithSuccess;
+public object finishVideoWithSuccess;
 	
-public Boo.Lang.ICallable finishVideoWithFailure;
+public object finishVideoWithFailure;
 	
 public VideoAdapter() {
 	}

@@ -36,7 +36,7 @@ public class ReadyMenu : GameMenu {
 	
 	public CustomButton storyModeBtn;
 	
-	public ShipSelectBoard shipSelectBoard;
+	public ShipBoard shipSelectBoard;
 	public BagPanel bagPanel;
 	public MapPreview mapPreview;
 	public DiscountPanel discountPanel;

@@ -113,12 +113,12 @@ public class WatchVideoManager : MonoBehaviour
 		int _status;
 		
 		if (isAvailble(placement)) {
-			if (VideoLoaded(placement) && !isOverLimited(placement)) _status = (int)FreeButtonStatus.ButtonEnable;
+			if (VideoLoaded(placement) && !isOverLimited(placement)) _status = (int)FreeButtonStatus.show;
 			else {
 				CacheVideo();
-				_status = (int)FreeButtonStatus.VideoLoading;
+				_status = (int)FreeButtonStatus.gray;
 			}
-		} else _status = (int)FreeButtonStatus.ButtonDisable;
+		} else _status = (int)FreeButtonStatus.hide;
 			
 		return (FreeButtonStatus)_status;
 	}

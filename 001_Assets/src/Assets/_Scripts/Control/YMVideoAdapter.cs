@@ -14,7 +14,7 @@ public class YMVideoAdapter : VideoAdapter {
 
 	public override void ShowVideo (string placement) {}
 
-	public override void OnVideoFinishSuccess () {}
+	public virtual void OnVideoFinishSuccess () {}
 
-	public override void OnVideoFinishFailure () {}
+	public virtual void OnVideoFinishFailure () {}
 }

@@ -427,25 +427,25 @@ public class PlayerController : MonoBehaviour {
         WatchVideoManager.Instance().Play( 
             placement: Placement.reborn,
             
-            before: () => 
+            startFunction: () => 
             {
                 FreezeCountDown();
             },
             
-            onSuccess: () => MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), 
+            successFunction: () => MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), 
                 Language.Get("VideoAdRebornSuccess", "Tip"),
                 () =>{
                     Reborn();
                     ResumeCountDown();
                 }),
             
-            onFail: () => 
+            failedFunction: () => 
             {
                 menuSys.countDownMenu.DisplayCountDownMenuWithFreeButton();
                 ResumeCountDown();
             },
             
-            onNoAd: () => 
+            beforeMsgBoxFunction: () => 
             {
                 menuSys.countDownMenu.DisplayCountDownMenuWithFreeButton();
             }

@@ -25,7 +25,7 @@ public class ReadyPanel : BasePanel
 	{
 	}
 
-	public override void UpdateMissionText()
+	public virtual void UpdateMissionText()
 	{
 	}
 
@@ -33,7 +33,7 @@ public class ReadyPanel : BasePanel
 	{
 	}
 
-	public override void Hide()
+	public virtual void Hide()
 	{
 	}
 
@@ -41,7 +41,7 @@ public class ReadyPanel : BasePanel
 	{
 	}
 
-	protected override void GoToGame()
+	protected virtual void GoToGame()
 	{
 	}
 }

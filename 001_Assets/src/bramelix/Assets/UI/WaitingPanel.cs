@@ -17,7 +17,7 @@ public class WaitingPanel : BasePanel
 		backBtn.gameObject.SetActive(false);
 	}
 
-	public override void ShowCloseBtn()
+	public virtual void ShowCloseBtn()
 	{
 		backBtn.gameObject.SetActive(true);
 	}

@@ -24,7 +24,7 @@ public exSprite spriteGold;
 public SubshipIntroMenu() {
 	}
 
-public override void SetType ( SubshipType _type  ){
+public virtual void SetType ( SubshipType _type  ){
 		type = _type;
 	}
 

@@ -84,7 +84,7 @@ private  Boo.Lang.ICallable ShowIntro ( SubshipType _subship  ){
 	}
 
 private  void GotoSlot (){
-		if ( Database.Instance().tutorials[(int)(TutorialStage.Tutorial1)] != 0
+		if ( Database.Instance().tutorials[(int)(TutorialStage.SlotCat)] != 0
 			&& !TutorialManager.Instance().InTutorial( TutorialStage.SlotCat ) ){
 			int curMissionIndex = MissionManager.Instance().curMissionIndex;
 			int needWinNum = 3;
@@ -97,7 +97,7 @@ private  void GotoSlot (){
 		((GameMenu) MenuSystem.Instance().readyMenu).SlideTo( ( (GameMenu) MenuSystem.Instance().catSlotMenu ) );
 		HideMenu();
 		
-		if ( Database.Instance().tutorials[(int)(TutorialStage.Tutorial1)] != 1 ){
+		if ( Database.Instance().tutorials[(int)(TutorialStage.SlotCat)] != 1 ){
 			if (   WatchVideoManager.Instance().GetFreeButtonStatus( Placement.catSlot) == FreeButtonStatus.show ){
 				MenuSystem.Instance().catSlotMenu.ShowFreeButton();
 			}else{

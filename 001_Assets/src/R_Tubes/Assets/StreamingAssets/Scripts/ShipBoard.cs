@@ -34,7 +34,7 @@ public class ShipBoard : ScrollingList
 	
 	public GameObject sNewGet;
 	public CatSelectBar catSelectBarForShip;
-	public Boo.Lang.ICallable changedFunc;
+	public object changedFunc;
 
 	public override void Awake()
 	{
@@ -53,28 +53,28 @@ public class ShipBoard : ScrollingList
 		rightButton.releaseFunc = Right;
 	}
 
-	public override void Show ()
+	public virtual void Show ()
 	{
 		GetShip();
 		UpdateSize(ships[ships.Length-1].transform.localPosition.x + 400);
 	}
 
-	public override void Left()
+	public virtual void Left()
 	{
 		MoveIndex(Mathf.Clamp(shipIndex-1, 0, ships.Length-1));
 	}
 
-	public override void Right()
+	public virtual void Right()
 	{
 		MoveIndex(Mathf.Clamp(shipIndex+1, 0, ships.Length-1));
 	}
 
-	public override ShipData GetCurShip()
+	public virtual ShipData GetCurShip()
 	{
 		return ships[shipIndex].shipData;
 	}
 
-	public override void GetShip()
+	public virtual void GetShip()
 	{
 		int i;
 		if(ships == null  && !GameManager.Instance().isInGamePlay)
@@ -148,7 +148,7 @@ public class ShipBoard : ScrollingList
 			GetShip();
 	}
 
-	public override void EndScrolling()
+	public virtual void EndScrolling()
 	{
 		int newIndex = 0;
 		for(int i=0; i<ships.Length; i++)
@@ -158,15 +158,15 @@ public class ShipBoard : ScrollingList
 		MoveIndex(newIndex);
 	}
 
-	public override void SelectShip ()
+	public virtual void SelectShip ()
 	{
 		ships[shipIndex].shipData = data.GetShipByID(ships[shipIndex].id);
 		UpdateText();
 		if(changedFunc != null)
-			changedFunc.Call(new object[]{shipIndex});
+			((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(changedFunc, typeof(Boo.Lang.ICallable))).Call(new object[]{shipIndex});
 	}
 
-	public override void UpdateText()
+	public virtual void UpdateText()
 	{
 		MenuSystem ms = MenuSystem.Instance();
 
@@ -245,7 +245,7 @@ public class ShipBoard : ScrollingList
 			else
 			{
 				cannotbuyBtn.gameObject.SetActive(true);
-				cannotbuyBtn.releaseFunc = delegate{
+				cannotbuyBtn.releaseFunc = delegate(){
 					int curMission = MissionManager.Instance().curMissionIndex;
 					int newMission = 2;
 					string ss = Language.Get("UnlockTip1", "Tip");
@@ -279,7 +279,7 @@ public class ShipBoard : ScrollingList
 				getNowBtn.gameObject.SetActive(false);
 				buyNowBtn.gameObject.SetActive(false);
 				cannotbuyBtn.gameObject.SetActive(true);
-				cannotbuyBtn.releaseFunc = delegate{
+				cannotbuyBtn.releaseFunc = delegate(){
 					int curMission = MissionManager.Instance().curMissionIndex;
 					int newMission = 2;
 					string ss = Language.Get("UnlockTip1", "Tip");
@@ -290,7 +290,7 @@ public class ShipBoard : ScrollingList
 		}
 	}
 
-	public override void UnlockAll()
+	public virtual void UnlockAll()
 	{
 		for(int i=0; i<ships.Length; i++)
 		{
@@ -299,7 +299,7 @@ public class ShipBoard : ScrollingList
 		}
 	}
 
-	public override void RefreshShip()
+	public virtual void RefreshShip()
 	{
 		if(ships != null)
 		if(ships[shipIndex] != null)
@@ -308,12 +308,20 @@ public class ShipBoard : ScrollingList
 		}
 	}
 	
-	public override void RefreshShips()
+	public virtual void RefreshShips()
 	{
 		for(int i=0; i<ships.Length; i++)
 		{
 			ships[i].UpdateInfo();
 		}
+	}
+
+	public virtual void DestroyShips()
+	{
+		if(ships != null)
+			for(int i=0; i<ships.Length; i++)
+				Destroy(ships[i].gameObject);
+		ships = null;
 	}
 
 	void MoveIndex(int newIndex)
@@ -371,7 +379,7 @@ public class ShipBoard : ScrollingList
 		ships[shipIndex].Buy();
 		RefreshShips();
 		if(changedFunc != null)
-			changedFunc.Call(new object[]{shipIndex});
+			((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(changedFunc, typeof(Boo.Lang.ICallable))).Call(new object[]{shipIndex});
 	}
 	
 	void BuyShip6()
@@ -398,12 +406,12 @@ public class ShipBoard : ScrollingList
 	
 	#region FreeUpgrade about
 	
-	public override void FreeUpgradeWithVideo()
+	public virtual void FreeUpgradeWithVideo()
 	{
 		MessageManager.Instance ().AddMessage (Language.Get ("Message", "Menu"), Language.Get ("VideoAdAskUpgrade", "Tip"),PlayVideoToUpgrade);
 	}
 	
-	public override void PlayVideoToUpgrade()
+	public virtual void PlayVideoToUpgrade()
 	{
 		WatchVideoManager.Instance ().Play (() => {
 		}, () => {
@@ -426,7 +434,7 @@ public class ShipBoard : ScrollingList
 		},Placement.shipUpgrade);
 	}
 
-	public override void ShowFreeButton()
+	public virtual void ShowFreeButton()
 	{
 		Database database = Database.Instance ();
 		freeUpgradeBtn.gameObject.SetActive (true);
@@ -434,11 +442,11 @@ public class ShipBoard : ScrollingList
 		freeUpgradeBtn.GetComponent<exSpriteBorder> ().SetBorder (database.blueBorder.guiBorder, database.blueBorder.atlas, database.blueBorder.index);
 	}
 
-	public override void HideFreeButton(){
+	public virtual void HideFreeButton(){
 		freeUpgradeBtn.gameObject.SetActive (false);
 	}
 
-	public override void GrayFreeButton()
+	public virtual void GrayFreeButton()
 	{
 		Database database = Database.Instance ();
 		freeUpgradeBtn.gameObject.SetActive (true);
@@ -446,12 +454,12 @@ public class ShipBoard : ScrollingList
 		freeUpgradeBtn.GetComponent<exSpriteBorder> ().SetBorder (database.grayBorder.guiBorder, database.grayBorder.atlas, database.grayBorder.index);
 	}
 
-	public override void NoVideo()
+	public virtual void NoVideo()
 	{
 		MessageManager.Instance ().AddMessage (Language.Get ("Message", "Menu"), Language.Get ("VideoAdNoVideo", "Tip"));
 	}
 
-	public override bool CanShowFreeButton(){
+	public virtual bool CanShowFreeButton(){
 		int goldCost = ships [shipIndex].shipData.GetLevelupCost ().coins;
 		int fishCost = ships [shipIndex].shipData.GetLevelupCost ().fish;
 		bool b = goldCost <= WatchVideoManager.Instance().videoGoldValue && goldCost > 0 && fishCost ==0;
@@ -471,7 +479,7 @@ public class ShipBoard : ScrollingList
 		return b;
 	}
 
-	public override bool CanUseFreeButton(){
+	public virtual bool CanUseFreeButton(){
 					
 		return false;
 	}

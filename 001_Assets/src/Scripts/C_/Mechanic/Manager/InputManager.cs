@@ -150,13 +150,13 @@ public class InputManager : MonoBehaviour
 		StartCoroutine(PlayerController.Instance().TakeScreenShot(2f));
 	}
 	
-	public virtual void AddBackFunction(Boo.Lang.ICallable _func) {
-		this.backAction.Add(_func);
+	public virtual void AddBackFunction(object _func) {
+		this.backAction.Add((Boo.Lang.ICallable)RuntimeServices.Coerce(_func, typeof(Boo.Lang.ICallable)));
 	}
 	
-	public virtual void RemoveBackFunction(Boo.Lang.ICallable _func) {
+	public virtual void RemoveBackFunction(object _func) {
 		foreach(Boo.Lang.ICallable i in this.backAction) {
-			if (RuntimeServices.EqualityOperator((object) i, (object) _func)) {
+			if (RuntimeServices.EqualityOperator((object) i, RuntimeServices.Coerce(_func, typeof(Boo.Lang.ICallable)))) {
 				this.backAction.Remove(i);
 				break;
 			}

@@ -442,6 +442,7 @@ public class ItemManager : MonoBehaviour
 	
 	public virtual int Compare (Item _item1, Item _item2)
 	{
+		if (_item1.type == _item2.type && _item1.foodType == _item2.foodType && _item1.shipID == _item2.shipID && _item1.catType == _item2.catType) return 0;
 		if (_item1.type == ItemType.Shield) {
 			if (_item2.type != ItemType.Shield) {
 				return -1;
@@ -480,7 +481,7 @@ public class ItemManager : MonoBehaviour
 					}
 					return -1;
 				}
-				return 0;
+				return 1;
 			}
 			return -1;
 		}

@@ -75,7 +75,7 @@ public class FrozenShell : ThrowObject
             angle = -Vector3.Angle(new Vector3(1,0,0),dir);
 	}
 	
-	public override void OnDestroy()
+	public virtual void OnDestroy()
 	{
 		if(explosion != null)
 			if(explosion.gameObject.activeInHierarchy)

@@ -9,23 +9,23 @@ public class HPbar : UIValue
 	
 	public bool isNotHP;
 	
-	public override void Reset()
+	public virtual void Reset()
 	{
 		graphics = this.GetComponent<exSprite>() as exSprite;
 		fullScale = graphics.scale.x;
 	}
 	
-	public override void SetFullScale(float _fullScale)
+	public virtual void SetFullScale(float _fullScale)
 	{
 		fullScale = _fullScale;
 	}
 	
-	public override void Show()	
+	public virtual void Show()	
 	{
 		transform.parent.gameObject.SetActive(true);
 	}
 	
-	public override void Hide()	
+	public virtual void Hide()	
 	{
 		transform.parent.gameObject.SetActive(false);
 	}

@@ -402,7 +402,7 @@ public class ShopManager : MonoBehaviour {
 			{
 				DebugMgr.Log("ValidateTransaction GooglePurchase.porductId: " + _transaction.detail.GetProduct()["productid"]);
 				GooglePlayQueryInventoryWithWaiting();
-				string productName = Convert.ToString(curTransaction.detail.GetProduct()["productname"]);
+				string productName = Convert.ToString(_transaction.detail.GetProduct()["productname"]);
 				Stats.Analytics.LogPurchaseSuccess(productName, price, "USD");
 				_transaction.state = TransactionState.Done;
 				MenuSystem.Instance().fishPanel.RefreshMenu();
@@ -903,7 +903,7 @@ public class ShopManager : MonoBehaviour {
 					for (index = 0; index < googleSkus[i].price.Length; index++)
 					{
 						ch = googleSkus[i].price[index];
-						if (ch >= '0' && ch <= '9' || ch == ':')
+						if (ch >= '0' && ch <= '9' || ch == '.')
 							price += ch;
 					}
 					Stats.Analytics.LogPurchaseSuccess(productId, float.Parse(price),

@@ -1,0 +1,106 @@
+using System;
+using UnityEngine;
+
+// The base of the pop-up panels shown over a menu: ShowMenu opens the panel (it pops in from a little smaller) with
+// the dark cover behind it and puts its HideMenu on InputManager's back stack, so Escape or the back button close it.
+[Serializable]
+public class BasePanel : MonoBehaviour
+{
+	public CustomButton backBtn;
+	public BGFade bgFade;
+	protected AudioManager am;
+	private bool shown;
+	private bool popping;
+	private Vector3 fullScale;
+
+	public virtual void Awake()
+	{
+		am = AudioManager.Instance();
+	}
+
+	public virtual void Start()
+	{
+		if (backBtn != null && backBtn.releaseFunc == null)
+			backBtn.releaseFunc = (Action)HideMenu;
+	}
+
+	public virtual void Update()
+	{
+		if (popping)
+		{
+			transform.localScale = Vector3.MoveTowards(transform.localScale, fullScale, TimerController.realDeltaTime);
+			popping = transform.localScale != fullScale;
+		}
+	}
+
+	// a subclass that has its own Awake still finds the audio here
+	public virtual void OnEnable()
+	{
+		if (am == null)
+			am = AudioManager.Instance();
+	}
+
+	public virtual void ShowMenu()
+	{
+		gameObject.SetActive(true);
+		if (!shown)
+		{
+			shown = true;
+			if (bgFade != null)
+				bgFade.FadeIn();
+			InputManager.Instance().AddBackFunction((Action)HideMenu);
+			if (!popping)
+				fullScale = transform.localScale;
+			transform.localScale = fullScale * 0.9f;
+			popping = true;
+		}
+		am.PlaySound(am.menuPush);
+	}
+
+	public virtual void HideMenu()
+	{
+		if (shown)
+			am.PlaySound(am.menuPull);
+		HideImmediately();
+	}
+
+	public virtual void HideImmediately()
+	{
+		Release();
+		gameObject.SetActive(false);
+	}
+
+	// however the panel goes away, its cover and its back function go too
+	public virtual void OnDisable()
+	{
+		Release();
+	}
+
+	void Release()
+	{
+		if (shown)
+		{
+			shown = false;
+			if (bgFade != null)
+				bgFade.FadeOut();
+			InputManager.Instance().RemoveBackFunction((Action)HideMenu);
+		}
+		if (popping)
+		{
+			transform.localScale = fullScale;
+			popping = false;
+		}
+	}
+
+	// the texts of the panel, wrapped again (subclasses refresh their contents)
+	public virtual void RefreshMenu()
+	{
+		foreach (WrapText w in GetComponentsInChildren<WrapText>(true))
+			w.Wrap();
+	}
+
+	public virtual void ChangedLanguage(LanguageCode _code)
+	{
+		RefreshMenu();
+	}
+}

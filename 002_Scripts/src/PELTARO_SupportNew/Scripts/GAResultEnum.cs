@@ -1,0 +1,8 @@
+namespace PELTARO
+{
+    public enum GAResultEnum
+    {
+        Ok = 0,
+        Failed = 1
+    }
+}

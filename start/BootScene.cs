@@ -1,0 +1,227 @@
+// The boot scene, built in code from the game's real classes (no scene file): one object per manager and menu that
+// the game finds with FindObjectOfType/Instance(), the menus linked into MenuSystem's fields, blank placeholders for
+// art (sprites, labels, sounds), buttons carrying a collider tagged "CustomButton" on layer 8, and the prefabs that
+// Resources.Load asks for, as placeholders carrying the real component.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class BootScene
+{
+	static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
+
+	/// <summary>The managers of the boot scene: each on its own object, found by the game through Instance().</summary>
+	static readonly string[] Managers =
+	{
+		"Database", "ProfileManager", "ConfigHelper", "AudioManager", "InputManager", "MessageManager", "CameraFade",
+		"TutorialManager", "GameManager", "PlayerController", "WeaponManager", "EnemyManager", "ScoreManager", "ItemManager",
+		"MissionManager", "StaminaManager", "DailyRewardManager", "DailyMissionManager", "PresentManager", "ShopManager",
+		"WatchVideoManager", "OfferwallManager", "PluginManager", "ChestManager", "AIManager", "ComboReinforcementMgr",
+		"DebugMgr", "TestManager", "TimerController", "GooglePlayServicesMgr", "AnalyticsManager",
+		"GATest", "UpsightManager", "MoreGamesManager", "Account", "LeaderboardsManager", "AchievementsManager",
+		"SponsorPayPluginHandler", "MenuSpriteManager",
+	};
+
+	/// <summary>The prefabs that MenuSystem and the menus load from Resources: path -> the component they carry.</summary>
+	static readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>
+	{
+		{ "UI/TitleMenu", "TitleMenu" }, { "UI/StoryModeMenu", "StoryModeMenu" }, { "UI/StoryModeReadyPanel", "StoryModeReadyPanel" },
+		{ "UI/MenuBackground", "MenuBackground" }, { "UI/StoryMissionPanel", "StoryMissionPanel" }, { "UI/OptionPanel", "OptionPanel" },
+		{ "UI/OptionPanelChina", "OptionPanel" }, { "UI/StoryModeResultMenu", "StoryModeResultMenu" },
+		{ "UI/Logo/Logo_en", "exSprite" }, { "UI/Logo/Logo_cn", "exSprite" }, { "UI/Logo/Logo_kr", "exSprite" }, { "UI/Logo/Logo_jp", "exSprite" },
+	};
+
+	/// <summary>Sizes of the placeholder arrays that the scripts index (type.field -> length).</summary>
+	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>
+	{
+		{ "InputManager.weaponCount", 16 }, { "MessageManager.chooseBtns", 3 }, { "MessageManager.tChoose", 3 }, { "OptionPanel.supportedLang", 1 },
+		{ "ShopManager.shopPacks", 10 }, { "CoinPanel.shopItemBtns", 3 }, { "CoinPanel.textPay", 3 }, { "CoinPanel.textGet", 3 },
+		{ "FishPanel.shopItemBtns", 5 }, { "BagPanel.textItems", 8 }, { "CatsMenu.catBtns", 15 }, { "CatsMenu.catAvatars", 15 }, { "CatsMenu.newFlags", 15 },
+		{ "CatTeamBar.teamSlots", 3 }, { "MissionBoard.textMissions", 4 }, { "MissionBoard.stars", 4 },
+		{ "PresentMenu.presentButtons", 6 }, { "PresentMenu.presentGotButtons", 6 }, { "PresentMenu.presentBlocks", 6 },
+		{ "PresentMenu.presentText", 6 }, { "PresentMenu.pricesText", 6 }, { "OpenChestMenu.chestSlots", 15 },
+		{ "MenuSpriteManager.sprites", 9 }, { "StaminaPanel.shopItemBtns", 3 }, { "StaminaPanel.iconPay", 3 },
+		{ "StaminaPanel.textPay", 3 }, { "StaminaPanel.iconGet", 3 }, { "StaminaPanel.textGet", 3 }, { "LanguagePanel.langs", 6 },
+	};
+
+	/// <summary>Fields that the game fills while it runs (type.field), never a placeholder.</summary>
+	static readonly HashSet<string> LeftEmpty = new HashSet<string> { "ShipInfo.shipBoard", "ShipInfo.catSelectBar" };
+
+	/// <summary>Field types that hold what the game makes while it runs, never a placeholder.</summary>
+	static readonly string[] RuntimeTypes = { "Entity", "Enemy", "CatController", "WeaponController", "Weapon", "Level", "ShipSkill" };
+
+	static readonly Dictionary<Type, Component> scene = new Dictionary<Type, Component>();
+	static int placed;
+
+	public static Type TypeOf(string name) => Game.GetTypes().Concat(typeof(exSprite).Assembly.GetTypes()).FirstOrDefault(t => t.Name == name);
+
+	public static void Build()
+	{
+		scene.Clear();
+		GamePrefabs.Register();
+		foreach (var p in Prefabs)
+		{
+			var type = TypeOf(p.Value);
+			if (type != null) Resources.Register(p.Key, () => Placeholder(p.Key.Split('/').Last(), type, null));
+		}
+		Engine.LoadScene(() =>
+		{
+			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.transform.position = new Vector3(0, 0, -100);
+			Add(camera, "CameraController");
+			foreach (var name in Managers) Add(new GameObject(name), name);
+			var menus = new GameObject("MenuSystem");
+			var system = Add(menus, "MenuSystem");
+			if (system != null)
+			{
+				var fixedMenus = new GameObject("Fixed");
+				fixedMenus.transform.parent = menus.transform;
+				system.GetType().GetField("fixedTransform").SetValue(system, fixedMenus.transform);
+				foreach (var f in system.GetType().GetFields().Where(f => typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == Game))
+				{
+					if (Prefabs.ContainsValue(f.FieldType.Name) || f.GetValue(system) != null) continue;
+					var menu = new GameObject(f.Name);
+					menu.transform.parent = menus.transform;
+					menu.SetActive(false);
+					f.SetValue(system, scene.TryGetValue(f.FieldType, out var same) ? same : Add(menu, f.FieldType.Name));
+				}
+			}
+			Link(menus.transform);
+			foreach (var c in scene.Values.Distinct().ToList()) Wire(c, true, 0);
+		});
+	}
+
+	static T Get<T>() where T : Component => scene.TryGetValue(typeof(T), out var c) ? (T)c : null;
+
+	static T Child<T>(Component owner, string name) where T : Component
+	{
+		var g = new GameObject(name);
+		g.transform.parent = owner.transform;
+		return g.AddComponent<T>();
+	}
+
+	/// <summary>The links of the scene that the field types alone do not tell.</summary>
+	static void Link(Transform menus)
+	{
+		var system = Get<MenuSystem>();
+		system.inGameMenu = new GameObject("InGameMenu");
+		system.inGameMenu.transform.parent = menus;
+		system.inGameMenu.SetActive(false);
+		system.inGameUI.transform.parent = system.inGameMenu.transform;
+		system.inGameUI.gameObject.SetActive(true);
+		var gm = Get<GameManager>();
+		gm.resultMenu = system.resultMenu;
+		gm.countDownMenu = system.countDownMenu.gameObject;
+		var player = Get<PlayerController>();
+		player.ent = player.gameObject.AddComponent<Entity>();
+		player.myTransform = player.transform;
+		var videos = Get<WatchVideoManager>();
+		videos.ADCVideo = Child<ADCVideoAdapter>(videos, "ADCVideo");
+		videos.CBVideo = Child<CBVideoAdapter>(videos, "CBVideo");
+		videos.SPVideo = Child<SPVideoAdapter>(videos, "SPVideo");
+		videos.YMVideo = Child<YMVideoAdapter>(videos, "YMVideo");
+		videos.DMVideo = Child<DMVideoAdapter>(videos, "DMVideo");
+		var offerwall = Get<OfferwallManager>();
+		offerwall.TJAdapter = Child<TJOfferwallAdapter>(offerwall, "TJAdapter");
+		offerwall.SPAdapter = Child<SPOfferwallAdapter>(offerwall, "SPAdapter");
+		offerwall.POPAdapter = Child<POPOfferwallAdapter>(offerwall, "POPAdapter");
+		offerwall.adapters = new OfferwallAdapter[] { offerwall.TJAdapter, offerwall.SPAdapter, offerwall.POPAdapter };
+		Get<PELTARO.AnalyticsManager>().GoogleGAObj = Child<GoogleAnalyticsV3>(Get<PELTARO.AnalyticsManager>(), "GAv3").gameObject;
+	}
+
+	static Component Add(GameObject g, string typeName)
+	{
+		var type = TypeOf(typeName);
+		if (type == null || type.IsAbstract || !typeof(Component).IsAssignableFrom(type)) return null;
+		var c = g.AddComponent(type);
+		if (!scene.ContainsKey(type)) scene[type] = c;
+		return c;
+	}
+
+	/// <summary>A prefab asset: an object carrying the real component, its fields filled with placeholders.</summary>
+	static GameObject Placeholder(string name, Type type, Transform parent)
+	{
+		var g = new GameObject(name);
+		if (parent != null) g.transform.parent = parent;
+		var c = g.AddComponent(type);
+		Wire(c, false, 0);
+		return g;
+	}
+
+	/// <summary>Fills a component's empty fields as Unity's serializer leaves them: scene objects it names by type, else
+	/// placeholder children and art; arrays of placeholders, empty lists, and the serializable classes it holds.</summary>
+	static void Wire(Component c, bool inScene, int depth)
+	{
+		if (depth > 6) return;
+		for (var t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector))) continue;
+				if (LeftEmpty.Contains(t.Name + "." + f.Name)) continue;
+				var value = f.GetValue(c);
+				var type = f.FieldType;
+				if (type.IsArray)
+				{
+					var element = type.GetElementType();
+					bool art = typeof(UnityEngine.Object).IsAssignableFrom(element) && !RuntimeTypes.Any(r => IsA(element, r));
+					if (!ArraySizes.TryGetValue(t.Name + "." + f.Name, out int n)) n = art ? DefaultArraySize : 0;
+					if (value is Array a && a.Length >= n) continue;
+					var array = Array.CreateInstance(element, n);
+					for (int i = 0; i < n && art; i++) array.SetValue(Make(c, element, f.Name + i, inScene, depth), i);
+					for (int i = 0; i < n && element.IsEnum; i++) array.SetValue(Enum.GetValues(element).GetValue(i), i);
+					f.SetValue(c, array);
+				}
+				else if (value == null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+					f.SetValue(c, Activator.CreateInstance(type));
+				else if (value == null && type.IsClass && type.Assembly == Game && type.IsDefined(typeof(SerializableAttribute), false)
+					&& !typeof(UnityEngine.Object).IsAssignableFrom(type) && !RuntimeTypes.Any(r => IsA(type, r)) && type.GetConstructor(Type.EmptyTypes) != null)
+					f.SetValue(c, Activator.CreateInstance(type));
+				else if (value == null || (value is UnityEngine.Object o && o == null))
+				{
+					var made = Make(c, type, f.Name, inScene, depth);
+					if (made != null) f.SetValue(c, made);
+				}
+			}
+	}
+
+	/// <summary>The length of a placeholder array that no entry of ArraySizes names.</summary>
+	const int DefaultArraySize = 6;
+
+	static object Make(Component owner, Type type, string name, bool inScene, int depth)
+	{
+		if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || RuntimeTypes.Any(r => IsA(type, r))) return null;
+		if (scene.TryGetValue(type, out var known)) return inScene ? known : null;
+		if (type == typeof(AudioClip) || type == typeof(Material) || type == typeof(Texture) || type == typeof(Texture2D))
+		{
+			var art = (UnityEngine.Object)Activator.CreateInstance(type, type == typeof(Texture2D) ? new object[] { 1, 1 } : new object[0]);
+			art.name = name;
+			return art;
+		}
+		if (type == typeof(UnityEngine.Object) || type == typeof(Component) || type == typeof(MonoBehaviour)) return null;
+		var child = new GameObject(name);
+		child.transform.parent = owner.transform;
+		if (type == typeof(GameObject)) return child;
+		if (type == typeof(Transform)) return child.transform;
+		if (type.IsAbstract) return child.transform;
+		var made = child.AddComponent(type);
+		if (IsA(type, "CustomButton"))
+		{
+			// As the button prefabs did: a collider tagged "CustomButton" on layer 8, each button at its own place.
+			child.tag = "CustomButton"; child.layer = 8;
+			child.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
+			child.transform.localPosition = new Vector3(200 * (placed % 40), 200 * (placed / 40) + 200, 0);
+			placed++;
+		}
+		if (made is MonoBehaviour) Wire(made, inScene, depth + 1);
+		return made;
+	}
+
+	static bool IsA(Type type, string name)
+	{
+		for (var t = type; t != null; t = t.BaseType) if (t.Name == name) return true;
+		return false;
+	}
+}

@@ -1,0 +1,100 @@
+// The start's host: the commands of shared/DESIGN.md over the engine stand-in and the boot scene.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public class Host
+{
+	public const float FrameTime = 1f / 30f;
+
+	public Host(string saveFolder)
+	{
+		Engine.Reset();
+		Application.persistentDataPath = saveFolder ?? Path.Combine(AppContext.BaseDirectory, "save");
+	}
+
+	public void Boot()
+	{
+		BootScene.Build();
+		Frames(30);
+	}
+
+	public void Frames(int n)
+	{
+		for (int i = 0; i < n && !Application.isQuitting; i++) Engine.Step(FrameTime);
+	}
+
+	/// <summary>Runs one command line; false when the program is to stop.</summary>
+	public bool Run(string line, TextWriter output)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#")) return true;
+		int space = line.IndexOf(' ');
+		string command = space < 0 ? line : line.Substring(0, space), arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+		switch (command)
+		{
+			case "tap": Tap(arg, output); break;
+			case "key": Input.Key(arg == "escape" ? KeyCode.Escape : Enum.Parse<KeyCode>(arg, true)); Frames(2); break;
+			case "type": TouchScreenKeyboard.Type(arg); Frames(2); break;
+			case "wait": Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) / FrameTime)); break;
+			case "pause": Engine.Broadcast("OnApplicationPause", arg == "on"); Frames(1); break;
+			case "screen": output.Write(Screen()); break;
+			case "quit": return false;
+			default: output.WriteLine("unknown command: " + command); break;
+		}
+		return !Application.isQuitting;
+	}
+
+	public void Quit()
+	{
+		Engine.Broadcast("OnApplicationQuit", null);
+		Application.Quit();
+	}
+
+	/// <summary>Finds the active object at PATH: its name, or the last names of its path joined with '/'.</summary>
+	public static GameObject Find(string path)
+	{
+		var parts = path.Split('/');
+		var found = Engine.Live().Where(g => g.activeInHierarchy && PathOf(g).Split('/').Reverse().Take(parts.Length).Reverse().SequenceEqual(parts)).ToList();
+		return found.FirstOrDefault(g => g.GetComponent<Collider>() != null) ?? found.FirstOrDefault();
+	}
+
+	public static string PathOf(GameObject g) => g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
+
+	/// <summary>A touch at the object's place on the screen, fed through Input so that InputManager's ray-cast takes it.</summary>
+	void Tap(string path, TextWriter output)
+	{
+		var g = Find(path);
+		if (g == null) { output.WriteLine("tap: no active object " + path); return; }
+		var camera = Camera.main;
+		var collider = g.GetComponent<Collider>();
+		Vector3 at = collider != null ? collider.bounds.center : g.transform.position;
+		Input.Press(camera != null ? camera.WorldToScreenPoint(at) : at);
+		Frames(1);
+		Input.Release();
+		Frames(2);
+	}
+
+	/// <summary>The current menu, then every active label's path and text.</summary>
+	public static string Screen()
+	{
+		var text = new System.Text.StringBuilder();
+		var menuSystem = Type.GetType("MenuSystem, Assembly-CSharp");
+		object system = menuSystem?.GetMethod("Instance")?.Invoke(null, null);
+		var current = system != null ? menuSystem.GetField("curMenu").GetValue(system) as UnityEngine.Object : null;
+		text.AppendLine("menu: " + (current != null ? ((Component)current).name : "none"));
+		foreach (var g in Engine.Live().Where(g => g.activeInHierarchy))
+			foreach (var c in g.GetComponents<Component>())
+			{
+				var p = c.GetType().Name == "exSpriteFont" ? c.GetType().GetProperty("text") ?? null : null;
+				var f = p == null && c.GetType().Name == "exSpriteFont" ? c.GetType().GetField("text") : null;
+				var value = p?.GetValue(c) ?? f?.GetValue(c);
+				if (value != null && value.ToString().Length > 0) text.AppendLine(PathOf(g) + ": " + value);
+			}
+		return text.ToString();
+	}
+}

@@ -1,0 +1,72 @@
+// Stand-in for the Tapjoy Unity plugin (TapjoyPlugin, TapjoyEvent, TapjoyViewType). The user's tap points start at 0
+// and only a test adds some (TapjoyPlugin.TestEarnTapPoints); getting and spending points answer through the plugin's
+// events on a later frame; the offerwall opens and is closed by the user on a later frame. No network is used.
+using System;
+using System.Collections.Generic;
+
+public enum TapjoyViewType { OFFERWALL }
+
+/// <summary>A Tapjoy placement event (direct play and the like).</summary>
+public class TapjoyEvent
+{
+}
+
+public static class TapjoyPlugin
+{
+	public static event Action connectCallSucceeded;
+	public static event Action connectCallFailed;
+	public static event Action<int> getTapPointsSucceeded;
+	public static event Action getTapPointsFailed;
+	public static event Action<int> spendTapPointsSucceeded;
+	public static event Action spendTapPointsFailed;
+	public static event Action awardTapPointsSucceeded;
+	public static event Action awardTapPointsFailed;
+	public static event Action<int> tapPointsEarned;
+	public static event Action<TapjoyViewType> viewOpened;
+	public static event Action<TapjoyViewType> viewClosed;
+	public static event Action showOffersFailed;
+
+	static int tapPoints;
+	public static string appId;
+	public static bool connected, paused;
+	public static int offerwallsShown, earnedCurrencyAlerts;
+
+	public static void RequestTapjoyConnect(string appId, string secretKey, Dictionary<string, object> flags)
+	{
+		TapjoyPlugin.appId = appId;
+		SDKAnswers.Later(() => { connected = true; connectCallSucceeded?.Invoke(); });
+	}
+
+	public static void GetTapPoints() => SDKAnswers.Later(() => getTapPointsSucceeded?.Invoke(tapPoints));
+
+	public static int QueryTapPoints() => tapPoints;
+
+	public static void SpendTapPoints(int points)
+	{
+		SDKAnswers.Later(() =>
+		{
+			if (points < 0 || points > tapPoints) { spendTapPointsFailed?.Invoke(); return; }
+			tapPoints -= points;
+			spendTapPointsSucceeded?.Invoke(tapPoints);
+		});
+	}
+
+	public static void ShowOffers()
+	{
+		offerwallsShown++;
+		SDKAnswers.Later(() =>
+		{
+			viewOpened?.Invoke(TapjoyViewType.OFFERWALL);
+			SDKAnswers.Later(() => viewClosed?.Invoke(TapjoyViewType.OFFERWALL));
+		});
+	}
+
+	public static void AppPause() => paused = true;
+
+	public static void AppResume() => paused = false;
+
+	public static void ShowDefaultEarnedCurrencyAlert() => earnedCurrencyAlerts++;
+
+	/// <summary>For tests only: the user earns tap points on the offerwall.</summary>
+	public static void TestEarnTapPoints(int points) => tapPoints += points;
+}
