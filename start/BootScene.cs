@@ -31,23 +31,30 @@ public static class BootScene
 		{ "UI/MenuBackground", "MenuBackground" }, { "UI/StoryMissionPanel", "StoryMissionPanel" }, { "UI/OptionPanel", "OptionPanel" },
 		{ "UI/OptionPanelChina", "OptionPanel" }, { "UI/StoryModeResultMenu", "StoryModeResultMenu" },
 		{ "UI/Logo/Logo_en", "exSprite" }, { "UI/Logo/Logo_cn", "exSprite" }, { "UI/Logo/Logo_kr", "exSprite" }, { "UI/Logo/Logo_jp", "exSprite" },
+		{ "GamePlay/Credits", "exSprite" },
 	};
 
 	/// <summary>Sizes of the placeholder arrays that the scripts index (type.field -> length).</summary>
 	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>
 	{
 		{ "InputManager.weaponCount", 16 }, { "MessageManager.chooseBtns", 3 }, { "MessageManager.tChoose", 3 }, { "OptionPanel.supportedLang", 1 },
-		{ "ShopManager.shopPacks", 10 }, { "CoinPanel.shopItemBtns", 3 }, { "CoinPanel.textPay", 3 }, { "CoinPanel.textGet", 3 },
-		{ "FishPanel.shopItemBtns", 5 }, { "BagPanel.textItems", 8 }, { "CatsMenu.catBtns", 15 }, { "CatsMenu.catAvatars", 15 }, { "CatsMenu.newFlags", 15 },
+{ "CoinPanel.shopItemBtns", 3 }, { "CoinPanel.textPay", 3 }, { "CoinPanel.textGet", 3 },
+		{ "FishPanel.shopItemBtns", 5 }, { "ShopPanel.shopItems", 4 }, { "OfferwallManager.adapters", 3 }, { "BagPanel.textItems", 8 }, { "CatsMenu.catBtns", 15 }, { "CatsMenu.catAvatars", 15 }, { "CatsMenu.newFlags", 15 },
 		{ "CatTeamBar.teamSlots", 3 }, { "MissionBoard.textMissions", 4 }, { "MissionBoard.stars", 4 },
 		{ "PresentMenu.presentButtons", 6 }, { "PresentMenu.presentGotButtons", 6 }, { "PresentMenu.presentBlocks", 6 },
 		{ "PresentMenu.presentText", 6 }, { "PresentMenu.pricesText", 6 }, { "OpenChestMenu.chestSlots", 15 },
 		{ "MenuSpriteManager.sprites", 9 }, { "StaminaPanel.shopItemBtns", 3 }, { "StaminaPanel.iconPay", 3 },
 		{ "StaminaPanel.textPay", 3 }, { "StaminaPanel.iconGet", 3 }, { "StaminaPanel.textGet", 3 }, { "LanguagePanel.langs", 6 },
+		{ "StoryModeMenu.levelPoints", 30 }, { "StoryModeMenu.endlessLevelPoints", 3 }, { "LevelPoint.stars", 3 },
 	};
 
 	/// <summary>Fields that the game fills while it runs (type.field), never a placeholder.</summary>
-	static readonly HashSet<string> LeftEmpty = new HashSet<string> { "ShipInfo.shipBoard", "ShipInfo.catSelectBar" };
+	static readonly HashSet<string> LeftEmpty = new HashSet<string>
+	{
+		"ShipInfo.shipBoard", "ShipInfo.catSelectBar", "MenuSystem.titleMenu", "MenuSystem.storyModeMenu", "MenuSystem.storyModeReadyPanel",
+		"MenuSystem.menuBackground", "MenuSystem.storyMissionPanel", "MenuSystem.optionMenu", "MenuSystem.optionMenuChina", "MenuSystem.storyModeResultMenu",
+		"ListItem.list",
+	};
 
 	/// <summary>Field types that hold what the game makes while it runs, never a placeholder.</summary>
 	static readonly string[] RuntimeTypes = { "Entity", "Enemy", "CatController", "WeaponController", "Weapon", "Level", "ShipSkill" };
@@ -129,7 +136,40 @@ public static class BootScene
 		offerwall.SPAdapter = Child<SPOfferwallAdapter>(offerwall, "SPAdapter");
 		offerwall.POPAdapter = Child<POPOfferwallAdapter>(offerwall, "POPAdapter");
 		offerwall.adapters = new OfferwallAdapter[] { offerwall.TJAdapter, offerwall.SPAdapter, offerwall.POPAdapter };
+		var shop = Get<ShopManager>();
+		string[] packs = { "fishpack1", "fishpack2", "fishpack3", "fishpack4", "coinspack1", "coinspack2", "coinspack3", "staminapack1", "staminapack2", "staminapack3" };
+		shop.shopPacks = packs.Select((p, i) => Pack(i < 4 ? system.fishPanel : i < 7 ? system.coinPanel : system.staminaPanel, p)).ToArray();
+		shop.specialPack = Pack(system.fishPanel, "fishpackspecial");
+		// the free (offerwall) buttons sit on the stamina, coin and fish panels
+		shop.staminaFreeBtn = (CustomButton)Make(system.staminaPanel, typeof(CustomButton), "freeBtn", true, 1);
+		shop.coinsFreeBtn = (CustomButton)Make(system.coinPanel, typeof(CustomButton), "freeBtn", true, 1);
+		shop.fishFreeBtn = (CustomButton)Make(system.fishPanel, typeof(CustomButton), "freeBtn", true, 1);
+		system.fishPanel.shopItems = shop.shopPacks.Take(4).ToArray();
+		// the item shop's row prefab (ItemList.itemObject): a button row whose description label wraps
+		var items = system.itemPanel.itemList = Child<ItemList>(system.itemPanel, "itemList");
+		items.itemObject = Engine.BuildAsset(() => Placeholder("ListItem", typeof(ListItem), null));
+		items.itemObject.tag = "CustomButton"; items.itemObject.layer = 8;
+		items.itemObject.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
+		items.itemObject.GetComponent<ListItem>().tDescription.gameObject.AddComponent<WrapText>();
+		Wire(items, true, 1);
 		Get<PELTARO.AnalyticsManager>().GoogleGAObj = Child<GoogleAnalyticsV3>(Get<PELTARO.AnalyticsManager>(), "GAv3").gameObject;
+		// GATest's buttons (their onClick, set in the inspector, called its methods)
+		var ga = Get<GATest>();
+		foreach (var click in new Action[] { ga.GALog, ga.AutoLog, ga.GATransactionLog, ga.GAExceptionLog, ga.StartSession, ga.EndSession })
+			((CustomButton)Make(ga, typeof(CustomButton), click.Method.Name + "Btn", true, 0)).releaseFunc = click;
+	}
+
+	/// <summary>A shop pack of the scene: the product it sells, as the shop config names it.</summary>
+	static ShopPack Pack(Component panel, string name)
+	{
+		var pack = Child<ShopPack>(panel, name);
+		pack.product = "com.nk." + name;
+		Wire(pack, true, 1);
+		// the "+N %" saving label sits on its own badge, which a pack without a saving hides
+		var badge = new GameObject("saveBadge");
+		badge.transform.parent = pack.transform;
+		pack.tSave.transform.parent = badge.transform;
+		return pack;
 	}
 
 	static Component Add(GameObject g, string typeName)
@@ -142,7 +182,7 @@ public static class BootScene
 	}
 
 	/// <summary>A prefab asset: an object carrying the real component, its fields filled with placeholders.</summary>
-	static GameObject Placeholder(string name, Type type, Transform parent)
+	public static GameObject Placeholder(string name, Type type, Transform parent)
 	{
 		var g = new GameObject(name);
 		if (parent != null) g.transform.parent = parent;
@@ -206,12 +246,15 @@ public static class BootScene
 		if (type == typeof(GameObject)) return child;
 		if (type == typeof(Transform)) return child.transform;
 		if (type.IsAbstract) return child.transform;
+		// a pop-up panel inside a menu is saved hidden; its ShowMenu opens it
+		if (IsA(type, "BasePanel")) child.SetActive(false);
 		var made = child.AddComponent(type);
 		if (IsA(type, "CustomButton"))
 		{
 			// As the button prefabs did: a collider tagged "CustomButton" on layer 8, each button at its own place.
 			child.tag = "CustomButton"; child.layer = 8;
 			child.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
+			child.AddComponent<exSpriteBorder>(); // the button's frame, recoloured by the free-video buttons
 			child.transform.localPosition = new Vector3(200 * (placed % 40), 200 * (placed / 40) + 200, 0);
 			placed++;
 		}

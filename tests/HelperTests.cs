@@ -28,3 +28,19 @@ public class HelperTests
 		Assert.Equal(1, calls);
 	}
 }
+
+// The configs that the boot scene loads, looked up the way the menus look them up.
+[Xunit.Collection("start")]
+public class ConfigTests
+{
+	[Fact]
+	public void ConfigLookupsFindByIdAndType()
+	{
+		using var game = new Session();
+		var configs = ConfigHelper.Instance();
+		Assert.Equal("Tube", configs.shipConfig.GetShipConfigData(100001).name);
+		Assert.Null(configs.shipConfig.GetShipConfigData(99));
+		Assert.Equal(WeaponType.BeamGun, configs.itemConfig.GetItemData("ITEM_301").catType);
+		Assert.Equal("ITEM_300", configs.itemConfig.GetItemData(ItemType.Fossil, WeaponType.BarrageLauncher).itemID);
+	}
+}

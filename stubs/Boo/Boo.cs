@@ -31,7 +31,8 @@ namespace Boo.Lang.Runtime
 			public object Call(object[] args)
 			{
 				var ps = target.Method.GetParameters();
-				return target.DynamicInvoke(ps.Length == 0 ? new object[0] : args);
+				try { return target.DynamicInvoke(ps.Length == 0 ? new object[0] : args); }
+				catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
 			}
 			public override bool Equals(object o) => o is DelegateCallable d && Equals(d.target, target);
 			public override int GetHashCode() => target.GetHashCode();

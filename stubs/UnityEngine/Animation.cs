@@ -73,6 +73,8 @@ namespace UnityEngine
 	{
 		public string clip;
 		public bool playAutomatically;
+		// as Unity: an Animation set to play automatically starts its clip when the object starts
+		void Start() { if (playAutomatically) Play(); }
 		public bool Play() => Play(clip);
 		public bool Play(string name) { StartClip(name); return name != null; }
 		public void CrossFade(string name) => StartClip(name);

@@ -42,9 +42,11 @@ namespace UnityEngine
 		/// <summary>Empties the scene (the host's start of a new session).</summary>
 		public static void Reset()
 		{
-			foreach (var g in all.ToList()) g.destroyed = true;
+			// the old scene unloads as Unity's does: its enabled behaviours get OnDisable (they leave the SDKs' static events)
+			foreach (var g in Live()) foreach (var b in Behaviours(g)) Sleep(b);
+			foreach (var g in all.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			all.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); touching.Clear(); Exceptions.Clear();
-			Time.Reset(); Input.Reset(); Resources.Reset();
+			Time.Reset(); Input.Reset(); Resources.Reset(); Application.ResetQuit();
 		}
 
 		internal static void Register(GameObject g) { if (!g.isAsset) all.Add(g); }

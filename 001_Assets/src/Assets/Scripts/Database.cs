@@ -97,8 +97,9 @@ public class Database : MonoBehaviour
 			s.team.weapons = new WeaponType[s.cats];
 			for (int n = 0; n < s.cats; n++)
 				s.team.weapons[n] = WeaponType.None;
-			s.catsAndSubShips = new CatAndSubShip[3];
-			for (int n = 0; n < 3; n++)
+			// cat n of the sub-ships goes into team place n (SubshipMenu.LoadAllCat): no more than the ship takes
+			s.catsAndSubShips = new CatAndSubShip[Mathf.Min(3, s.cats)];
+			for (int n = 0; n < s.catsAndSubShips.Length; n++)
 			{
 				s.catsAndSubShips[n] = new CatAndSubShip();
 				s.catsAndSubShips[n].cat = shipSubshipCats[i, n];

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 // The base of the pop-up panels shown over a menu: ShowMenu opens the panel (it pops in from a little smaller) with
@@ -26,8 +27,14 @@ public class BasePanel : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (popping)
+	}
+
+	// the pop-in runs by itself, also under subclasses whose Update does not call this one's
+	IEnumerator Pop()
+	{
+		while (popping)
 		{
+			yield return null;
 			transform.localScale = Vector3.MoveTowards(transform.localScale, fullScale, TimerController.realDeltaTime);
 			popping = transform.localScale != fullScale;
 		}
@@ -53,6 +60,7 @@ public class BasePanel : MonoBehaviour
 				fullScale = transform.localScale;
 			transform.localScale = fullScale * 0.9f;
 			popping = true;
+			StartCoroutine(Pop());
 		}
 		am.PlaySound(am.menuPush);
 	}

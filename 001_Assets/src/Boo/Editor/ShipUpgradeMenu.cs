@@ -132,11 +132,6 @@ public class ShipUpgradeMenu : BasePanel
                                                        Language.Get("I SEE", "Menu"));
                 return;
             }
-            else
-            {
-                database.AddCoins(-coin);
-                Stats.Analytics.LogEventCount("SpendCoins", coin, "Item", "UpgradeShip");
-            }
         }
         if (fish > 0)
         {
@@ -148,11 +143,6 @@ public class ShipUpgradeMenu : BasePanel
                 MessageManager.Instance().SetYNDisplay(Language.Get("GET NOW", "Menu"),
                                                        Language.Get("I SEE", "Menu"));
                 return;
-            }
-            else
-            {
-                database.AddFish(-fish);
-                Stats.Analytics.LogEventCount("SpendFish", fish, "Item", "UpgradeShip");
             }
         }
         if (blueprint > 0)
@@ -170,6 +160,17 @@ public class ShipUpgradeMenu : BasePanel
             {
                 itemManager.DeleteMultiItemsFromBag(blueprintData.item, blueprint);
             }
+        }
+        // taken only when nothing is short
+        if (coin > 0)
+        {
+            database.AddCoins(-coin);
+            Stats.Analytics.LogEventCount("SpendCoins", coin, "Item", "UpgradeShip");
+        }
+        if (fish > 0)
+        {
+            database.AddFish(-fish);
+            Stats.Analytics.LogEventCount("SpendFish", fish, "Item", "UpgradeShip");
         }
 
 

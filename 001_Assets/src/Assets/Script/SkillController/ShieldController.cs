@@ -37,7 +37,7 @@ public class ShieldController : ShipSkill {
 			toggle = 0f;
 			TweenHelper.FadeTo(shield.gameObject, 0.5f, 0.4f);
 			shield.collider.enabled = true;
-			if(ship.id == 10005){
+			if(ship.id == 100005){
 				Debug.Log("a");
 				float horizenScale = originScale.x * 1.2f;
 				Vector3 scale = shield.transform.localScale;

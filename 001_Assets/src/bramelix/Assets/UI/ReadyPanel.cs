@@ -19,29 +19,45 @@ public class ReadyPanel : BasePanel
 	public override void Start()
 	{
 		base.Start();
+		playBtn.releaseFunc = GoToGame;
 	}
 
 	public override void ShowMenu()
 	{
+		base.ShowMenu();
+		curLevel = EnemyManager.Instance().GetEndlessLevel(Database.Instance().player.curStage);
+		catTeamBar.UpdateTeam(Database.Instance().GetCurTeam());
+		missionBoard.SetActive(true);
+		UpdateMissionText();
 	}
 
 	public virtual void UpdateMissionText()
 	{
+		MissionManager mm = MissionManager.Instance();
+		textMission.text = mm.GetCurMissionDescription();
+		textReward.text = mm.GetCurMission().exp.ToString();
 	}
 
 	public override void HideMenu()
 	{
+		base.HideMenu();
 	}
 
 	public virtual void Hide()
 	{
+		HideImmediately();
 	}
 
 	public override void HideImmediately()
 	{
+		base.HideImmediately();
 	}
 
 	protected virtual void GoToGame()
 	{
+		GameManager.Instance().SetupLevel(curLevel);
+		EnemyManager.Instance().SetupCurLevel(curLevel);
+		GameManager.Instance().SetupTeam(Database.Instance().GetCurTeam());
+		GameManager.Instance().SlideToPlay();
 	}
 }

@@ -161,6 +161,8 @@ public class ShipBoard : ScrollingList
 	public virtual void SelectShip ()
 	{
 		ships[shipIndex].shipData = data.GetShipByID(ships[shipIndex].id);
+		if(ships[shipIndex].shipData.itemState == ItemState.Bought)
+			data.player.curShip = ships[shipIndex].id;
 		UpdateText();
 		if(changedFunc != null)
 			((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(changedFunc, typeof(Boo.Lang.ICallable))).Call(new object[]{shipIndex});

@@ -83,5 +83,6 @@ public class ShipInfo : MonoBehaviour
 		shipData.itemState = ItemState.Bought;
 		data.player.curShip = id;
 		data.Save();
+		shipBoard.SelectShip();
 	}
 }

@@ -19,8 +19,8 @@ public class ShopIAPItem
 
 	public virtual Hashtable GetProduct()
 	{
-		if (productHash == null && !string.IsNullOrEmpty(product))
-			productHash = JSONHelper.JsonDecode(product) as Hashtable;
+		if (productHash == null)
+			productHash = string.IsNullOrEmpty(product) ? new Hashtable() : JSONHelper.JsonDecode(product) as Hashtable;
 		return productHash;
 	}
 
