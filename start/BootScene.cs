@@ -37,7 +37,7 @@ public static class BootScene
 	/// <summary>Sizes of the placeholder arrays that the scripts index (type.field -> length).</summary>
 	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>
 	{
-		{ "InputManager.weaponCount", 16 }, { "MessageManager.chooseBtns", 3 }, { "MessageManager.tChoose", 3 }, { "OptionPanel.supportedLang", 1 },
+		{ "InputManager.weaponCount", 16 }, { "InputManager.equipSlots", 0 }, { "MessageManager.chooseBtns", 3 }, { "MessageManager.tChoose", 3 }, { "OptionPanel.supportedLang", 1 },
 { "CoinPanel.shopItemBtns", 3 }, { "CoinPanel.textPay", 3 }, { "CoinPanel.textGet", 3 },
 		{ "FishPanel.shopItemBtns", 5 }, { "ShopPanel.shopItems", 4 }, { "OfferwallManager.adapters", 3 }, { "BagPanel.textItems", 8 }, { "CatsMenu.catBtns", 15 }, { "CatsMenu.catAvatars", 15 }, { "CatsMenu.newFlags", 15 },
 		{ "CatTeamBar.teamSlots", 3 }, { "MissionBoard.textMissions", 4 }, { "MissionBoard.stars", 4 },
@@ -53,7 +53,7 @@ public static class BootScene
 	{
 		"ShipInfo.shipBoard", "ShipInfo.catSelectBar", "MenuSystem.titleMenu", "MenuSystem.storyModeMenu", "MenuSystem.storyModeReadyPanel",
 		"MenuSystem.menuBackground", "MenuSystem.storyMissionPanel", "MenuSystem.optionMenu", "MenuSystem.optionMenuChina", "MenuSystem.storyModeResultMenu",
-		"ListItem.list",
+		"ListItem.list", "EnemyManager.mouthTarget", "InGameUI.chestPrefab",
 	};
 
 	/// <summary>Field types that hold what the game makes while it runs, never a placeholder.</summary>
@@ -98,6 +98,7 @@ public static class BootScene
 			}
 			Link(menus.transform);
 			foreach (var c in scene.Values.Distinct().ToList()) Wire(c, true, 0);
+			InGame();
 		});
 	}
 
@@ -157,6 +158,25 @@ public static class BootScene
 		var ga = Get<GATest>();
 		foreach (var click in new Action[] { ga.GALog, ga.AutoLog, ga.GATransactionLog, ga.GAExceptionLog, ga.StartSession, ga.EndSession })
 			((CustomButton)Make(ga, typeof(CustomButton), click.Method.Name + "Btn", true, 0)).releaseFunc = click;
+	}
+
+	/// <summary>The in-game links that the field types do not tell (after Wire made the placeholders).</summary>
+	static void InGame()
+	{
+		var system = Get<MenuSystem>();
+		var player = Get<PlayerController>();
+		player.countDownInterval = 10;
+		// enemy missiles aim at player.ent and read its collider (Missle.Update)
+		player.gameObject.AddComponent<BoxCollider>().size = new Vector3(200, 100, 100);
+		system.inGameUI.chestPrefab = (GameObject)Resources.Load("GamePlay/DropChest");
+		Get<EnemyManager>().warningBox.gameObject.AddComponent<AudioSource>().clip = new AudioClip { name = "warning" };
+		Get<GameManager>().missionResultMenu.clearObj.AddComponent<Animator>();
+		foreach (var slot in system.openChestMenu.chestSlots) slot.gameObject.AddComponent<Animator>();
+		var big = system.openChestMenu.bigChestAnim.gameObject.AddComponent<BigChestAnimHandler>();
+		big.generator = Child<ExplosionGenerator>(big, "generator");
+		big.generator.gameObject.SetActive(false);
+		big.ptc = new GameObject("ptc");
+		big.ptc.transform.parent = big.transform;
 	}
 
 	/// <summary>A shop pack of the scene: the product it sells, as the shop config names it.</summary>

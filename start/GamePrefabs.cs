@@ -284,7 +284,8 @@ public static class GamePrefabs
 			{
 				var gun = g.AddComponent<GunCatController>();
 				if (t == WeaponType.MissleLauncher) gun.bullet = Missle(WeaponFlag.Player);
-				if (t == WeaponType.FrozenGun) gun.hurtType = HurtType.Freeze;
+				if (t == WeaponType.FrozenGun) { gun.hurtType = HurtType.Freeze; gun.bullet = FrozenShell(); }
+				if (t == WeaponType.PandaCat || t == WeaponType.Dragonball) gun.bullet = QigongBall();
 				if (t == WeaponType.LaserGun || t == WeaponType.BeamGun) gun.hurtType = HurtType.Beam;
 				gun.muzzle = Child(g, "muzzle").transform;
 				gun.muzzle.localPosition = new Vector3(20, 0, 0);
@@ -343,6 +344,34 @@ public static class GamePrefabs
 		return g;
 	}
 
+	/// <summary>The frozen gun's shell: thrown at the target, it bursts into an icy explosion (a trigger sphere) that freezes.</summary>
+	static GameObject FrozenShell()
+	{
+		var g = Prefab("frozenShell", "Untagged", 0, typeof(Entity), typeof(FrozenShell));
+		var shell = g.GetComponent<FrozenShell>();
+		shell.flag = WeaponFlag.Player;
+		shell.explosionRange = 150;
+		var boom = Child(g, "explosion", typeof(FrozenExplosion));
+		boom.SetActive(false);
+		shell.explosion = boom.GetComponent<FrozenExplosion>();
+		shell.explosion.myTransform = boom.transform;
+		shell.explosion.expCollider = Sphere(boom, 150);
+		Fill(g);
+		return g;
+	}
+
+	/// <summary>The panda's qigong ball: it chases an enemy and bursts into a cloud (QigongExplosion) that holds and hurts.</summary>
+	static GameObject QigongBall()
+	{
+		var g = Prefab("qigongBall", "Untagged", 0, typeof(Entity), typeof(QigongBall));
+		Sphere(g, 30);
+		var ball = g.GetComponent<QigongBall>();
+		ball.smoke = new[] { Child(g, "smoke", typeof(ParticleSystem)).GetComponent<ParticleSystem>() };
+		ball.explosionObj = Prefab("qigongExplosion", "Untagged", 0, typeof(ParticleSystem), typeof(QigongExplosion));
+		Sphere(ball.explosionObj, 150);
+		return g;
+	}
+
 	// ---- the chest a boss drops (InGameUI.chestPrefab): its drop clip plays by itself and flies it to the counter ----
 	static GameObject DropChest()
 	{
@@ -393,7 +422,7 @@ public static class GamePrefabs
 	}
 
 	// fields that name another prefab, left empty when the prefab has none
-	static readonly string[] Prefabs = { "bullet", "mud", "explosionPrefab", "shell", "fishBombPrefab", "heartPrefab", "weaponObj", "myTransform" };
+	static readonly string[] Prefabs = { "bullet", "mud", "explosionPrefab", "shell", "fishBombPrefab", "heartPrefab", "weaponObj", "myTransform", "explosionObj" };
 	static readonly Assembly Engine = typeof(GameObject).Assembly, Plugins = typeof(exSprite).Assembly;
 
 	/// <summary>Fills the empty art fields of every script in the tree (objects, transforms, sprites, labels, sounds,

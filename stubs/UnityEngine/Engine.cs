@@ -155,15 +155,18 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
-			foreach (var b in ActiveBehaviours().Where(b => !b.started)) { b.started = true; Message(b, "Start"); }
+			foreach (var b in ActiveBehaviours().Where(b => !b.started)) if (StillActive(b)) { b.started = true; Message(b, "Start"); }
 			Triggers();
-			foreach (var b in ActiveBehaviours().Where(b => b.started)) Message(b, "Update");
+			foreach (var b in ActiveBehaviours().Where(b => b.started)) if (StillActive(b)) Message(b, "Update");
 			RunInvokes();
 			RunCoroutines();
-			foreach (var b in ActiveBehaviours().Where(b => b.started)) Message(b, "LateUpdate");
+			foreach (var b in ActiveBehaviours().Where(b => b.started)) if (StillActive(b)) Message(b, "LateUpdate");
 			foreach (var d in doomed.Where(d => d.at <= Time.time).ToList()) { doomed.Remove(d); DestroyNow(d.obj); }
 			Input.EndFrame();
 		}
+
+		// a behaviour that an earlier one of the same pass disabled, deactivated or destroyed gets no message
+		static bool StillActive(MonoBehaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
 
 		static List<MonoBehaviour> ActiveBehaviours() =>
 			Live().Where(g => g.activeInHierarchy).SelectMany(Behaviours).Where(b => b.enabled).ToList();
