@@ -71,7 +71,8 @@ public static class BootScene
 		foreach (var p in Prefabs)
 		{
 			var type = TypeOf(p.Value);
-			if (type != null) Resources.Register(p.Key, () => Placeholder(p.Key.Split('/').Last(), type, null));
+			// a panel prefab (StoryModeReadyPanel, StoryMissionPanel, OptionPanel) and the result menu are saved hidden; ShowMenu/ShowResult open them
+			if (type != null) Resources.Register(p.Key, () => { var g = Placeholder(p.Key.Split('/').Last(), type, null); g.SetActive(!Hidden(type)); return g; });
 		}
 		Engine.LoadScene(() =>
 		{
@@ -266,8 +267,8 @@ public static class BootScene
 		if (type == typeof(GameObject)) return child;
 		if (type == typeof(Transform)) return child.transform;
 		if (type.IsAbstract) return child.transform;
-		// a pop-up panel inside a menu is saved hidden; its ShowMenu opens it
-		if (IsA(type, "BasePanel")) child.SetActive(false);
+		// a pop-up panel inside a menu is saved hidden; its ShowMenu opens it (a result menu: its ShowResult)
+		if (Hidden(type)) child.SetActive(false);
 		var made = child.AddComponent(type);
 		if (IsA(type, "CustomButton"))
 		{
@@ -281,6 +282,8 @@ public static class BootScene
 		if (made is MonoBehaviour) Wire(made, inScene, depth + 1);
 		return made;
 	}
+
+	static bool Hidden(Type type) => IsA(type, "BasePanel") || type.Name == "StoryModeResultMenu" || type.Name == "DailyLevelResultMenu";
 
 	static bool IsA(Type type, string name)
 	{

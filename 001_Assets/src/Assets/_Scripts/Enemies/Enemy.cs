@@ -198,6 +198,7 @@ public class Enemy : MonoBehaviour
 			missle.toDestroy = true;
 			missle.Reset(ent.myTransform);
 			missle.SetTarget(player.ent.transform);
+			missle.UpdateTarget();
 		}
 		ThrowObject shell = g.GetComponent(typeof(ThrowObject)) as ThrowObject;
 		if (shell != null)

@@ -78,6 +78,7 @@ public class GunCatController : WeaponController {
 			missle.toDestroy = true;
 			missle.Reset(from);
 			missle.SetTarget(target.transform);
+			missle.UpdateTarget();
 		}
 		ThrowObject shell = g.GetComponent(typeof(ThrowObject)) as ThrowObject;
 		if (shell != null) {

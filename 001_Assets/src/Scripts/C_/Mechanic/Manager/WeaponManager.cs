@@ -108,23 +108,33 @@ public class WeaponManager : MonoBehaviour
 	public virtual void GameStart()
 	{
 		catsMoodOn = false;
-		RefreshSlots();
+		Deal(false);
+	}
+
+	// a reborn and the Slot item spin the slots: each takes a cat of the team at random, so three of a kind can come up
+	public virtual void RefreshSlots()
+	{
+		Deal(true);
 	}
 
 	// the team's cats into the ship's equip slots, each slot a fresh cat; the in-game panel shows who is aboard
-	public virtual void RefreshSlots()
+	void Deal(bool _spin)
 	{
 		EquipSlot[] slots = (EquipSlot[])FindObjectsOfType(typeof(EquipSlot));
+		List<WeaponType> dealt = new List<WeaponType>();
 		for (int i = 0; i < slots.Length; i++)
 		{
 			if (i < equipedWeapons.Count && equipedWeapons[i] != WeaponType.None)
-				slots[i].SetWeapon(weapons[(int)equipedWeapons[i]]);
+			{
+				dealt.Add(equipedWeapons[_spin ? UnityEngine.Random.Range(0, equipedWeapons.Count) : i]);
+				slots[i].SetWeapon(weapons[(int)dealt[i]]);
+			}
 			else
 				slots[i].Clear();
 		}
 		WeaponSlot[] panel = MenuSystem.Instance().inGameUI.weaponSlots;
 		for (int i = 0; panel != null && i < panel.Length; i++)
-			panel[i].SetWeapon(i < equipedWeapons.Count ? equipedWeapons[i] : WeaponType.None);
+			panel[i].SetWeapon(i < dealt.Count ? dealt[i] : WeaponType.None);
 	}
 
 	public virtual void GameOver()
