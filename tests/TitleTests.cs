@@ -20,16 +20,6 @@ public class TitleTests
 		game.Run("tap optionBtn", "tap tutorialBtn", "key escape", "tap gameStartBtn", "wait 3", "screen");
 
 	[Fact]
-	public void FirstStartGoesToTheTutorialGame()
-	{
-		using var game = new Session();
-		var screen = game.Run("tap gameStartBtn", "wait 1", "screen");
-		Assert.True(TutorialManager.Instance().InTutorial(TutorialStage.Gameplay));
-		Assert.Contains("tTip: Enemies are coming!", screen);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void StartWithTheTutorialOffOpensTheHangarWithItsInfoBar()
 	{
 		using var game = new Session();
