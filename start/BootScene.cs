@@ -38,7 +38,7 @@ public static class BootScene
 	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>
 	{
 		{ "InputManager.weaponCount", 16 }, { "InputManager.equipSlots", 0 }, { "MessageManager.chooseBtns", 3 }, { "MessageManager.tChoose", 3 }, { "OptionPanel.supportedLang", 1 },
-{ "CoinPanel.shopItemBtns", 3 }, { "CoinPanel.textPay", 3 }, { "CoinPanel.textGet", 3 },
+		{ "CoinPanel.shopItemBtns", 3 }, { "CoinPanel.textPay", 3 }, { "CoinPanel.textGet", 3 },
 		{ "FishPanel.shopItemBtns", 5 }, { "ShopPanel.shopItems", 4 }, { "OfferwallManager.adapters", 3 }, { "BagPanel.textItems", 8 }, { "CatsMenu.catBtns", 15 }, { "CatsMenu.catAvatars", 15 }, { "CatsMenu.newFlags", 15 },
 		{ "CatTeamBar.teamSlots", 3 }, { "MissionBoard.textMissions", 4 }, { "MissionBoard.stars", 4 },
 		{ "PresentMenu.presentButtons", 6 }, { "PresentMenu.presentGotButtons", 6 }, { "PresentMenu.presentBlocks", 6 },
@@ -57,7 +57,9 @@ public static class BootScene
 	};
 
 	/// <summary>Field types that hold what the game makes while it runs, never a placeholder.</summary>
-	static readonly string[] RuntimeTypes = { "Entity", "Enemy", "CatController", "WeaponController", "Weapon", "Level", "ShipSkill" };
+	static readonly Type[] RuntimeTypes = { typeof(Entity), typeof(Enemy), typeof(CatController), typeof(WeaponController), typeof(Weapon), typeof(Level), typeof(ShipSkill) };
+
+	static bool IsRuntime(Type type) => RuntimeTypes.Any(r => r.IsAssignableFrom(type));
 
 	static readonly Dictionary<Type, Component> scene = new Dictionary<Type, Component>();
 	static int placed;
@@ -82,20 +84,16 @@ public static class BootScene
 			Add(camera, "CameraController");
 			foreach (var name in Managers) Add(new GameObject(name), name);
 			var menus = new GameObject("MenuSystem");
-			var system = Add(menus, "MenuSystem");
-			if (system != null)
+			var system = (MenuSystem)Add(menus, "MenuSystem");
+			system.fixedTransform = new GameObject("Fixed").transform;
+			system.fixedTransform.parent = menus.transform;
+			foreach (var f in typeof(MenuSystem).GetFields().Where(f => typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == Game))
 			{
-				var fixedMenus = new GameObject("Fixed");
-				fixedMenus.transform.parent = menus.transform;
-				system.GetType().GetField("fixedTransform").SetValue(system, fixedMenus.transform);
-				foreach (var f in system.GetType().GetFields().Where(f => typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == Game))
-				{
-					if (Prefabs.ContainsValue(f.FieldType.Name) || f.GetValue(system) != null) continue;
-					var menu = new GameObject(f.Name);
-					menu.transform.parent = menus.transform;
-					menu.SetActive(false);
-					f.SetValue(system, scene.TryGetValue(f.FieldType, out var same) ? same : Add(menu, f.FieldType.Name));
-				}
+				if (Prefabs.ContainsValue(f.FieldType.Name) || f.GetValue(system) != null) continue;
+				var menu = new GameObject(f.Name);
+				menu.transform.parent = menus.transform;
+				menu.SetActive(false);
+				f.SetValue(system, scene.TryGetValue(f.FieldType, out var same) ? same : Add(menu, f.FieldType.Name));
 			}
 			Link(menus.transform);
 			foreach (var c in scene.Values.Distinct().ToList()) Wire(c, true, 0);
@@ -150,8 +148,7 @@ public static class BootScene
 		// the item shop's row prefab (ItemList.itemObject): a button row whose description label wraps
 		var items = system.itemPanel.itemList = Child<ItemList>(system.itemPanel, "itemList");
 		items.itemObject = Engine.BuildAsset(() => Placeholder("ListItem", typeof(ListItem), null));
-		items.itemObject.tag = "CustomButton"; items.itemObject.layer = 8;
-		items.itemObject.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
+		Tappable(items.itemObject);
 		items.itemObject.GetComponent<ListItem>().tDescription.gameObject.AddComponent<WrapText>();
 		Wire(items, true, 1);
 		Get<PELTARO.AnalyticsManager>().GoogleGAObj = Child<GoogleAnalyticsV3>(Get<PELTARO.AnalyticsManager>(), "GAv3").gameObject;
@@ -227,7 +224,7 @@ public static class BootScene
 				if (type.IsArray)
 				{
 					var element = type.GetElementType();
-					bool art = typeof(UnityEngine.Object).IsAssignableFrom(element) && !RuntimeTypes.Any(r => IsA(element, r));
+					bool art = typeof(UnityEngine.Object).IsAssignableFrom(element) && !IsRuntime(element);
 					if (!ArraySizes.TryGetValue(t.Name + "." + f.Name, out int n)) n = art ? DefaultArraySize : 0;
 					if (value is Array a && a.Length >= n) continue;
 					var array = Array.CreateInstance(element, n);
@@ -238,7 +235,7 @@ public static class BootScene
 				else if (value == null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 					f.SetValue(c, Activator.CreateInstance(type));
 				else if (value == null && type.IsClass && type.Assembly == Game && type.IsDefined(typeof(SerializableAttribute), false)
-					&& !typeof(UnityEngine.Object).IsAssignableFrom(type) && !RuntimeTypes.Any(r => IsA(type, r)) && type.GetConstructor(Type.EmptyTypes) != null)
+					&& !typeof(UnityEngine.Object).IsAssignableFrom(type) && !IsRuntime(type) && type.GetConstructor(Type.EmptyTypes) != null)
 					f.SetValue(c, Activator.CreateInstance(type));
 				else if (value == null || (value is UnityEngine.Object o && o == null))
 				{
@@ -253,7 +250,7 @@ public static class BootScene
 
 	static object Make(Component owner, Type type, string name, bool inScene, int depth)
 	{
-		if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || RuntimeTypes.Any(r => IsA(type, r))) return null;
+		if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || IsRuntime(type)) return null;
 		if (scene.TryGetValue(type, out var known)) return inScene ? known : null;
 		if (type == typeof(AudioClip) || type == typeof(Material) || type == typeof(Texture) || type == typeof(Texture2D))
 		{
@@ -270,11 +267,9 @@ public static class BootScene
 		// a pop-up panel inside a menu is saved hidden; its ShowMenu opens it (a result menu: its ShowResult)
 		if (Hidden(type)) child.SetActive(false);
 		var made = child.AddComponent(type);
-		if (IsA(type, "CustomButton"))
+		if (made is CustomButton)
 		{
-			// As the button prefabs did: a collider tagged "CustomButton" on layer 8, each button at its own place.
-			child.tag = "CustomButton"; child.layer = 8;
-			child.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
+			Tappable(child);
 			child.AddComponent<exSpriteBorder>(); // the button's frame, recoloured by the free-video buttons
 			child.transform.localPosition = new Vector3(200 * (placed % 40), 200 * (placed / 40) + 200, 0);
 			placed++;
@@ -283,11 +278,13 @@ public static class BootScene
 		return made;
 	}
 
-	static bool Hidden(Type type) => IsA(type, "BasePanel") || type.Name == "StoryModeResultMenu" || type.Name == "DailyLevelResultMenu";
-
-	static bool IsA(Type type, string name)
+	/// <summary>As the button prefabs did: a collider tagged "CustomButton" on layer 8, which InputManager's ray-cast takes.</summary>
+	static void Tappable(GameObject button)
 	{
-		for (var t = type; t != null; t = t.BaseType) if (t.Name == name) return true;
-		return false;
+		button.tag = "CustomButton";
+		button.layer = 8;
+		button.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
 	}
+
+	static bool Hidden(Type type) => typeof(BasePanel).IsAssignableFrom(type) || type == typeof(StoryModeResultMenu) || type == typeof(DailyLevelResultMenu);
 }

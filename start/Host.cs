@@ -1,10 +1,8 @@
 // The start's host: the commands of shared/DESIGN.md over the engine stand-in and the boot scene.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public class Host
@@ -83,18 +81,11 @@ public class Host
 	public static string Screen()
 	{
 		var text = new System.Text.StringBuilder();
-		var menuSystem = Type.GetType("MenuSystem, Assembly-CSharp");
-		object system = menuSystem?.GetMethod("Instance")?.Invoke(null, null);
-		var current = system != null ? menuSystem.GetField("curMenu").GetValue(system) as UnityEngine.Object : null;
-		text.AppendLine("menu: " + (current != null ? ((Component)current).name : "none"));
+		var current = MenuSystem.Instance()?.curMenu;
+		text.AppendLine("menu: " + (current != null ? current.name : "none"));
 		foreach (var g in Engine.Live().Where(g => g.activeInHierarchy))
-			foreach (var c in g.GetComponents<Component>())
-			{
-				var p = c.GetType().Name == "exSpriteFont" ? c.GetType().GetProperty("text") ?? null : null;
-				var f = p == null && c.GetType().Name == "exSpriteFont" ? c.GetType().GetField("text") : null;
-				var value = p?.GetValue(c) ?? f?.GetValue(c);
-				if (value != null && value.ToString().Length > 0) text.AppendLine(PathOf(g) + ": " + value);
-			}
+			foreach (var label in g.GetComponents<exSpriteFont>())
+				if (label.text.Length > 0) text.AppendLine(PathOf(g) + ": " + label.text);
 		return text.ToString();
 	}
 }

@@ -130,16 +130,15 @@ public class exSpriteAnimation : ClipPlayer
 	}
 }
 
-/// <summary>Keeps its object at a point of the viewport (0..1 on each axis) of the render camera.</summary>
+/// <summary>Keeps its object at a point of the viewport (0..1 on each axis) of the main camera.</summary>
 public class exViewportPosition : MonoBehaviour
 {
-	public Camera renderCamera;
 	public float x = 0.5f;
 	public float y = 0.5f;
 
 	void Update()
 	{
-		Camera cam = renderCamera != null ? renderCamera : Camera.main;
+		Camera cam = Camera.main;
 		if (cam == null) return;
 		Vector3 p = cam.ScreenToWorldPoint(new Vector3(x * Screen.width, y * Screen.height, 0));
 		transform.position = new Vector3(p.x, p.y, transform.position.z);

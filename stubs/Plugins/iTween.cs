@@ -1,5 +1,5 @@
 // Stand-in for the iTween plugin: MoveTo, ScaleTo and PunchScale as a component on the target that advances with
-// Time.deltaTime each frame (after its delay), eases, loops, and at the end sends oncomplete to oncompletetarget
+// Time.deltaTime each frame (after its delay), eases, and at the end sends oncomplete to oncompletetarget
 // (or its own object) with oncompleteparams, as iTween did. A tween that starts replaces a running one of its kind
 // (or gives way to it when they are the same).
 using System;
@@ -21,8 +21,7 @@ public class iTween : MonoBehaviour
 	public string type;
 	Hashtable args;
 	EaseType easeType;
-	LoopType loopType;
-	bool isLocal, running, reverse, stopped;
+	bool isLocal, running, stopped;
 	float time, delay, percentage;
 	Vector3 from, to;
 
@@ -35,11 +34,8 @@ public class iTween : MonoBehaviour
 	}
 
 	public static void MoveTo(GameObject target, Hashtable args) => Launch(target, "move", args, EaseType.easeOutExpo);
-	public static void MoveTo(GameObject target, Vector3 position, float time) => MoveTo(target, Hash("position", position, "time", time));
 	public static void ScaleTo(GameObject target, Hashtable args) => Launch(target, "scale", args, EaseType.easeOutExpo);
-	public static void ScaleTo(GameObject target, Vector3 scale, float time) => ScaleTo(target, Hash("scale", scale, "time", time));
-	public static void PunchScale(GameObject target, Vector3 amount, float time) => PunchScale(target, Hash("amount", amount, "time", time));
-	public static void PunchScale(GameObject target, Hashtable args) => Launch(target, "punchscale", args, EaseType.punch);
+	public static void PunchScale(GameObject target, Vector3 amount, float time) => Launch(target, "punchscale", Hash("amount", amount, "time", time), EaseType.punch);
 
 	/// <summary>Stops and removes every tween on the object.</summary>
 	public static void Stop(GameObject target)
@@ -58,7 +54,6 @@ public class iTween : MonoBehaviour
 		tween.delay = args.ContainsKey("delay") ? Convert.ToSingle(args["delay"]) : 0;
 		tween.isLocal = args.ContainsKey("islocal") && Convert.ToBoolean(args["islocal"]);
 		tween.easeType = args["easetype"] is EaseType et ? et : args["easetype"] is string s && Enum.TryParse(s, out EaseType parsed) ? parsed : defaultEase;
-		tween.loopType = args["looptype"] is LoopType lt ? lt : args["looptype"] is string l && Enum.TryParse(l, out LoopType lp) ? lp : LoopType.none;
 	}
 
 	static bool Same(Hashtable a, Hashtable b)
@@ -85,14 +80,9 @@ public class iTween : MonoBehaviour
 			if (stopped) return;
 		}
 		percentage += time > 0 ? Time.deltaTime / time : 1;
-		if (percentage < 1) { Apply(reverse ? 1 - percentage : percentage); return; }
-		Apply(reverse ? 0 : 1);
-		if (loopType == LoopType.none) Dispose();
-		else
-		{
-			percentage = 0;
-			if (loopType == LoopType.pingPong) reverse = !reverse;
-		}
+		if (percentage < 1) { Apply(percentage); return; }
+		Apply(1);
+		Dispose();
 		Complete();
 	}
 
@@ -127,7 +117,6 @@ public class iTween : MonoBehaviour
 	{
 		Vector3 end = start;
 		if (args[whole] is Vector3 v) end = v;
-		else if (args[whole] is Transform t) end = whole == "scale" ? t.localScale : isLocal ? t.localPosition : t.position;
 		if (args.ContainsKey("x")) end.x = Convert.ToSingle(args["x"]);
 		if (args.ContainsKey("y")) end.y = Convert.ToSingle(args["y"]);
 		if (args.ContainsKey("z")) end.z = Convert.ToSingle(args["z"]);
@@ -162,9 +151,7 @@ public class iTween : MonoBehaviour
 		string name = ease.ToString();
 		int power = name.EndsWith("Quad") ? 2 : name.EndsWith("Cubic") ? 3 : name.EndsWith("Quart") ? 4 : name.EndsWith("Quint") ? 5 : 0;
 		Func<float, float> curveIn = power > 0 ? x => Mathf.Pow(x, power)
-			: name.EndsWith("Sine") ? x => 1 - Mathf.Cos(x * Mathf.PI / 2)
 			: name.EndsWith("Expo") ? x => x <= 0 ? 0 : Mathf.Pow(2, 10 * (x - 1))
-			: name.EndsWith("Back") ? x => x * x * (2.70158f * x - 1.70158f)
 			: (Func<float, float>)null;
 		if (curveIn != null)
 		{

@@ -14,14 +14,9 @@ public static class AdColony
 	public static AdAvailabilityChangeDelegate OnAdAvailabilityChange;
 
 	static readonly HashSet<string> filled = new HashSet<string>();
-	public static string appVersion, appId;
-	/// <summary>The zones whose videos were shown, in order.</summary>
-	public static readonly List<string> VideosShown = new List<string>();
 
 	public static void Configure(string app_version, string app_id, params string[] zone_ids)
 	{
-		appVersion = app_version;
-		appId = app_id;
 		foreach (var zone in zone_ids) Fill(zone);
 	}
 
@@ -39,7 +34,6 @@ public static class AdColony
 	public static bool ShowVideoAd(string zone_id)
 	{
 		if (!filled.Remove(zone_id)) return false;
-		VideosShown.Add(zone_id);
 		SDKAnswers.Later(() =>
 		{
 			OnAdAvailabilityChange?.Invoke(false, zone_id);

@@ -26,17 +26,12 @@ public static class ChartboostAndroid
 {
 	static readonly HashSet<string> moreApps = new HashSet<string>();
 	static readonly HashSet<string> videos = new HashSet<string>();
-	public static string appId;
-	public static bool impressionsUseActivities;
-	/// <summary>The locations where More Apps and rewarded videos were shown, in order.</summary>
+	/// <summary>The locations where More Apps was shown, in order.</summary>
 	public static readonly List<string> MoreAppsShown = new List<string>();
-	public static readonly List<string> RewardedVideosShown = new List<string>();
-	/// <summary>The reward set for rewarded videos on the Chartboost dashboard.</summary>
-	public static int rewardedVideoReward = 1;
 
-	public static void init(string appId, string appSignature, bool shouldRequestInterstitialsInFirstSession) => ChartboostAndroid.appId = appId;
+	public static void init(string appId, string appSignature, bool shouldRequestInterstitialsInFirstSession) { }
 
-	public static void setImpressionsUseActivities(bool useActivities) => impressionsUseActivities = useActivities;
+	public static void setImpressionsUseActivities(bool useActivities) { }
 
 	public static void cacheMoreApps(string location)
 	{
@@ -67,10 +62,9 @@ public static class ChartboostAndroid
 			SDKAnswers.Later(() => ChartboostAndroidManager.FailToLoadRewardedVideo(location, "No cached rewarded video"));
 			return;
 		}
-		RewardedVideosShown.Add(location);
 		SDKAnswers.Later(() =>
 		{
-			ChartboostAndroidManager.CompleteRewardedVideo(rewardedVideoReward);
+			ChartboostAndroidManager.CompleteRewardedVideo(1);
 			ChartboostAndroidManager.FinishRewardedVideo(location, "close");
 		});
 	}

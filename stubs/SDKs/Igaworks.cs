@@ -18,9 +18,8 @@ public static class IgaworksUnityPluginAOS
 	/// <summary>Pending reward items: campaign key, campaign name, quantity, cv, reward key.</summary>
 	static readonly List<string[]> pending = new List<string[]>();
 	static int nextReward;
-	public static bool pluginInitialized;
 
-	public static void InitPlugin() => pluginInitialized = true;
+	public static void InitPlugin() { }
 
 	/// <summary>For tests only: the user completes an offerwall campaign worth this quantity.</summary>
 	public static void TestAddPendingReward(int quantity)
@@ -31,14 +30,11 @@ public static class IgaworksUnityPluginAOS
 
 	public static class Common
 	{
-		public static bool started, inSession, clientRewardListener;
-		public static string userId;
-
-		public static void startApplication() => started = true;
-		public static void setClientRewardEventListener() => clientRewardListener = true;
-		public static void startSession() => inSession = true;
-		public static void endSession() => inSession = false;
-		public static void setUserId(string id) => userId = id;
+		public static void startApplication() { }
+		public static void setClientRewardEventListener() { }
+		public static void startSession() { }
+		public static void endSession() { }
+		public static void setUserId(string id) { }
 
 		public static void getClientPendingRewardItems()
 		{
@@ -58,15 +54,8 @@ public static class IgaworksUnityPluginAOS
 
 	public static class Adpopcorn
 	{
-		public static bool offerwallListener;
-		public static int offerwallsOpened;
+		public static void setAdpopcornOfferwallEventListener() { }
 
-		public static void setAdpopcornOfferwallEventListener() => offerwallListener = true;
-
-		public static void openOfferwall()
-		{
-			offerwallsOpened++;
-			SDKAnswers.Later(() => OnClosedOfferwallPage?.Invoke());
-		}
+		public static void openOfferwall() => SDKAnswers.Later(() => OnClosedOfferwallPage?.Invoke());
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Google Play games services (the GooglePlayGames plugin's PlayGamesPlatform): signing in answers on a
-// later frame (it fails without network) and the signed-in state is kept; the leaderboard and achievement screens
-// are recorded as shown. No network is used.
+// later frame (it fails without network) and the signed-in state is kept; the leaderboard screen
+// is recorded as shown. No network is used.
 using System;
 using UnityEngine;
 
@@ -11,7 +11,7 @@ namespace GooglePlayGames
 		public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
 
 		bool authenticated;
-		public int leaderboardUIShown, achievementsUIShown;
+		public int leaderboardUIShown;
 
 		public void Authenticate(Action<bool> callback)
 		{
@@ -28,6 +28,6 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI() { if (authenticated) leaderboardUIShown++; }
 
-		public void ShowAchievementsUI() { if (authenticated) achievementsUIShown++; }
+		public void ShowAchievementsUI() { }
 	}
 }

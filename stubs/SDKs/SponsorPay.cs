@@ -24,22 +24,16 @@ namespace SponsorPay
 	public class SponsorPayPlugin
 	{
 		static double unclaimedCoins;
-		public string appId, userId;
-		public bool loggingEnabled;
-		public int offerWallsLaunched;
+		string appId;
 
 		public event NativeExceptionHandler OnNativeExceptionReceived;
 		public event OfferWallResultHandler OnOfferWallResultReceived;
 		public event SuccessfulCurrencyResponseReceivedHandler OnSuccessfulCurrencyRequestReceived;
 		public event ErrorHandler OnDeltaOfCoinsRequestFailed;
 
-		public void Start(string appId, string userId, string securityToken)
-		{
-			this.appId = appId;
-			this.userId = userId;
-		}
+		public void Start(string appId, string userId, string securityToken) => this.appId = appId;
 
-		public void EnableLogging(bool shouldEnableLogging) => loggingEnabled = shouldEnableLogging;
+		public void EnableLogging(bool shouldEnableLogging) { }
 
 		public void RequestNewCoins()
 		{
@@ -52,11 +46,7 @@ namespace SponsorPay
 			});
 		}
 
-		public void LaunchOfferWall(string currencyName)
-		{
-			offerWallsLaunched++;
-			SDKAnswers.Later(() => OnOfferWallResultReceived?.Invoke("CLOSE_FINISHED"));
-		}
+		public void LaunchOfferWall(string currencyName) => SDKAnswers.Later(() => OnOfferWallResultReceived?.Invoke("CLOSE_FINISHED"));
 
 		/// <summary>For tests only: the user earns coins on the offerwall.</summary>
 		public static void TestEarnCoins(double coins) => unclaimedCoins += coins;

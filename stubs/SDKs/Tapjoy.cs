@@ -27,14 +27,10 @@ public static class TapjoyPlugin
 	public static event Action showOffersFailed;
 
 	static int tapPoints;
-	public static string appId;
-	public static bool connected, paused;
-	public static int offerwallsShown, earnedCurrencyAlerts;
 
 	public static void RequestTapjoyConnect(string appId, string secretKey, Dictionary<string, object> flags)
 	{
-		TapjoyPlugin.appId = appId;
-		SDKAnswers.Later(() => { connected = true; connectCallSucceeded?.Invoke(); });
+		SDKAnswers.Later(() => connectCallSucceeded?.Invoke());
 	}
 
 	public static void GetTapPoints() => SDKAnswers.Later(() => getTapPointsSucceeded?.Invoke(tapPoints));
@@ -53,7 +49,6 @@ public static class TapjoyPlugin
 
 	public static void ShowOffers()
 	{
-		offerwallsShown++;
 		SDKAnswers.Later(() =>
 		{
 			viewOpened?.Invoke(TapjoyViewType.OFFERWALL);
@@ -61,11 +56,11 @@ public static class TapjoyPlugin
 		});
 	}
 
-	public static void AppPause() => paused = true;
+	public static void AppPause() { }
 
-	public static void AppResume() => paused = false;
+	public static void AppResume() { }
 
-	public static void ShowDefaultEarnedCurrencyAlert() => earnedCurrencyAlerts++;
+	public static void ShowDefaultEarnedCurrencyAlert() { }
 
 	/// <summary>For tests only: the user earns tap points on the offerwall.</summary>
 	public static void TestEarnTapPoints(int points) => tapPoints += points;

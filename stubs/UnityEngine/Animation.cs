@@ -77,6 +77,5 @@ namespace UnityEngine
 		void Start() { if (playAutomatically) Play(); }
 		public bool Play() => Play(clip);
 		public bool Play(string name) { StartClip(name); return name != null; }
-		public void CrossFade(string name) => StartClip(name);
 	}
 }

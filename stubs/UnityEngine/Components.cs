@@ -11,7 +11,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-		public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
 	}
 
 	public class BoxCollider : Collider
@@ -43,17 +42,10 @@ namespace UnityEngine
 		}
 	}
 
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity;
-		public bool isKinematic;
-	}
-
 	public struct Ray
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float d) => origin + direction * d;
 	}
 
 	public struct RaycastHit
@@ -75,10 +67,7 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking along +z: a screen point maps to the world around the camera's position.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 320;
-		public float depth;
-		public int cullingMask = -1;
 		public Color backgroundColor;
 		public static Camera main => Engine.Live().Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 		float UnitsPerPixel => 2 * orthographicSize / Screen.height;
@@ -117,11 +106,9 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material materialField;
 		public Material material { get => materialField ??= new Material(); set => materialField = value; }
-		public Material sharedMaterial { get => material; set => material = value; }
 		/// <summary>Where the host set no size, a renderer spans a unit square at its object.</summary>
 		public Vector3 size = Vector3.one;
 		public Bounds bounds => new Bounds(transform.position, Vector3.Scale(size, transform.lossyScale));
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
 	}
 	public class MeshRenderer : Renderer { }
 
@@ -134,39 +121,26 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public float pitch = 1;
-		public bool loop, mute, playOnAwake;
-		public bool isPlaying { get; private set; }
 		public AudioClip lastPlayed { get; private set; }
-		public void Play() { isPlaying = clip != null; lastPlayed = clip; }
-		public void Stop() => isPlaying = false;
-		public void Pause() => isPlaying = false;
-		public void PlayOneShot(AudioClip c) => lastPlayed = c;
+		public void Play() => lastPlayed = clip;
 		public void PlayOneShot(AudioClip c, float volumeScale) => lastPlayed = c;
 	}
 
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool loop;
 		public bool enableEmission = true;
-		public float startSpeed, startSize, startLifetime, emissionRate;
-		public Color startColor;
-		public int particleCount { get; private set; }
+		/// <summary>Particles are not simulated: none outlives its emission.</summary>
+		public int particleCount => 0;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Clear() { particleCount = 0; }
-		public void Emit(int count) { particleCount += count; }
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public bool emit;
 		public bool enabled = true;
-		public float minSize, maxSize, minEnergy, maxEnergy, minEmission, maxEmission;
 		public int particleCount { get; private set; }
 		public void Emit() { particleCount++; }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		static readonly List<GameObject> all = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<(MonoBehaviour owner, string name, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+		static readonly List<(MonoBehaviour owner, string name, float at)> invokes = new List<(MonoBehaviour, string, float)>();
 		static readonly List<(Object obj, float at)> doomed = new List<(Object, float)>();
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -237,9 +237,8 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		internal static void Invoke(MonoBehaviour owner, string name, float delay, float repeat) => invokes.Add((owner, name, Time.time + delay, repeat));
-		internal static void CancelInvoke(MonoBehaviour owner, string name) => invokes.RemoveAll(i => i.owner == owner && (name == null || i.name == name));
-		internal static bool IsInvoking(MonoBehaviour owner, string name) => invokes.Any(i => i.owner == owner && (name == null || i.name == name));
+		internal static void Invoke(MonoBehaviour owner, string name, float delay) => invokes.Add((owner, name, Time.time + delay));
+		internal static void CancelInvoke(MonoBehaviour owner, string name) => invokes.RemoveAll(i => i.owner == owner && i.name == name);
 		static void RunInvokes()
 		{
 			foreach (var i in invokes.ToList())
@@ -248,7 +247,6 @@ namespace UnityEngine
 				if (i.owner.destroyed) { invokes.Remove(i); continue; }
 				if (i.at > Time.time) continue;
 				invokes.Remove(i);
-				if (i.repeat >= 0) invokes.Add((i.owner, i.name, Time.time + Math.Max(i.repeat, 1e-4f), i.repeat));
 				Message(i.owner, i.name);
 			}
 		}

@@ -16,8 +16,6 @@ namespace UnityEngine
 		string objName;
 
 		public virtual string name { get => objName ?? ""; set => objName = value; }
-		public int GetInstanceID() => id;
-		public HideFlags hideFlags { get; set; }
 
 		static bool IsNull(Object o) => (object)o == null || o.destroyed;
 		public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -46,9 +44,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
 	}
 
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public sealed class GameObject : Object
 	{
@@ -104,7 +100,6 @@ namespace UnityEngine
 		public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
 		public Component GetComponentInChildren(Type type) => GetComponentsInChildren(type, false).FirstOrDefault();
-		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
 		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
@@ -115,16 +110,10 @@ namespace UnityEngine
 			return (Component[])array;
 		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		public Component GetComponentInParent(Type type)
-		{
-			for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent(type); if (c != null) return c; }
-			return null;
-		}
 		public bool CompareTag(string t) => tag == t;
 
 		public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -133,8 +122,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver! (" + name + ")");
 		}
-		public void BroadcastMessage(string method) => BroadcastMessage(method, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string method, object value) => BroadcastMessage(method, value, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string method, object value, SendMessageOptions options)
 		{
 			Engine.Walk(transform, t => { if (t.gameObject.activeInHierarchy) t.gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver); });
@@ -145,14 +132,9 @@ namespace UnityEngine
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Animation animation => GetComponent<Animation>();
 		public Camera camera => GetComponent<Camera>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
-		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
 
 		public static GameObject Find(string path) => Engine.FindByPath(path);
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-		public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
 	}
 
 	public class Component : Object
@@ -166,28 +148,18 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
 		public T GetComponent<T>() => gameObjectField.GetComponent<T>();
 		public Component GetComponent(string type) => gameObjectField.GetComponent(type);
-		public Component[] GetComponents(Type type) => gameObjectField.GetComponents(type);
 		public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
 		public Component GetComponentInChildren(Type type) => gameObjectField.GetComponentInChildren(type);
-		public T GetComponentInChildren<T>() => gameObjectField.GetComponentInChildren<T>();
 		public Component[] GetComponentsInChildren(Type type) => gameObjectField.GetComponentsInChildren(type);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) => gameObjectField.GetComponentsInChildren(type, includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
-		public Component GetComponentInParent(Type type) => gameObjectField.GetComponentInParent(type);
 		public void SendMessage(string method) => gameObjectField.SendMessage(method);
 		public void SendMessage(string method, object value) => gameObjectField.SendMessage(method, value);
-		public void SendMessage(string method, object value, SendMessageOptions options) => gameObjectField.SendMessage(method, value, options);
-		public void SendMessage(string method, SendMessageOptions options) => gameObjectField.SendMessage(method, options);
-		public void BroadcastMessage(string method) => gameObjectField.BroadcastMessage(method);
-		public void BroadcastMessage(string method, object value) => gameObjectField.BroadcastMessage(method, value);
 		public void BroadcastMessage(string method, object value, SendMessageOptions options) => gameObjectField.BroadcastMessage(method, value, options);
 		public Renderer renderer => gameObjectField.renderer;
 		public Collider collider => gameObjectField.collider;
 		public AudioSource audio => gameObjectField.audio;
 		public Animation animation => gameObjectField.animation;
 		public Camera camera => gameObjectField.camera;
-		public ParticleSystem particleSystem => gameObjectField.particleSystem;
-		public ParticleEmitter particleEmitter => gameObjectField.particleEmitter;
 	}
 
 	public class Transform : Component, IEnumerable
@@ -203,7 +175,6 @@ namespace UnityEngine
 			get => parentField;
 			set => SetParent(value, true);
 		}
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentField) return;
@@ -215,8 +186,6 @@ namespace UnityEngine
 			if (worldPositionStays) { position = pos; rotation = rot; }
 			Engine.ActiveChanged(gameObject, before);
 		}
-		public Transform root => parentField == null ? this : parentField.root;
-		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 		public Transform Find(string path)
@@ -229,9 +198,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) => Find(path);
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
 
 		public Vector3 position
 		{
@@ -244,34 +210,15 @@ namespace UnityEngine
 			set => localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
-		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x != 0 ? l.x / s.x : 0, s.y != 0 ? l.y / s.y : 0, s.z != 0 ? l.z / s.z : 0);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public void Translate(Vector3 d) => localPosition += localRotation * d;
-		public void Translate(Vector3 d, Space space) { if (space == Space.World) position += d; else Translate(d); }
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-		public void Rotate(Vector3 e) => localRotation = localRotation * Quaternion.Euler(e);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void LookAt(Transform t) => LookAt(t.position);
-		public void LookAt(Vector3 p)
-		{
-			Vector3 f = (p - position).normalized;
-			if (f == Vector3.zero) return;
-			float yaw = Mathf.Atan2(f.x, f.z) * Mathf.Rad2Deg, pitch = -(float)Math.Asin(f.y) * Mathf.Rad2Deg;
-			rotation = Quaternion.Euler(pitch, yaw, 0);
-		}
 	}
-
-	public enum Space { World, Self }
 
 	public class Behaviour : Component
 	{
@@ -282,7 +229,6 @@ namespace UnityEngine
 			set { if (enabledField == value) return; enabledField = value; Engine.EnabledChanged(this); }
 		}
 		internal void EnabledRaw(bool value) => enabledField = value;
-		public bool isActiveAndEnabled => enabledField && gameObject.activeInHierarchy;
 	}
 
 	public class YieldInstruction { }
@@ -292,7 +238,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -308,7 +253,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, enableSent;
-		public bool useGUILayout { get; set; }
 		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
@@ -322,23 +266,12 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 
-		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Engine.CancelInvoke(this, null);
+		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
 		public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-		public bool IsInvoking() => Engine.IsInvoking(this, null);
 	}
 
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string s) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string s) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string s) { } }
 }

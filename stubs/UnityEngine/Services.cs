@@ -14,15 +14,14 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		internal static void Advance(float dt)
 		{
 			frameCount++;
 			unscaledDeltaTime = dt; deltaTime = dt * timeScale;
-			time += deltaTime; realtimeSinceStartup += dt;
+			time += deltaTime;
 		}
-		internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; frameCount = 0; }
+		internal static void Reset() { timeScale = 1; fixedDeltaTime = 0.02f; deltaTime = unscaledDeltaTime = time = 0; frameCount = 0; }
 	}
 
 	public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
@@ -62,10 +61,8 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		/// <summary>The host switches the network off and on with the setter (the device's state).</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isEditor => false;
 		public static bool isQuitting { get; private set; }
-		public static readonly List<string> OpenedURLs = new List<string>();
-		public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL " + url); }
+		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 		public static void Quit() { isQuitting = true; PlayerPrefs.Save(); }
 		internal static void ResetQuit() => isQuitting = false;
 	}
@@ -100,7 +97,6 @@ namespace UnityEngine
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
 	}
 
 	/// <summary>Resources.Load answers what the host registered under a path: an asset, or a builder called on the first Load.</summary>
@@ -140,9 +136,7 @@ namespace UnityEngine
 	{
 		/// <summary>Debug.Log lines go to standard error when the environment variable UNITY_LOG is set.</summary>
 		public static bool Verbose = Environment.GetEnvironmentVariable("UNITY_LOG") != null;
-		public static bool isDebugBuild => true;
 		public static void Log(object message) { if (Verbose) Console.Error.WriteLine(message); }
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Log("Warning: " + message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 		public static void LogException(Exception e)
@@ -174,15 +168,13 @@ namespace UnityEngine
 		public static bool hideInput { get; set; }
 		public string text;
 		public bool active;
-		public bool done;
-		public bool wasCanceled;
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type = TouchScreenKeyboardType.Default, bool autocorrection = true,
 			bool multiline = false, bool secure = false, bool alert = false, string placeholder = "")
 			=> current = new TouchScreenKeyboard { text = text, active = true };
 		public static void Type(string text)
 		{
 			if (current == null) return;
-			current.text = text; current.done = true; current.active = false;
+			current.text = text; current.active = false;
 		}
 	}
 

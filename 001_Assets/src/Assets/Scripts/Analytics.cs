@@ -5,14 +5,13 @@ using PELTARO;
 
 namespace Stats
 {
-	// The game's analytics: every event is recorded (events, newest last) and handed on to the PELTARO
-	// AnalyticsManager when the scene has one; the ad switches (adsOn, the banner) are kept here.
+	// The game's analytics: every event is handed on to the PELTARO AnalyticsManager when the scene has one (and
+	// logged while DEBUG); the ad switches (adsOn, the banner) are kept here.
 	public static class Analytics
 	{
 		public static bool DEBUG;
 		public static bool adsOn = true;
 		public static bool adBannerShown;
-		public static readonly List<string> events = new List<string>();
 
 		public static void LogEvent(string _event)
 		{
@@ -30,12 +29,13 @@ namespace Stats
 
 		public static void LogEvent(string _event, Dictionary<string, object> _params)
 		{
-			string line = _event;
-			foreach (KeyValuePair<string, object> p in _params)
-				line += string.Format(CultureInfo.InvariantCulture, " {0}={1}", p.Key, p.Value);
-			events.Add(line);
 			if (DEBUG)
+			{
+				string line = _event;
+				foreach (KeyValuePair<string, object> p in _params)
+					line += string.Format(CultureInfo.InvariantCulture, " {0}={1}", p.Key, p.Value);
 				UnityEngine.Debug.Log("[Analytics] " + line);
+			}
 			AnalyticsManager manager = AnalyticsManager.instance;
 			if (manager == null)
 				return;

@@ -8,8 +8,8 @@ public class ArmorController : ShipSkill
   	public override void Awake ()
 	{
 		base.Awake ();
-		openFunc = (System.Action)Open;
-		rebornFunc = (System.Action)Reborn;
+		openFunc = Open;
+		rebornFunc = Reborn;
 		this.itemName = "ITEM_3";
 	}
 

@@ -100,11 +100,9 @@ public class BasePanel : MonoBehaviour
 		}
 	}
 
-	// the texts of the panel, wrapped again (subclasses refresh their contents)
+	// the panels that show changing contents (StaminaPanel, FishPanel) refresh them here
 	public virtual void RefreshMenu()
 	{
-		foreach (WrapText w in GetComponentsInChildren<WrapText>(true))
-			w.Wrap();
 	}
 
 	public virtual void ChangedLanguage(LanguageCode _code)

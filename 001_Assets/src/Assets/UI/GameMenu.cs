@@ -91,10 +91,9 @@ public class GameMenu : MonoBehaviour {
 			last.navigate.SetActive(false);
 	}
 	
+	// Language sends it to every menu; the menus that show texts of their own (TitleMenu) override it
 	public virtual void ChangedLanguage(LanguageCode _code)
 	{
-		foreach(WrapText w in GetComponentsInChildren<WrapText>(true))
-			w.Wrap();
 	}
 		
 	void Sliding(){

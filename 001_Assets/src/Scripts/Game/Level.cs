@@ -13,7 +13,6 @@ public class Level {
 	public float expFactor = 1;
 	public DayTime dayTime;
 	public int background;
-	public int enemyLevel;			// the level of the enemies: EnemyConfig's grow values times it
 	public string shipInfo = string.Empty;		// JSON {"ship id": level} the level assigns, empty: the player's ship
 	public string catInfo = string.Empty;		// JSON {"WeaponType": level} the level assigns, empty: the player's team
 	public MissionDetail[] missionList = new MissionDetail[0];	// story: [0] finish the level, [1..2] the other stars

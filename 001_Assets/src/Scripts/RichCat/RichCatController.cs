@@ -51,7 +51,7 @@ public class RichCatController : WeaponController {
 		}
 	}
 	
-	public override void SetLevel (int _level) {
+	public virtual void SetLevel (int _level) {
 		cat.level = _level;
 		LevelUp();
 	}
@@ -138,7 +138,7 @@ public class RichCatController : WeaponController {
 	public override float GetSpeed () {
 		return 1.0f / shootInterval;
 	}
-	public override int GetShootCount (int _level) {
+	public virtual int GetShootCount (int _level) {
 		if (cat.level > 2) {
 			if (cat.level >= 7) return 10;
 			return 6; 
@@ -159,7 +159,7 @@ public class RichCatController : WeaponController {
 			guardHead.SetFrame("Cat16_Guard", 2);
 		}
 	}
-	public override void RankUp () {
+	public virtual void RankUp () {
 	}
 	
 	//-----

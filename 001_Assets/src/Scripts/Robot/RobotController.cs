@@ -57,7 +57,7 @@ public class RobotController : WeaponController {
 	}
 	
 	//-----
-	public override void SetLevel (int _level) {
+	public virtual void SetLevel (int _level) {
 		cat.level = _level;
 		LevelUp();
 	}
@@ -174,7 +174,7 @@ public class RobotController : WeaponController {
 	public override float GetSpeed () {
 		return 1.0f / baseInterval;
 	}
-	public override int GetRange () {
+	public virtual int GetRange () {
 		return (int)(this.GetComponent(typeof(SphereCollider)) as SphereCollider).radius;
 	}
 	public float baseDamage = 100;
@@ -192,7 +192,7 @@ public class RobotController : WeaponController {
 	
 	//-----
 	//-----
-	public override void RankUp () {
+	public virtual void RankUp () {
 		
 	}
 	

@@ -30,7 +30,7 @@ public class HealthController : ShipSkill {
 		gameObject.SetActive(true);
 	}
 
-	public override void LevelUp () {
+	public virtual void LevelUp () {
 		interval = baseInterval;
 		HPAdd = baseHPadd;
 	}

@@ -26,7 +26,7 @@ public class SlotController : ShipSkill {
 		gameObject.SetActive(true);
 	}
 
-	public override void LevelUp () {
+	public virtual void LevelUp () {
 		interval = baseInterval;
 	}
 }

@@ -152,12 +152,6 @@ public class ShipSkill : MonoBehaviour
 			((Boo.Lang.ICallable)Boo.Lang.Runtime.RuntimeServices.Coerce(levelUpFunc, typeof(Boo.Lang.ICallable))).Call(new object[0]);
 	}
 	
-	// apply the current level again
-	public virtual void LevelUp ()
-	{
-		LevelUp(level);
-	}
-	
 	public virtual void Reborn ()
 	{
 		gameObject.SetActive(true);

@@ -30,12 +30,10 @@ public class GunCatController : WeaponController {
 	}
 
 	public override void PowerUp () {
-		base.PowerUp();
 		intervalFactor = 0.5f;
 	}
 
 	public override void PowerDown () {
-		base.PowerDown();
 		intervalFactor = 1;
 	}
 

@@ -57,33 +57,21 @@ public class DailyRewardManager : MonoBehaviour
 	public virtual void GiveReward(CReward _reward, int _day)
 	{
 		Database db = Database.Instance();
-		string name = _reward.type.ToString();
+		string key = null;
 		switch (_reward.type)
 		{
-			case ERewardType.Coins:
-				db.AddCoins(_reward.amount);
-				name = Language.Get("coins", "Menu");
-				break;
-			case ERewardType.Fish:
-				db.AddFish(_reward.amount);
-				name = Language.Get("fish", "Menu");
-				break;
-			case ERewardType.Stamina:
-				db.AddStamina(_reward.amount);
-				name = Language.Get("cookies", "Menu");
-				break;
-			case ERewardType.Exp:
-				db.AddLevelExp(_reward.amount);
-				name = Language.Get("EXP", "Menu");
-				break;
+			case ERewardType.Coins: db.AddCoins(_reward.amount); key = "coins"; break;
+			case ERewardType.Fish: db.AddFish(_reward.amount); key = "fish"; break;
+			case ERewardType.Stamina: db.AddStamina(_reward.amount); key = "cookies"; break;
+			case ERewardType.Exp: db.AddLevelExp(_reward.amount); key = "EXP"; break;
 			case ERewardType.Item:
 				ItemData itemData = db.GetItemData(_reward.itemID);
 				if (itemData == null)
 					return;
 				ItemManager.Instance().AddItemToBag(itemData.item, _reward.amount);
-				name = Language.Get(_reward.itemID, "Item");
 				break;
 		}
+		string name = key != null ? Language.Get(key, "Menu") : Language.Get(_reward.itemID, "Item");
 		MenuSystem ms = MenuSystem.Instance();
 		ms.dailyRewardPanel.ShowMenu();
 		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"),

@@ -100,11 +100,6 @@ public class MessageManager : MonoBehaviour
 			Display();
 	}
 
-	public virtual bool IsShowing()
-	{
-		return cur != null;
-	}
-
 	void Add(MessageBoxType _type, string _title, string _text, object[] _funcs, params string[] _labels)
 	{
 		last = new Message { type = _type, title = _title, text = _text, funcs = _funcs, labels = _labels };

@@ -204,13 +204,7 @@ public class MissionManager : MonoBehaviour {
 	}
 
 	public virtual void ReportNewCat() {
-		WeaponManager wm = WeaponManager.Instance();
-		int num = 0;
-		for (int i = 0; i < wm.weapons.Length; i++) {
-			if (wm.weapons[i].itemState == ItemState.Bought)
-				num++;
-		}
-		ReportReach(EMissionType.NewCat, num);
+		ReportReach(EMissionType.NewCat, WeaponManager.Instance().GetCatCount());
 	}
 
 	public virtual void ReportCatsLevel() {

@@ -14,9 +14,7 @@ public class ScoreManager : MonoBehaviour
 	public int distance;
 
 	public int chain;
-	public int maxChain;
 	public int combo;
-	public int maxCombo;
 	public int comboCount;
 
 	public float healing;
@@ -48,9 +46,7 @@ public class ScoreManager : MonoBehaviour
 		flyTime = 0;
 		distance = 0;
 		chain = 0;
-		maxChain = 0;
 		combo = 0;
-		maxCombo = 0;
 		comboCount = 0;
 		healing = 0;
 		hurt = 0;
@@ -139,8 +135,6 @@ public class ScoreManager : MonoBehaviour
 	public virtual void AddChain ()
 	{
 		chain++;
-		if (chain > maxChain)
-			maxChain = chain;
 	}
 
 	public virtual void ResetChain ()
@@ -151,8 +145,6 @@ public class ScoreManager : MonoBehaviour
 	public virtual void AddCombo ()
 	{
 		combo++;
-		if (combo > maxCombo)
-			maxCombo = combo;
 		MissionManager.Instance().ReportCombo(combo);
 	}
 

@@ -2,11 +2,10 @@ using UnityEngine;
 using System;
 
 // One cat of the player (WeaponManager.weapons, indexed by WeaponType): owned or not, level, mood and its config
-// (price, level-up costs, damage), read from the cat config by LoadConfig.
+// (level-up costs, damage), read from the cat config by LoadConfig.
 [Serializable]
 public class Weapon
 {
-	public string name;
 	public WeaponType type;
 	public int level;
 	public ItemState itemState = ItemState.Locked;
@@ -14,9 +13,6 @@ public class Weapon
 	public int mood;
 	public int moodPoint;
 	public int useTimes;
-	public int coins;
-	public int fish;
-	public int requireLevel;
 	public LevelupCost[] levelupCost = new LevelupCost[0];
 	public float damage;
 	public float levelDamage;
@@ -30,15 +26,10 @@ public class Weapon
 	public Weapon(WeaponType _type)
 	{
 		type = _type;
-		name = _type.ToString();
 	}
 
 	public virtual void LoadConfig(CatConfigData _cfg)
 	{
-		name = _cfg.name;
-		coins = _cfg.coins;
-		fish = _cfg.fish;
-		requireLevel = _cfg.requireLevel;
 		levelupCost = _cfg.levelupCost;
 		damage = _cfg.damage;
 		levelDamage = _cfg.levelDamage;

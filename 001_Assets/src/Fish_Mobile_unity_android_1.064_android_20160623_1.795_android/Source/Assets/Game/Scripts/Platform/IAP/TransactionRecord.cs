@@ -12,7 +12,6 @@ public class TransactionRecord
 	public int fish;
 	public string price;
 	public int requestCount;
-	public DateTime time;
 
 	public TransactionRecord()
 	{
@@ -23,7 +22,6 @@ public class TransactionRecord
 		detail = _detail;
 		price = _price;
 		dealID = ShopManager.Instance().GetRandomID();
-		time = DateTime.Now;
 		Hashtable product = _detail.GetProduct();
 		if (product != null && product.ContainsKey("fish"))
 			fish = Convert.ToInt32(product["fish"]);
