@@ -39,7 +39,7 @@ public static class BootScene
 	{
 		{ "InputManager.weaponCount", 16 }, { "InputManager.equipSlots", 0 }, { "MessageManager.chooseBtns", 3 }, { "MessageManager.tChoose", 3 }, { "OptionPanel.supportedLang", 1 },
 		{ "CoinPanel.shopItemBtns", 3 }, { "CoinPanel.textPay", 3 }, { "CoinPanel.textGet", 3 },
-		{ "FishPanel.shopItemBtns", 5 }, { "ShopPanel.shopItems", 4 }, { "OfferwallManager.adapters", 3 }, { "BagPanel.textItems", 8 }, { "CatsMenu.catBtns", 15 }, { "CatsMenu.catAvatars", 15 }, { "CatsMenu.newFlags", 15 },
+		{ "FishPanel.shopItemBtns", 5 }, { "ShopPanel.shopItems", 4 }, { "OfferwallManager.adapters", 3 }, { "BagPanel.textItems", 28 }, { "CatsMenu.catBtns", 15 }, { "CatsMenu.catAvatars", 15 }, { "CatsMenu.newFlags", 15 },
 		{ "CatTeamBar.teamSlots", 3 }, { "MissionBoard.textMissions", 4 }, { "MissionBoard.stars", 4 },
 		{ "PresentMenu.presentButtons", 6 }, { "PresentMenu.presentGotButtons", 6 }, { "PresentMenu.presentBlocks", 6 },
 		{ "PresentMenu.presentText", 6 }, { "PresentMenu.pricesText", 6 }, { "OpenChestMenu.chestSlots", 15 },
@@ -69,6 +69,7 @@ public static class BootScene
 	public static void Build()
 	{
 		scene.Clear();
+		placed = 0;
 		GamePrefabs.Register();
 		foreach (var p in Prefabs)
 		{
@@ -98,6 +99,7 @@ public static class BootScene
 			Link(menus.transform);
 			foreach (var c in scene.Values.Distinct().ToList()) Wire(c, true, 0);
 			InGame();
+			Hangar();
 		});
 	}
 
@@ -147,6 +149,7 @@ public static class BootScene
 		system.fishPanel.shopItems = shop.shopPacks.Take(4).ToArray();
 		// the item shop's row prefab (ItemList.itemObject): a button row whose description label wraps
 		var items = system.itemPanel.itemList = Child<ItemList>(system.itemPanel, "itemList");
+		items.transform.position = NextSpot();	// its rows are buttons
 		items.itemObject = Engine.BuildAsset(() => Placeholder("ListItem", typeof(ListItem), null));
 		Tappable(items.itemObject);
 		items.itemObject.GetComponent<ListItem>().tDescription.gameObject.AddComponent<WrapText>();
@@ -156,6 +159,54 @@ public static class BootScene
 		var ga = Get<GATest>();
 		foreach (var click in new Action[] { ga.GALog, ga.AutoLog, ga.GATransactionLog, ga.GAExceptionLog, ga.StartSession, ga.EndSession })
 			((CustomButton)Make(ga, typeof(CustomButton), click.Method.Name + "Btn", true, 0)).releaseFunc = click;
+		// the level map: a button for each endless stage (MapButon selects it), opened from the hangar's map preview
+		var map = (MapPanel)Add(Hidden("mapPanel", menus), "MapPanel");
+		Get<ConfigHelper>().LoadConfigs();	// the level config, as the scene held it
+		int stages = Get<ConfigHelper>().levels.Count(l => l.mode == GameMode.Endless);
+		for (int i = 0; i < stages; i++)
+		{
+			var stage = new GameObject("stage" + i);
+			stage.transform.parent = map.transform;
+			stage.transform.position = NextSpot();
+			Tappable(stage);
+			stage.AddComponent<CustomButton>();
+			var button = stage.AddComponent<MapButon>();
+			button.stageIndex = i;
+			button.mapPanel = map;
+			Wire(button, true, 1);
+		}
+		// the quiz: its question and rewards as the scene held them, asked by the hangar's question button
+		var quiz = (QuestionMenu)Add(Hidden("questionMenu", menus), "QuestionMenu");
+		quiz.questionOn = true;
+		quiz.questions = new[] { new Question { question = "What do the cats defend?", fish = 5, exp = 100, answers = new[] { "A fish tank", "A rocket ship" }, result = 1 } };
+		quiz.questionBtn = (CustomButton)Make(system.readyMenu, typeof(CustomButton), "questionBtn", true, 0);
+		quiz.questionBtn.releaseFunc = (Action)(() => quiz.GetQuestion());
+	}
+
+	static GameObject Hidden(string name, Transform parent)
+	{
+		var g = new GameObject(name);
+		g.transform.parent = parent;
+		g.SetActive(false);
+		return g;
+	}
+
+	/// <summary>What the scene holds hidden or inside another, and the map preview that opens the level map.</summary>
+	static void Hangar()
+	{
+		var system = Get<MenuSystem>();
+		Get<GameManager>().puaseBtn.gameObject.SetActive(false);	// until ShowPauseButton
+		system.readyMenu.discountBtn.gameObject.SetActive(false);	// until DiscountPanel.SetDiscount
+		var board = system.readyMenu.shipSelectBoard;
+		foreach (var label in new Component[] { board.textBuy, board.tBuyCoins, board.tBuyFish }) label.transform.parent = board.buyBtn.transform;
+		var pause = Get<GameManager>().pauseMenu;
+		pause.storyLevelInfoText.transform.parent = pause.storyLevelInfoPanel.transform;
+		var presents = system.globalPresentMenu;
+		for (int i = 0; i < presents.presents.Length; i++) presents.presentButtons[i].transform.parent = presents.presents[i].transform;
+		var preview = system.readyMenu.mapPreview.gameObject;
+		preview.transform.position = NextSpot();
+		Tappable(preview);
+		preview.AddComponent<CustomButton>().releaseFunc = (Action)Get<MapPanel>().ShowMenu;
 	}
 
 	/// <summary>The in-game links that the field types do not tell (after Wire made the placeholders).</summary>
@@ -266,16 +317,25 @@ public static class BootScene
 		if (type.IsAbstract) return child.transform;
 		// a pop-up panel inside a menu is saved hidden; its ShowMenu opens it (a result menu: its ShowResult)
 		if (Hidden(type)) child.SetActive(false);
+		// each button has a place of its own
+		if (typeof(CustomButton).IsAssignableFrom(type)) child.transform.position = NextSpot();
 		var made = child.AddComponent(type);
 		if (made is CustomButton)
 		{
 			Tappable(child);
 			child.AddComponent<exSpriteBorder>(); // the button's frame, recoloured by the free-video buttons
-			child.transform.localPosition = new Vector3(200 * (placed % 40), 200 * (placed / 40) + 200, 0);
-			placed++;
 		}
 		if (made is MonoBehaviour) Wire(made, inScene, depth + 1);
 		return made;
+	}
+
+	/// <summary>The next place of the menus' buttons and panels: a grid far below where the ship and the enemies fly, so
+	/// that a touch meets one button only and a touch on the game never meets a button.</summary>
+	static Vector3 NextSpot()
+	{
+		var spot = new Vector3(200 * (placed % 20), -20000 - 200 * (placed / 20), 0);
+		placed++;
+		return spot;
 	}
 
 	/// <summary>As the button prefabs did: a collider tagged "CustomButton" on layer 8, which InputManager's ray-cast takes.</summary>

@@ -319,7 +319,7 @@ public static class GamePrefabs
 			case EnemyType.EnemyMSGun: case EnemyType.EnemyMGGun2: case EnemyType.EnemyBomber: case EnemyType.BunesShip:
 				e.bullet = Missle(WeaponFlag.Enemy); e.fireInterval = 3; break;
 			case EnemyType.EnemyBoss01: case EnemyType.EnemyBoss02_Weapon: case EnemyType.EnemyBoss04_King: case EnemyType.EnemyBoss05_Bomb:
-				e.bullet = Missle(WeaponFlag.Enemy); e.fireInterval = 2; break;
+				e.bullet = Missle(WeaponFlag.Enemy); e.fireInterval = 4; break;
 			case EnemyType.EnemySnowman:
 			{
 				var mud = Prefab("mud", "Untagged", 0, typeof(EnemyMud));
@@ -332,7 +332,8 @@ public static class GamePrefabs
 		return g;
 	}
 
-	/// <summary>A missile (a prefab of its own, as the bullets were): Entity (alive when fired), head, smoke, trigger.</summary>
+	/// <summary>A missile (a prefab of its own, as the bullets were): Entity (alive when fired), head, smoke, trigger;
+	/// an enemy's bursts at the end of its flight into a blast (DamageExplosion, a trigger sphere) that hurts the ship.</summary>
 	static GameObject Missle(WeaponFlag flag)
 	{
 		var g = Prefab("missle", "Untagged", 0, typeof(Entity), typeof(Missle));
@@ -340,6 +341,13 @@ public static class GamePrefabs
 		var m = g.GetComponent<Missle>();
 		m.flag = flag;
 		m.ent = g.GetComponent<Entity>();
+		if (flag == WeaponFlag.Enemy)
+		{
+			var blast = Child(g, "explosion", typeof(DamageExplosion));
+			Sphere(blast, 300);
+			blast.SetActive(false);
+			m.explosion = blast.GetComponent<DamageExplosion>();
+		}
 		Fill(g);
 		return g;
 	}

@@ -9,9 +9,12 @@ public class Host
 {
 	public const float FrameTime = 1f / 30f;
 
-	public Host(string saveFolder)
+	/// <summary>A new run in the save folder; debug: the debug switch of a development build (DebugMgr.IsOn).</summary>
+	public Host(string saveFolder, bool debug = false)
 	{
 		Engine.Reset();
+		DebugMgr.IsOn = debug;
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;	// the device starts online
 		Application.persistentDataPath = saveFolder ?? Path.Combine(AppContext.BaseDirectory, "save");
 	}
 
@@ -40,6 +43,7 @@ public class Host
 			case "type": TouchScreenKeyboard.Type(arg); Frames(2); break;
 			case "wait": Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) / FrameTime)); break;
 			case "pause": Engine.Broadcast("OnApplicationPause", arg == "on"); Frames(1); break;
+			case "net": Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; Frames(1); break;
 			case "screen": output.Write(Screen()); break;
 			case "quit": return false;
 			default: output.WriteLine("unknown command: " + command); break;
@@ -53,12 +57,16 @@ public class Host
 		Application.Quit();
 	}
 
-	/// <summary>Finds the active object at PATH: its name, or the last names of its path joined with '/'.</summary>
+	/// <summary>Finds the active object at PATH: its name, or the last names of its path joined with '/'; PATH#N the
+	/// N-th (from 1) of the active objects there.</summary>
 	public static GameObject Find(string path)
 	{
+		int hash = path.LastIndexOf('#'), n = 1;
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
 		var parts = path.Split('/');
 		var found = Engine.Live().Where(g => g.activeInHierarchy && PathOf(g).Split('/').Reverse().Take(parts.Length).Reverse().SequenceEqual(parts)).ToList();
-		return found.FirstOrDefault(g => g.GetComponent<Collider>() != null) ?? found.FirstOrDefault();
+		var tappable = found.Where(g => g.GetComponent<Collider>() != null).ToList();
+		return (tappable.Count > 0 ? tappable : found).ElementAtOrDefault(n - 1);
 	}
 
 	public static string PathOf(GameObject g) => g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;

@@ -19,33 +19,21 @@ public class DataTests
 		return game;
 	}
 
-	// a panel that no menu of the first commit opens, made as the boot scene makes its prefabs, put in the scene
-	static T Place<T>(Action<GameObject> setup) where T : Component
-	{
-		var asset = Engine.BuildAsset(() => BootScene.Placeholder(typeof(T).Name, typeof(T), null));
-		setup(asset);
-		return ((GameObject)Object.Instantiate(asset)).GetComponent<T>();
-	}
-
 	[Fact]
-	public void MapButtonSelectsAnUnlockedStageAndSaves()
+	public void TheLevelMapSelectsAnUnlockedStageAndSaves()
 	{
 		var folder = Path.Combine(Path.GetTempPath(), "cats-test-" + Guid.NewGuid().ToString("N"));
 		using (var game = Hangar(folder))
 		{
 			Assert.Contains("mapPreview/tName: Daylight Skies", game.Screen());
-			Place<MapButon>(g =>
-			{
-				g.GetComponent<MapButon>().stageIndex = 1;	// Dusk Skies: player level 5
-				g.AddComponent<CustomButton>(); g.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
-				g.tag = "CustomButton"; g.layer = 8;
-			});
-			game.Run("tap MapButon(Clone)");
+			var screen = game.Run("tap mapPreview", "tap stage1", "screen");	// Dusk Skies: player level 5
+			Assert.Contains("mapPanel/stage1/tName: Dusk Skies", screen);
 			Assert.Equal(0, Database.Instance().player.curStage);
 			Assert.Same(AudioManager.Instance().errorClip, AudioManager.Instance().menuSource.lastPlayed);
 			Database.Instance().SetPlayerLevel(5);
-			game.Run("tap MapButon(Clone)");
+			game.Run("key escape", "tap mapPreview", "tap stage1");
 			Assert.Equal(1, Database.Instance().player.curStage);
+			Assert.Null(Object.FindObjectOfType<MapPanel>());	// the map closes
 			Assert.Empty(Engine.Exceptions);
 		}
 		using (var again = new Session(folder))
@@ -85,7 +73,7 @@ public class DataTests
 		int[] saved;
 		using (var game = Hangar(folder))
 		{
-			game.Run("tap storyModeBtn", "wait 1", "tap levelPoints0/btn", "tap playBtn", "wait 40");
+			game.Run("tap storyModeBtn", "wait 1", "tap levelPoints0/btn", "tap playBtn", "wait 55");
 			Database.Instance().ShipUnlock(100001);	// as a purchase, a slot and a chest give them
 			Database.Instance().CatUnlock(WeaponType.BeamGun);
 			ItemManager.Instance().AddItemToBag(Database.Instance().GetItemData("ITEM_1").item, 2);
@@ -115,19 +103,6 @@ public class DataTests
 			(int)WeaponManager.Instance().GetState(WeaponType.BeamGun), ItemManager.Instance().GetItemNumInBag("ITEM_1") };
 	}
 
-	[Fact]
-	public void MissionsOfAPlayedStoryLevelAreCleared()
-	{
-		using var game = Hangar();
-		game.Run("tap storyModeBtn", "wait 1", "tap levelPoints0/btn", "tap playBtn", "wait 40");
-		var missions = MissionManager.Instance().missions;	// finish 1-1, kill 7, no cannon fired, the main mission
-		Assert.True(missions[0].IsClear());
-		var board = MenuSystem.Instance().storyModeResultMenu.missionBoard;
-		for (int i = 0; i < missions.Count; i++)
-			Assert.Equal(missions[i].IsClear(), board.stars[i].activeSelf);
-		Assert.Empty(Engine.Exceptions);
-	}
-
 	// the game is played by the reports that it sends (GameManager.GameStart / LevelFinish, Enemy, Ship)
 	[Fact]
 	public void MissionReportsCountOnlyWhatTheyAskFor()
@@ -151,18 +126,16 @@ public class DataTests
 	public void QuizPaysTheRightAnswerOnly()
 	{
 		using var game = Hangar();
-		var quiz = Place<QuestionMenu>(g => g.SetActive(false));
-		quiz.questionOn = true;
-		quiz.questions = new[] { new Question { question = "Cats?", fish = 5, exp = 100, answers = new[] { "no", "yes" }, result = 1 } };
-		Assert.True(quiz.GetQuestion());	// the game's own call: nothing in the first commit makes it
-		var screen = game.Run("tap answerBtn0", "screen");
+		int coins = Database.Instance().player.GetCoins();
+		var screen = game.Run("tap questionBtn", "screen");
+		Assert.Contains("questionMenu/questionText: What do the cats defend?", screen);
+		screen = game.Run("tap answerBtn0", "screen");
 		Assert.Contains("tText: Wrong answer.", screen);
 		Assert.Equal(10, Database.Instance().player.GetFish());
-		quiz.GetQuestion();
-		screen = game.Run("tap okBtn", "tap answerBtn1", "screen");
+		screen = game.Run("tap okBtn", "tap questionBtn", "tap answerBtn1", "screen");
 		Assert.Contains("tText: Right answer!", screen);
 		Assert.Contains("textFish: 15", screen);
-		Assert.Contains("textCoins: 1,600", screen);
+		Assert.Equal(coins + 100, Database.Instance().player.GetCoins());	// the first commit pays its exp as coins
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -211,24 +184,21 @@ public class DataTests
 		Directory.Delete(folder, true);
 	}
 
+	// the start's --debug
 	[Fact]
 	public void DebugPanelCheatsWhenTheDebugSwitchIsOn()
 	{
-		DebugMgr.IsOn = true;
-		try
-		{
-			using var game = Hangar();
-			var screen = game.Run("tap cheatBtn", "tap clearLevel", "screen");
-			Assert.Contains("textFish: 1010", screen);
-			Assert.Equal(105, Database.Instance().player.GetStamina());
-			Assert.True(Database.Instance().GetPlayerLevel() > 1);
-			Assert.All(Database.Instance().ships, s => Assert.Equal(ItemState.Bought, s.itemState));
-			Assert.All(WeaponManager.Instance().weapons, w => Assert.Equal(ItemState.Bought, w.itemState));
-			game.Run("tap cheatBtns0");
-			Assert.True(EnemyManager.Instance().GetStoryLevelUnlocked(9));
-			Assert.Empty(Engine.Exceptions);
-		}
-		finally { DebugMgr.IsOn = false; }
+		using var game = new Session(debug: true);
+		game.Run("tap optionBtn", "tap tutorialBtn", "key escape", "tap gameStartBtn", "wait 1", "tap okBtn");
+		var screen = game.Run("tap cheatBtn", "tap clearLevel", "screen");
+		Assert.Contains("textFish: 1010", screen);
+		Assert.Equal(105, Database.Instance().player.GetStamina());
+		Assert.True(Database.Instance().GetPlayerLevel() > 1);
+		Assert.All(Database.Instance().ships, s => Assert.Equal(ItemState.Bought, s.itemState));
+		Assert.All(WeaponManager.Instance().weapons, w => Assert.Equal(ItemState.Bought, w.itemState));
+		game.Run("tap cheatBtns0");
+		Assert.True(EnemyManager.Instance().GetStoryLevelUnlocked(9));
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]

@@ -48,13 +48,16 @@ public class GameTests
 	{
 		using var game = Hangar();
 		int cookies = Data.player.GetStamina();
+		game.Run("pause on");	// no game: nothing to pause
+		Assert.Equal(1, Time.timeScale);
+		game.Run("pause off");
 		game.Run("tap readyBtn", "wait 1", "tap playBtn", "wait 8");
 		Assert.Equal(cookies - 1, Data.player.GetStamina());
 		Assert.True(GameManager.Instance().isInGamePlay);
 		Assert.Equal(100000, Player.ship.id);
 		Assert.True(GameManager.Instance().puaseBtn.gameObject.activeSelf);
 		Assert.NotEmpty(EnemyManager.Instance().GetEnemyList());
-		Assert.Equal(new[] { WeaponType.MachineGun, WeaponType.RepairRobot }, InputManager.Instance().equipSlots.Select(s => s.weapon.type).OrderBy(t => t));
+		Assert.Equal(new[] { WeaponType.BarrageLauncher, WeaponType.RepairRobot }, InputManager.Instance().equipSlots.Select(s => s.weapon.type).OrderBy(t => t));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -75,19 +78,32 @@ public class GameTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// the tutorial game, then the departure tutorial in the hangar: it comes back after a restart, and leads to the story
 	[Fact]
 	public void TheFirstRunPlaysTheTutorialGame()
 	{
-		using var game = new Session();
-		Assert.Contains("Enemies are coming!", game.Run("tap gameStartBtn", "wait 3", "screen"));
-		Assert.Equal(new[] { WeaponType.MachineGun, WeaponType.RepairRobot }, WeaponManager.Instance().equipedWeapons);
-		Assert.Contains("Tap the fire button", game.Run("wait 3", "screen"));
-		Assert.Contains("Well done!", game.Run("tap fireBtn", "wait 1", "screen"));
-		var screen = game.Run("wait 9", "screen");
-		Assert.Contains("menu: readyMenu", screen);
-		Assert.Contains("Tap Story Mode", screen);
-		Assert.Equal(0, Data.tutorials[(int)TutorialStage.Gameplay]);
-		Assert.Empty(Engine.Exceptions);
+		var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cats-test-" + System.Guid.NewGuid().ToString("N"));
+		using (var game = new Session(folder))
+		{
+			Assert.Contains("Enemies are coming!", game.Run("tap gameStartBtn", "wait 3", "screen"));
+			Assert.Equal(new[] { WeaponType.MachineGun, WeaponType.RepairRobot }, WeaponManager.Instance().equipedWeapons);
+			Assert.Equal(1440, Player.ship.maxHP);	// the tutorial's ship
+			Assert.Contains("Tap the fire button", game.Run("wait 3", "screen"));
+			Assert.Contains("Well done!", game.Run("tap fireBtn", "wait 1", "screen"));
+			var screen = game.Run("wait 9", "screen");
+			Assert.Contains("menu: readyMenu", screen);
+			Assert.Contains("Tap Story Mode", screen);
+			Assert.Equal(0, Data.tutorials[(int)TutorialStage.Gameplay]);
+			Assert.Empty(Engine.Exceptions);
+		}
+		using (var again = new Session(folder))
+		{
+			Assert.Contains("Tap Story Mode", again.Run("tap gameStartBtn", "wait 3", "screen"));
+			Assert.Contains("Tap the first level.", again.Run("tap storyModeBtn", "wait 2", "screen"));
+			Assert.Same(Menus.storyModeMenu, Menus.curMenu);
+			Assert.Empty(Engine.Exceptions);
+		}
+		System.IO.Directory.Delete(folder, true);
 	}
 
 	[Fact]
@@ -128,19 +144,6 @@ public class GameTests
 	}
 
 	[Fact]
-	public void ABossWarnsAndItsMissilesHurtTheShip()
-	{
-		using var game = Play();
-		EnemyManager.Instance().GenerateEnemy(EnemyType.EnemyBoss01, Vector3.zero, EnemyPath.Straight, false, 0, 1);
-		game.Run("wait 1");
-		Assert.True(Player.bossBattle);
-		Assert.True(EnemyManager.Instance().warningBox.stage > 0);
-		game.Run("wait 8");
-		Assert.True(Score.hurt > 0);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void PauseShowsTheMissionsResumeAndHome()
 	{
 		using var game = Play();
@@ -159,17 +162,33 @@ public class GameTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// a new player's endless game: the boss of the first stage comes after the waves, stays ahead of the ship and fires
+	// missiles that burst on it; the team and the cannon bring it down, its chest opens after the game
 	[Fact]
-	public void AKilledBossDropsAChestOpenedAfterTheGame()
+	public void AnEndlessBossFightsAheadOfTheShipAndItsChestOpensAfterTheGame()
 	{
-		using var game = Play();
-		var boss = EnemyManager.Instance().GenerateEnemy(EnemyType.EnemyBoss01, Vector3.zero, EnemyPath.Straight, false, 0, 1);
-		boss.Hurt(boss.HP, HurtType.Shell, WeaponType.MachineGun);
+		using var game = new Session();
+		game.Run("tap optionBtn", "tap tutorialBtn", "key escape", "tap gameStartBtn", "wait 1", "tap okBtn", "tap readyBtn", "wait 1", "tap playBtn", "wait 6");
+		Enemy boss = null;
+		for (int t = 0; t < 60 && boss == null; t++)
+		{
+			game.Run("tap fireBtn", "wait 1");
+			boss = EnemyManager.Instance().GetEnemyList().FirstOrDefault(e => e.boss);
+		}
+		Assert.Equal(EnemyType.EnemyBoss01, boss.type);
+		Assert.True(Player.bossBattle);
+		Assert.True(EnemyManager.Instance().warningBox.stage > 0);
+		float hurt = Score.hurt;
+		for (int t = 0; t < 150 && boss != null; t++)
+		{
+			game.Run("tap fireBtn", "wait 1");
+			if (boss != null) Assert.True(boss.transform.position.x > Player.transform.position.x + 500);
+		}
+		Assert.True(boss == null);	// killed, not rammed
+		Assert.True(Score.hurt > hurt);
 		Assert.Contains("chestNumText: x1", game.Run("wait 2", "screen"));
-		Assert.False(Player.bossBattle);
-		Player.ship.HP = 1;
-		Crash(game);
-		game.Run("wait 3", "tap countDownNoBtn", "wait 3", "tap missionResultMenu/okBtn", "wait 2");
+		for (int t = 0; t < 200 && Player.ent.alive; t++) game.Run("wait 1");	// on until the ship falls
+		game.Run("wait 8", "tap missionResultMenu/okBtn", "wait 2");	// the first mission was cleared: its show, then OK
 		Assert.True(Menus.openChestMenu.gameObject.activeSelf);
 		var chest = ChestManager.Instance().GetChest(0);
 		int had = Has(chest);
@@ -227,15 +246,23 @@ public class GameTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// the result of 1-1 with its missions (finish, kill 7, no cannon fired, the main mission), then the story menu,
+	// whose back goes to the hangar
 	[Fact]
 	public void AFinishedStoryLevelShowsItsResult()
 	{
 		using var game = Hangar();
-		var screen = game.Run("tap storyModeBtn", "wait 1", "tap levelPoints0/btn", "wait 1", "tap playBtn", "wait 40", "screen");
+		var screen = game.Run("tap storyModeBtn", "wait 1", "tap levelPoints0/btn", "wait 1", "tap playBtn", "wait 55", "screen");
 		Assert.Contains("StoryModeResultMenu(Clone)/textLevel: 1-1", screen);
+		var missions = MissionManager.Instance().missions;
+		Assert.True(missions[0].IsClear());
+		for (int i = 0; i < missions.Count; i++)
+			Assert.Equal(missions[i].IsClear(), Menus.storyModeResultMenu.missionBoard.stars[i].activeSelf);
 		game.Run("tap StoryModeResultMenu(Clone)/okBtn", "wait 4");
 		Assert.Same(Menus.storyModeMenu, Menus.curMenu);
 		Assert.True(EnemyManager.Instance().GetStoryLevelFinished(0));
+		game.Run("key escape", "wait 2");
+		Assert.Same(Menus.readyMenu, Menus.curMenu);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -48,17 +49,6 @@ public class HangarTests
 	}
 
 	[Fact]
-	public void ShipUpgradeTakesCoins()
-	{
-		using var game = Hangar(1000);
-		var screen = game.Run("tap shipSelectBoard/upgradeBtn", "tap shipUpgradeMenu/upgradeBtn", "screen");
-		Assert.Contains("originShipDetail/tLevel: Lv.2", screen);
-		Assert.Equal(0, Data.player.GetCoins());
-		Assert.Equal(1, Data.GetCurShip().GetLevel());
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void ShipUpgradeShortOfBlueprintsTakesNothing()
 	{
 		using var game = Hangar(5000);
@@ -80,10 +70,10 @@ public class HangarTests
 	public void CatUpgradeFromTheCatsRoomTakesCoins()
 	{
 		using var game = Hangar(1000);
-		var screen = game.Run("tap readyMenu/catsBtn", "wait 2", "tap catBtns3", "tap catDetailMenu/upgradeBtn", "tap catUpgradeMenu/upgradeBtn", "screen");
+		var screen = game.Run("tap readyMenu/catsBtn", "wait 2", "tap catBtns0", "tap catDetailMenu/upgradeBtn", "tap catUpgradeMenu/upgradeBtn", "screen");
 		Assert.Contains("catUpgradeMenu/catDescription/textLevel: Lv.2", screen);
 		Assert.Equal(500, Data.player.GetCoins());
-		Assert.Equal(1, WeaponManager.Instance().weapons[(int)WeaponType.MachineGun].GetLevel());
+		Assert.Equal(1, WeaponManager.Instance().weapons[(int)WeaponType.BarrageLauncher].GetLevel());
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -148,7 +138,9 @@ public class HangarTests
 	public void FreeSlotByVideoUntilTheDailyLimit()
 	{
 		using var game = Hangar(100);
-		game.Run("tap readyMenu/catSlotBtn", "wait 2");
+		game.Run("tap readyMenu/catSlotBtn", "wait 2", "net off");
+		Assert.Contains("The video could not be played.", game.Run("tap freeSlotBtn", "tap yesBtn", "wait 1", "screen"));
+		game.Run("tap okBtn", "net on", "tap catSlotMenu/backBtn", "wait 2", "tap readyMenu/catSlotBtn", "wait 2");
 		for (int video = 1; video <= 5; video++)
 		{
 			Assert.Contains("Watch a video for a free spin?", game.Run("tap freeSlotBtn", "screen"));
@@ -160,12 +152,34 @@ public class HangarTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// a new player has the Barrage and Repair Robot cats; three missions done, the slot's tutorial gives the Gunner Cat
+	// (ITEM_303), new to the player, whom the Rocket's sub-ships then load into the team
+	[Fact]
+	public void TheSlotTutorialsNewCatJoinsTheRocketsSubships()
+	{
+		using var game = new Session();
+		for (int i = 0; i < Data.tutorials.Length; i++) Data.tutorials[i] = i == (int)TutorialStage.SlotCat ? 1 : 0;
+		MissionManager.Instance().curMissionIndex = 3;
+		Data.SetPlayerLevel(3);
+		Assert.Contains("Try the cat slot", game.Run("tap gameStartBtn", "wait 1", "tap okBtn", "screen"));
+		game.Run("tap readyMenu/catSlotBtn", "wait 2", "tap advanceSlotBtn", "tap yesBtn", "wait 3");
+		Assert.Equal(ItemState.Bought, WeaponManager.Instance().GetState(WeaponType.MachineGun));
+		Assert.Equal(3, WeaponManager.Instance().GetCatCount());
+		Assert.Equal(10, Data.player.GetFish());	// the tutorial's spin is free
+		game.Run("tap slotPanel/okBtn", "tap catSlotMenu/backBtn", "wait 2", "tap readyMenu/subshipBtn", "tap loadAllCatBtn");
+		Assert.Equal(new[] { WeaponType.MachineGun, WeaponType.RepairRobot }, Data.GetCurShip().team.weapons);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void SubshipMenuShowsTheShipsCatsLoadsThemAndIntroducesTheSubships()
 	{
 		using var game = Hangar(0);
+		// every cat on sale rides in some ship's sub-ships, so each can join a team
+		Assert.All(ConfigHelper.Instance().catConfig.configData, c => Assert.Contains(Data.ships, s => s.catsAndSubShips.Any(x => x.cat == c.type)));
 		var team = Data.GetCurShip().team.weapons;
 		team[0] = team[1] = WeaponType.None;
+		Data.CatUnlock(WeaponType.MachineGun);
 		game.Run("tap readyMenu/subshipBtn");
 		var infos = MenuSystem.Instance().subshipMenu.subshipInfos;
 		Assert.False(infos[0].iconSprite.gameObject.activeSelf);

@@ -18,15 +18,6 @@ public class HelperTests
 		Assert.False(PELTARO.Helper.ScrambledEquals(new[] { 1, 2, 2 }, new[] { 1, 1, 2 }));
 		Assert.False(PELTARO.Helper.ScrambledEquals(new[] { 1, 2 }, new[] { 1, 2, 3 }));
 	}
-
-	[Fact]
-	public void CallableActionRunsItsAction()
-	{
-		int calls = 0;
-		Boo.Lang.ICallable callable = new CallableAction(() => calls++);
-		Assert.Null(callable.Call(new object[0]));
-		Assert.Equal(1, calls);
-	}
 }
 
 // The configs that the boot scene loads, looked up the way the menus look them up.

@@ -9,11 +9,11 @@ public sealed class Session : IDisposable
 	public readonly string SaveFolder;
 	readonly bool ownFolder;
 
-	public Session(string saveFolder = null)
+	public Session(string saveFolder = null, bool debug = false)
 	{
 		ownFolder = saveFolder == null;
 		SaveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "cats-test-" + Guid.NewGuid().ToString("N"));
-		Host = new Host(SaveFolder);
+		Host = new Host(SaveFolder, debug);
 		Host.Boot();
 	}
 

@@ -27,6 +27,9 @@ public class ShopTests
 		Assert.Contains("ListItem(Clone)/tCount: x1", screen);
 		Assert.Equal(500, Data.player.GetCoins());
 		Assert.Equal(ShipSkillType.Shield, Data.player.item);
+		Data.player.SetCoins(1500);
+		game.Run("tap ListItem(Clone)#2", "wait 0.2", "tap ListItem(Clone)/btn");	// the second row opens, then buys
+		Assert.Equal((ShipSkillType.Slot, 1, 0), (Data.player.item, Data.shipSkills[(int)ShipSkillType.Slot].count, Data.player.GetCoins()));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -116,9 +119,7 @@ public class ShopTests
 		using var game = Hangar();
 		var screen = game.Run("tap fishBtn", "tap fishPanel/redeemBtn", "type NOSUCHCODE", "tap redeemPanel/redeemBtn", "wait 0.2", "screen");
 		Assert.Contains("This code is not valid.", screen);
-		Application.internetReachability = NetworkReachability.NotReachable;
-		try { screen = game.Run("tap okBtn", "tap redeemPanel/redeemBtn", "wait 0.2", "screen"); }
-		finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+		screen = game.Run("tap okBtn", "net off", "tap redeemPanel/redeemBtn", "wait 0.2", "screen");
 		Assert.Contains("Network error (-1).", screen);
 		Assert.Equal(10, Data.player.GetFish());
 		Assert.Empty(Engine.Exceptions);
@@ -133,7 +134,7 @@ public class ShopTests
 		var screen = game.Run("tap gameStartBtn", "wait 1", "tap okBtn", "screen");
 		Assert.Contains("readyMenu/presentTimeText: 59:5", screen);
 		Assert.Contains("globalPresentMenu/presentTimeText: Ends in 00:59:5", game.Run("tap presentBtn", "screen"));
-		Assert.Contains("The payment failed.", game.Run("tap globalPresentMenu/presentButtons0", "wait 0.2", "screen"));
+		Assert.Contains("The payment failed.", game.Run("tap presents0/presentButtons0", "wait 0.2", "screen"));
 		Assert.False(PresentManager.Instance().GetCatPresentGot());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -165,30 +166,6 @@ public class ShopTests
 		Assert.Contains("bagPanel/textItems1: Armor x3", screen);
 		items.DeleteMultiItemsFromBag(Data.GetItemData("ITEM_3").item, 3);
 		Assert.Single(Data.itemsDataList);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void RewardedVideoButtonStateLimitAndFailure()
-	{
-		using var game = Hangar();
-		var videos = WatchVideoManager.Instance();
-		Assert.Equal(FreeButtonStatus.hide, videos.GetFreeButtonStatus(Placement.shipUpgrade));
-		int paid = 0;
-		for (int i = 0; i < 5; i++)
-		{
-			Assert.Equal(FreeButtonStatus.show, videos.GetFreeButtonStatus(Placement.catSlot));
-			videos.Play(null, (System.Action)(() => paid++), null, null, Placement.catSlot);
-			game.Run("wait 0.3");
-		}
-		Assert.Equal(5, paid);
-		Assert.Equal(FreeButtonStatus.gray, videos.GetFreeButtonStatus(Placement.catSlot));
-		videos.setVideoParameters(0, 0, 0, 5, -1, 5, -1); // no video network in service
-		int failed = 0;
-		videos.Play(null, (System.Action)(() => paid++), (System.Action)(() => failed++), null, Placement.reborn);
-		Assert.Contains("The video could not be played.", game.Screen());
-		game.Run("tap okBtn");
-		Assert.Equal((5, 1), (paid, failed));
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -28,6 +28,9 @@ public class TitleTests
 		Assert.Contains("menu: readyMenu", screen);
 		foreach (var text in new[] { "textFish: 10", "textCoins: 1,500", "textLevel: 1", "textPoint: 0/100", "tStamina: 5", "tRemains: MAX" })
 			Assert.Contains("infoMenu/" + text, screen);
+		Assert.Contains("Day 1 reward", screen);
+		game.Run("tap okBtn");	// the day's reward: OK closes its message and its panel
+		Assert.False(MenuSystem.Instance().dailyRewardPanel.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -52,10 +55,11 @@ public class TitleTests
 		game.Run("tap googlePlayButton", "wait 0.5");
 		Assert.True(title.achievementBtn.gameObject.activeSelf);
 		Assert.Equal(-440, title.signInAndOutBtn.transform.localPosition.y, 1);
-		int boards = GooglePlayGames.PlayGamesPlatform.Instance.leaderboardUIShown;
-		game.Run("tap signInAndOutBtn", "wait 0.2", "tap leaderboardBtn");
+		var play = GooglePlayGames.PlayGamesPlatform.Instance;
+		int boards = play.leaderboardUIShown, achievements = play.achievementsUIShown;
+		game.Run("tap signInAndOutBtn", "wait 0.2", "tap leaderboardBtn", "tap achievementBtn");
 		Assert.True(title.signOutIcon.gameObject.activeSelf && !title.signInIcon.gameObject.activeSelf);
-		Assert.Equal(boards + 1, GooglePlayGames.PlayGamesPlatform.Instance.leaderboardUIShown);
+		Assert.Equal((boards + 1, achievements + 1), (play.leaderboardUIShown, play.achievementsUIShown));
 		game.Run("tap signInAndOutBtn", "tap googlePlayButton", "wait 0.5");
 		Assert.True(title.signInIcon.gameObject.activeSelf && !title.signOutIcon.gameObject.activeSelf);
 		Assert.False(title.leaderboardBtn.gameObject.activeSelf);
@@ -88,7 +92,7 @@ public class TitleTests
 		using var game = new Session();
 		ToHangar(game);
 		Assert.False(MenuSystem.Instance().optionMenu.gameObject.activeSelf);
-		game.Run("key escape", "key escape");
+		game.Run("key escape");	// the reward's message, and its panel with it
 		Assert.False(MenuSystem.Instance().dailyRewardPanel.gameObject.activeSelf);
 		Assert.Equal(MenuSystem.Instance().readyMenu, MenuSystem.Instance().curMenu);
 		game.Run("key escape", "wait 1");
@@ -105,7 +109,7 @@ public class TitleTests
 		using var game = new Session();
 		ToHangar(game);
 		var ui = MenuSystem.Instance();
-		game.Run("key escape", "key escape", "tap coinsBtn");
+		game.Run("tap okBtn", "tap coinsBtn");
 		Assert.True(ui.coinPanel.gameObject.activeSelf);
 		game.Run("key escape", "tap fishBtn");
 		Assert.True(ui.fishPanel.gameObject.activeSelf);
@@ -121,7 +125,7 @@ public class TitleTests
 	{
 		using var game = new Session();
 		ToHangar(game);
-		game.Run("key escape", "key escape");
+		game.Run("tap okBtn");
 		foreach (var (button, left) in new[] { ("catsEmptyBtn", 1), ("catSlotEmptyBtn", 3), ("itemEmptyBtn", 4) })
 			Assert.Contains($"tText: Complete {left} more missions to unlock this.", game.Run("tap " + button, "screen", "tap okBtn"));
 		Assert.Empty(Engine.Exceptions);

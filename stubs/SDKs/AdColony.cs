@@ -1,6 +1,6 @@
 // Stand-in for the AdColony Unity plugin (static class AdColony). Configure fills a video in each zone on a later
 // frame; a video shown is watched to the end (OnVideoStarted, then OnVideoFinished(true)) and the zone fills again
-// afterwards, as AdColony prefetches. No network is used.
+// afterwards, as AdColony prefetches. Offline nothing fills and a video shown ends unwatched. No network is used.
 using System.Collections.Generic;
 
 public static class AdColony
@@ -24,7 +24,7 @@ public static class AdColony
 	{
 		SDKAnswers.Later(() =>
 		{
-			if (!filled.Add(zone)) return;
+			if (SDKAnswers.Offline || !filled.Add(zone)) return;
 			OnAdAvailabilityChange?.Invoke(true, zone);
 		});
 	}
@@ -34,6 +34,7 @@ public static class AdColony
 	public static bool ShowVideoAd(string zone_id)
 	{
 		if (!filled.Remove(zone_id)) return false;
+		if (SDKAnswers.Offline) { SDKAnswers.Later(() => OnVideoFinished?.Invoke(false)); return true; }
 		SDKAnswers.Later(() =>
 		{
 			OnAdAvailabilityChange?.Invoke(false, zone_id);

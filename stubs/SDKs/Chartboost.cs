@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Chartboost plugin for Android (ChartboostAndroid, ChartboostAndroidManager).
 // Caching fills More Apps or a rewarded video for a location on a later frame; showing one uses the cache up.
-// A rewarded video shown is watched to the end: didComplete, then didFinish "close". No network is used.
+// A rewarded video shown is watched to the end: didComplete, then didFinish "close". Offline nothing caches and a
+// video shown closes unwatched. No network is used.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +16,7 @@ public static class ChartboostAndroidManager
 	public static event Action<int> didCompleteRewardedVideoEvent;
 
 	internal static void CacheMoreApps(string location) => didCacheMoreAppsEvent?.Invoke(location);
+	internal static void FailToCacheMoreApps(string location, string error) => didFailToCacheMoreAppsEvent?.Invoke(location, error);
 	internal static void FinishMoreApps(string location, string reason) => didFinishMoreAppsEvent?.Invoke(location, reason);
 	internal static void CacheRewardedVideo(string location) => didCacheRewardedVideoEvent?.Invoke(location);
 	internal static void FailToLoadRewardedVideo(string location, string error) => didFailToLoadRewardedVideoEvent?.Invoke(location, error);
@@ -35,7 +37,12 @@ public static class ChartboostAndroid
 
 	public static void cacheMoreApps(string location)
 	{
-		SDKAnswers.Later(() => { moreApps.Add(location); ChartboostAndroidManager.CacheMoreApps(location); });
+		SDKAnswers.Later(() =>
+		{
+			if (SDKAnswers.Offline) { ChartboostAndroidManager.FailToCacheMoreApps(location, "offline"); return; }
+			moreApps.Add(location);
+			ChartboostAndroidManager.CacheMoreApps(location);
+		});
 	}
 
 	public static bool hasCachedMoreApps(string location) => moreApps.Contains(location);
@@ -50,7 +57,12 @@ public static class ChartboostAndroid
 
 	public static void cacheRewardedVideo(string location)
 	{
-		SDKAnswers.Later(() => { videos.Add(location); ChartboostAndroidManager.CacheRewardedVideo(location); });
+		SDKAnswers.Later(() =>
+		{
+			if (SDKAnswers.Offline) { ChartboostAndroidManager.FailToLoadRewardedVideo(location, "offline"); return; }
+			videos.Add(location);
+			ChartboostAndroidManager.CacheRewardedVideo(location);
+		});
 	}
 
 	public static bool hasCachedRewardedVideo(string location) => videos.Contains(location);
@@ -64,7 +76,7 @@ public static class ChartboostAndroid
 		}
 		SDKAnswers.Later(() =>
 		{
-			ChartboostAndroidManager.CompleteRewardedVideo(1);
+			if (!SDKAnswers.Offline) ChartboostAndroidManager.CompleteRewardedVideo(1);
 			ChartboostAndroidManager.FinishRewardedVideo(location, "close");
 		});
 	}

@@ -1,6 +1,6 @@
 // Stand-in for Google Play games services (the GooglePlayGames plugin's PlayGamesPlatform): signing in answers on a
-// later frame (it fails without network) and the signed-in state is kept; the leaderboard screen
-// is recorded as shown. No network is used.
+// later frame (it fails without network) and the signed-in state is kept; the leaderboard and achievements screens
+// are recorded as shown. No network is used.
 using System;
 using UnityEngine;
 
@@ -12,6 +12,7 @@ namespace GooglePlayGames
 
 		bool authenticated;
 		public int leaderboardUIShown;
+		public int achievementsUIShown;
 
 		public void Authenticate(Action<bool> callback)
 		{
@@ -28,6 +29,6 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI() { if (authenticated) leaderboardUIShown++; }
 
-		public void ShowAchievementsUI() { }
+		public void ShowAchievementsUI() { if (authenticated) achievementsUIShown++; }
 	}
 }

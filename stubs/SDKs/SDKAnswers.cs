@@ -10,6 +10,9 @@ sealed class SDKAnswers : MonoBehaviour
 	static SDKAnswers runner;
 	readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
 
+	/// <summary>The device is offline (Application.internetReachability): fills, videos and offers fail.</summary>
+	internal static bool Offline => Application.internetReachability == NetworkReachability.NotReachable;
+
 	internal static void Later(Action answer)
 	{
 		if (runner == null) runner = new GameObject("SDKAnswers").AddComponent<SDKAnswers>();

@@ -1,6 +1,7 @@
 // Stand-in for the Tapjoy Unity plugin (TapjoyPlugin, TapjoyEvent, TapjoyViewType). The user's tap points start at 0
 // and only a test adds some (TapjoyPlugin.TestEarnTapPoints); getting and spending points answer through the plugin's
-// events on a later frame; the offerwall opens and is closed by the user on a later frame. No network is used.
+// events on a later frame; the offerwall opens and is closed by the user on a later frame. Offline the connection,
+// the points and the offerwall fail. No network is used.
 using System;
 using System.Collections.Generic;
 
@@ -30,10 +31,10 @@ public static class TapjoyPlugin
 
 	public static void RequestTapjoyConnect(string appId, string secretKey, Dictionary<string, object> flags)
 	{
-		SDKAnswers.Later(() => connectCallSucceeded?.Invoke());
+		SDKAnswers.Later(() => { if (SDKAnswers.Offline) connectCallFailed?.Invoke(); else connectCallSucceeded?.Invoke(); });
 	}
 
-	public static void GetTapPoints() => SDKAnswers.Later(() => getTapPointsSucceeded?.Invoke(tapPoints));
+	public static void GetTapPoints() => SDKAnswers.Later(() => { if (SDKAnswers.Offline) getTapPointsFailed?.Invoke(); else getTapPointsSucceeded?.Invoke(tapPoints); });
 
 	public static int QueryTapPoints() => tapPoints;
 
@@ -51,6 +52,7 @@ public static class TapjoyPlugin
 	{
 		SDKAnswers.Later(() =>
 		{
+			if (SDKAnswers.Offline) { showOffersFailed?.Invoke(); return; }
 			viewOpened?.Invoke(TapjoyViewType.OFFERWALL);
 			SDKAnswers.Later(() => viewClosed?.Invoke(TapjoyViewType.OFFERWALL));
 		});

@@ -39,13 +39,14 @@ public class Database : MonoBehaviour
 	private static readonly int[] shipArt = { 6, 1, 2, 3, 4, 5 };
 	private static readonly string[] shipNames = { "Rocket", "Tube", "Fishbone", "Bubble", "Skull", "Golden" };
 	private static readonly int[] shipCats = { 2, 3, 3, 4, 4, 5 };
+	// the cats of each ship's sub-ships (Weapon, Repair, Gold): every cat on sale rides in some ship
 	private static readonly WeaponType[,] shipSubshipCats = {
 		{ WeaponType.MachineGun, WeaponType.RepairRobot, WeaponType.RichCat },
-		{ WeaponType.BeamGun, WeaponType.Nurse, WeaponType.RichCat },
-		{ WeaponType.MissleLauncher, WeaponType.RepairCat, WeaponType.RichCat },
-		{ WeaponType.LaserGun, WeaponType.RepairRobot, WeaponType.RichCat },
-		{ WeaponType.FrozenGun, WeaponType.Nurse, WeaponType.RichCat },
-		{ WeaponType.Dragonball, WeaponType.RepairCat, WeaponType.RichCat } };
+		{ WeaponType.BeamGun, WeaponType.Nurse, WeaponType.BarrageLauncher },
+		{ WeaponType.MissleLauncher, WeaponType.RepairCat, WeaponType.Funnel },
+		{ WeaponType.LaserGun, WeaponType.RepairRobot, WeaponType.FireGun },
+		{ WeaponType.FrozenGun, WeaponType.Nurse, WeaponType.Robot },
+		{ WeaponType.Dragonball, WeaponType.PandaCat, WeaponType.RichCat } };
 	private static readonly int[] skillCoins = { 1000, 1500, 1000, 800, 1200, 1500, 1000 };
 	private float[] mutedVolumes;
 
@@ -107,7 +108,7 @@ public class Database : MonoBehaviour
 			}
 			ships[i] = s;
 		}
-		ships[0].team.weapons[0] = WeaponType.MachineGun;
+		ships[0].team.weapons[0] = WeaponType.BarrageLauncher;
 		ships[0].team.weapons[1] = WeaponType.RepairRobot;
 
 		subshipPrefab = new GameObject[3];

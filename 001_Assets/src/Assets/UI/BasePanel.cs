@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using UnityEngine;
 
-// The base of the pop-up panels shown over a menu: ShowMenu opens the panel (it pops in from a little smaller) with
-// the dark cover behind it and puts its HideMenu on InputManager's back stack, so Escape or the back button close it.
+// The base of the pop-up panels shown over a menu: ShowMenu opens the panel with the dark cover behind it and puts its HideMenu on InputManager's back stack, so Escape or the back button close it.
 [Serializable]
 public class BasePanel : MonoBehaviour
 {
@@ -11,8 +9,6 @@ public class BasePanel : MonoBehaviour
 	public BGFade bgFade;
 	protected AudioManager am;
 	private bool shown;
-	private bool popping;
-	private Vector3 fullScale;
 
 	public virtual void Awake()
 	{
@@ -27,17 +23,6 @@ public class BasePanel : MonoBehaviour
 
 	public virtual void Update()
 	{
-	}
-
-	// the pop-in runs by itself, also under subclasses whose Update does not call this one's
-	IEnumerator Pop()
-	{
-		while (popping)
-		{
-			yield return null;
-			transform.localScale = Vector3.MoveTowards(transform.localScale, fullScale, TimerController.realDeltaTime);
-			popping = transform.localScale != fullScale;
-		}
 	}
 
 	// a subclass that has its own Awake still finds the audio here
@@ -56,11 +41,6 @@ public class BasePanel : MonoBehaviour
 			if (bgFade != null)
 				bgFade.FadeIn();
 			InputManager.Instance().AddBackFunction((Action)HideMenu);
-			if (!popping)
-				fullScale = transform.localScale;
-			transform.localScale = fullScale * 0.9f;
-			popping = true;
-			StartCoroutine(Pop());
 		}
 		am.PlaySound(am.menuPush);
 	}
@@ -92,11 +72,6 @@ public class BasePanel : MonoBehaviour
 			if (bgFade != null)
 				bgFade.FadeOut();
 			InputManager.Instance().RemoveBackFunction((Action)HideMenu);
-		}
-		if (popping)
-		{
-			transform.localScale = fullScale;
-			popping = false;
 		}
 	}
 

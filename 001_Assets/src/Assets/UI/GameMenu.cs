@@ -83,14 +83,6 @@ public class GameMenu : MonoBehaviour {
 		navigate.SetActive(false);
 	}
 	
-	// the navigation of the menu left behind goes away once this one's is up
-	public virtual void HideNav()
-	{
-		GameMenu last = MenuSystem.Instance().lastMenu;
-		if(last != null && last != this && last.navigate != null)
-			last.navigate.SetActive(false);
-	}
-	
 	// Language sends it to every menu; the menus that show texts of their own (TitleMenu) override it
 	public virtual void ChangedLanguage(LanguageCode _code)
 	{

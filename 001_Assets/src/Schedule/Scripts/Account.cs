@@ -178,7 +178,7 @@ public class Account : MonoBehaviour
 		Hashtable result = Result(pi);
 		if (result == null)
 		{
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("NetworkErrorTip", "Tip"));
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(Language.Get("NetworkErrorTip", "Tip"), -1));
 			yield break;
 		}
 		string remote = result["saveData"] as string;
@@ -209,7 +209,7 @@ public class Account : MonoBehaviour
 			bindSaveData = null;
 		}
 		else
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("NetworkErrorTip", "Tip"));
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(Language.Get("NetworkErrorTip", "Tip"), -1));
 		bindAccountDone = true;
 	}
 }

@@ -85,7 +85,7 @@ public class ConfigHelper : MonoBehaviour {
 	public virtual bool CheckOnline() {
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 			return true;
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), Language.Get("NetworkErrorTip", "Tip"));
+		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(Language.Get("NetworkErrorTip", "Tip"), -1));
 		return false;
 	}
 

@@ -250,7 +250,8 @@ public class ReadyMenu : GameMenu {
 			catSlotEmptyBtn.gameObject.collider.enabled = true;
 		}
 		
-		if(Database.Instance().tutorials[5] == 0){
+		if(Database.Instance().tutorials[5] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.Item)){
+			itemBtn.gameObject.SetActive(true);
 			itemEmptyBtn.gameObject.collider.enabled = false;
 		}else{
 			itemBtn.gameObject.SetActive(false);

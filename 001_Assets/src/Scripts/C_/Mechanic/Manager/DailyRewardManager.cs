@@ -74,7 +74,7 @@ public class DailyRewardManager : MonoBehaviour
 		string name = key != null ? Language.Get(key, "Menu") : Language.Get(_reward.itemID, "Item");
 		MenuSystem ms = MenuSystem.Instance();
 		ms.dailyRewardPanel.ShowMenu();
-		MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"),
-			string.Format(Language.Get("DailyRewardTip", "Tip"), _day, _reward.amount, name));
+		MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"),
+			string.Format(Language.Get("DailyRewardTip", "Tip"), _day, _reward.amount, name), (Action)ms.dailyRewardPanel.HideMenu);
 	}
 }

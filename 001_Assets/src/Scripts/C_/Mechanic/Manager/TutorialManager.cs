@@ -21,7 +21,6 @@ public class TutorialManager : MonoBehaviour
 	public float gameplayTipTime = 5;
 
 	private float tipTime;
-	private bool departureDue;
 
 	public static TutorialManager Instance()
 	{
@@ -97,6 +96,8 @@ public class TutorialManager : MonoBehaviour
 	public virtual void TutorialStart()
 	{
 		flows[(int)TutorialStage.Gameplay].StartTutorial();
+		// the ship was made before the tutorial ran: its HP is the tutorial's
+		PlayerController.Instance().ship.LevelUp();
 	}
 
 	public virtual void Update()
@@ -116,12 +117,18 @@ public class TutorialManager : MonoBehaviour
 			curTutorial.NextStage();
 	}
 
-	// a tutorial is over: after the first game the ship goes back to base, where the departure is shown
+	// a tutorial is over: after the first game the ship goes back to base, where the departure is shown; that it is
+	// due is saved with the tutorials (Departure: 1 not done, 2 due, 0 done)
 	public virtual void Finished(TutorialFlow _flow)
 	{
 		if (_flow.stage == TutorialStage.Gameplay)
 		{
-			departureDue = true;
+			Database data = Database.Instance();
+			if (data.tutorials[(int)TutorialStage.Departure] == 1)
+			{
+				data.tutorials[(int)TutorialStage.Departure] = 2;
+				data.Save();
+			}
 			GameManager.Instance().SlideToGotobase();
 		}
 	}
@@ -130,7 +137,7 @@ public class TutorialManager : MonoBehaviour
 
 	bool Begin(TutorialStage _stage, bool _due)
 	{
-		if (InTutorial() || !_due || Database.Instance().tutorials[(int)_stage] != 1)
+		if (InTutorial() || !_due || Database.Instance().tutorials[(int)_stage] == 0)
 			return false;
 		flows[(int)_stage].StartTutorial();
 		return true;
@@ -143,10 +150,7 @@ public class TutorialManager : MonoBehaviour
 
 	public virtual bool CheckTutorialDeparture()
 	{
-		bool started = Begin(TutorialStage.Departure, departureDue);
-		if (started)
-			departureDue = false;
-		return started;
+		return Begin(TutorialStage.Departure, Database.Instance().tutorials[(int)TutorialStage.Departure] == 2);
 	}
 
 	public virtual bool CheckTutorialUpgradeCat()

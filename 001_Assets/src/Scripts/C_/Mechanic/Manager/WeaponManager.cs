@@ -16,8 +16,8 @@ public class WeaponManager : MonoBehaviour
 	public int maxMoodPoint = 100;
 	// a game was played since the cats' mood was last updated (Database.UpdateCatsMood)
 	public bool catsMoodOn = false;
-	// the cats a new player has
-	public WeaponType[] startCats = new WeaponType[] { WeaponType.MachineGun, WeaponType.RepairRobot };
+	// the cats a new player has (the cat slot's tutorial then gives the Gunner Cat, ITEM_303)
+	public WeaponType[] startCats = new WeaponType[] { WeaponType.BarrageLauncher, WeaponType.RepairRobot };
 
 	public static WeaponManager Instance()
 	{
