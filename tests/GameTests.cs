@@ -94,15 +94,12 @@ public class GameTests
 			Assert.Contains("menu: readyMenu", screen);
 			Assert.Contains("Tap Story Mode", screen);
 			Assert.Equal(0, Data.tutorials[(int)TutorialStage.Gameplay]);
-			Assert.Empty(Engine.Exceptions);
-		}
-		using (var again = new Session(folder))
-		{
-			Assert.Contains("Tap Story Mode", again.Run("tap gameStartBtn", "wait 3", "screen"));
-			Assert.Contains("Tap the first level.", again.Run("tap storyModeBtn", "wait 2", "screen"));
+			Assert.Contains("Tap the first level.", game.Run("tap storyModeBtn", "wait 2", "screen"));
 			Assert.Same(Menus.storyModeMenu, Menus.curMenu);
 			Assert.Empty(Engine.Exceptions);
 		}
+		using (var again = new Session(folder))
+			Assert.Contains("Tap Story Mode", again.Run("tap gameStartBtn", "wait 3", "screen"));
 		System.IO.Directory.Delete(folder, true);
 	}
 
@@ -246,22 +243,25 @@ public class GameTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// the result of 1-1 with its missions (finish, kill 7, no cannon fired, the main mission), then the story menu,
-	// whose back goes to the hangar
+	// a new player's 1-1: the result with its missions (finish, kill 7, no cannon fired, the main mission), then the
+	// hangar, whose story button opens the story menu again, and back
 	[Fact]
 	public void AFinishedStoryLevelShowsItsResult()
 	{
-		using var game = Hangar();
+		using var game = new Session();
+		game.Run("tap optionBtn", "tap tutorialBtn", "key escape", "tap gameStartBtn", "wait 1", "tap okBtn");
 		var screen = game.Run("tap storyModeBtn", "wait 1", "tap levelPoints0/btn", "wait 1", "tap playBtn", "wait 55", "screen");
 		Assert.Contains("StoryModeResultMenu(Clone)/textLevel: 1-1", screen);
 		var missions = MissionManager.Instance().missions;
 		Assert.True(missions[0].IsClear());
 		for (int i = 0; i < missions.Count; i++)
 			Assert.Equal(missions[i].IsClear(), Menus.storyModeResultMenu.missionBoard.stars[i].activeSelf);
-		game.Run("tap StoryModeResultMenu(Clone)/okBtn", "wait 4");
-		Assert.Same(Menus.storyModeMenu, Menus.curMenu);
+		game.Run("tap StoryModeResultMenu(Clone)/okBtn", "wait 5");
+		Assert.Same(Menus.readyMenu, Menus.curMenu);
 		Assert.True(EnemyManager.Instance().GetStoryLevelFinished(0));
-		game.Run("key escape", "wait 2");
+		game.Run("tap storyModeBtn", "wait 2");
+		Assert.Same(Menus.storyModeMenu, Menus.curMenu);
+		game.Run("tap StoryModeMenu(Clone)/backBtn", "wait 2");
 		Assert.Same(Menus.readyMenu, Menus.curMenu);
 		Assert.Empty(Engine.Exceptions);
 	}

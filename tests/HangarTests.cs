@@ -162,7 +162,7 @@ public class HangarTests
 		MissionManager.Instance().curMissionIndex = 3;
 		Data.SetPlayerLevel(3);
 		Assert.Contains("Try the cat slot", game.Run("tap gameStartBtn", "wait 1", "tap okBtn", "screen"));
-		game.Run("tap readyMenu/catSlotBtn", "wait 2", "tap advanceSlotBtn", "tap yesBtn", "wait 3");
+		game.Run("tap readyMenu/catSlotBtn", "wait 2", "tap advanceSlotBtn", "wait 3");
 		Assert.Equal(ItemState.Bought, WeaponManager.Instance().GetState(WeaponType.MachineGun));
 		Assert.Equal(3, WeaponManager.Instance().GetCatCount());
 		Assert.Equal(10, Data.player.GetFish());	// the tutorial's spin is free

@@ -121,6 +121,8 @@ public class ShopTests
 		Assert.Contains("This code is not valid.", screen);
 		screen = game.Run("tap okBtn", "net off", "tap redeemPanel/redeemBtn", "wait 0.2", "screen");
 		Assert.Contains("Network error (-1).", screen);
+		screen = game.Run("tap okBtn", "key escape", "key escape", "tap fishBtn", "screen");	// the shop checks the network
+		Assert.Contains("tText: Network error (-1).", screen);
 		Assert.Equal(10, Data.player.GetFish());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -166,6 +168,8 @@ public class ShopTests
 		Assert.Contains("bagPanel/textItems1: Armor x3", screen);
 		items.DeleteMultiItemsFromBag(Data.GetItemData("ITEM_3").item, 3);
 		Assert.Single(Data.itemsDataList);
+		foreach (var info in Data.itemInfos) items.AddItemToBag(info.item);	// every kind of item: a row each
+		Assert.Contains("bagPanel/textItems27: ", game.Run("key escape", "tap bagBtn", "screen"));
 		Assert.Empty(Engine.Exceptions);
 	}
 }

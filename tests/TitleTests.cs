@@ -128,6 +128,9 @@ public class TitleTests
 		game.Run("tap okBtn");
 		foreach (var (button, left) in new[] { ("catsEmptyBtn", 1), ("catSlotEmptyBtn", 3), ("itemEmptyBtn", 4) })
 			Assert.Contains($"tText: Complete {left} more missions to unlock this.", game.Run("tap " + button, "screen", "tap okBtn"));
+		Database.Instance().tutorials[(int)TutorialStage.Item] = 0;	// as the item tutorial ends: the shop opens in this run
+		game.Run("tap storyModeBtn", "wait 2", "key escape", "wait 2");
+		Assert.True(MenuSystem.Instance().readyMenu.itemBtn.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 
