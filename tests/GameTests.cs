@@ -146,6 +146,7 @@ public class GameTests
 		using var game = Play();
 		var screen = game.Run("wait 4", "tap puaseBtn", "wait 1", "screen");
 		Assert.Contains("pauseMenu/missionPanel/textMission: Defeat 10 enemies", screen);
+		Assert.DoesNotContain("storyLevelInfo", screen);	// an endless game
 		Assert.Equal(Score.killCount, MissionManager.Instance().GetCurMission().progress);
 		Assert.Contains("pauseMenu/missionPanel/textProgress: " + Score.killCount + "/10", screen);
 		Assert.Equal(0, Time.timeScale);

@@ -31,6 +31,7 @@ public class HangarTests
 		Assert.Equal(2000, Data.player.GetCoins());
 		Assert.Equal(ItemState.Bought, Data.GetShipByID(100001).itemState);
 		Assert.Equal(100001, Data.player.curShip);
+		Assert.DoesNotContain("tBuyCoins", game.Screen());
 		game.Run("tap leftButton", "wait 0.5");
 		Assert.Equal(100000, Data.player.curShip);
 		Assert.Contains("originShipDetail/tName: Rocket", game.Run("tap shipSelectBoard/upgradeBtn", "screen"));
@@ -45,6 +46,7 @@ public class HangarTests
 		var screen = game.Run("tap rightButton", "wait 0.5", "tap cannotbuyBtn", "screen");
 		Assert.Contains("detailPanel/tName: Tube", screen);
 		Assert.Contains("Complete 2 more missions to unlock this.", screen);
+		Assert.DoesNotContain("tBuyCoins", screen);	// the price shows with the buy button only
 		Assert.Empty(Engine.Exceptions);
 	}
 

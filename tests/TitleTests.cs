@@ -151,6 +151,7 @@ public class TitleTests
 		{
 			var ui = MenuSystem.Instance();
 			game.Run("tap gameStartBtn", "wait 3"); // the day's reward was got in the first run
+			Assert.False(ui.readyMenu.discountBtn.gameObject.activeSelf);	// no discount from the cloud
 			var opens = new (string, System.Func<bool>)[]
 			{
 				("bagBtn", () => ui.bagPanel.gameObject.activeSelf), ("readyBtn", () => ui.readyPanel.gameObject.activeSelf),
