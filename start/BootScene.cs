@@ -160,7 +160,7 @@ public static class BootScene
 		foreach (var click in new Action[] { ga.GALog, ga.AutoLog, ga.GATransactionLog, ga.GAExceptionLog, ga.StartSession, ga.EndSession })
 			((CustomButton)Make(ga, typeof(CustomButton), click.Method.Name + "Btn", true, 0)).releaseFunc = click;
 		// the level map: a button for each endless stage (MapButon selects it), opened from the hangar's map preview
-		var map = (MapPanel)Add(Hidden("mapPanel", menus), "MapPanel");
+		var map = (MapPanel)Add(HiddenChild("mapPanel", menus), "MapPanel");
 		Get<ConfigHelper>().LoadConfigs();	// the level config, as the scene held it
 		int stages = Get<ConfigHelper>().levels.Count(l => l.mode == GameMode.Endless);
 		for (int i = 0; i < stages; i++)
@@ -176,14 +176,15 @@ public static class BootScene
 			Wire(button, true, 1);
 		}
 		// the quiz: its question and rewards as the scene held them, asked by the hangar's question button
-		var quiz = (QuestionMenu)Add(Hidden("questionMenu", menus), "QuestionMenu");
+		var quiz = (QuestionMenu)Add(HiddenChild("questionMenu", menus), "QuestionMenu");
 		quiz.questionOn = true;
 		quiz.questions = new[] { new Question { question = "What do the cats defend?", fish = 5, exp = 100, answers = new[] { "A fish tank", "A rocket ship" }, result = 1 } };
 		quiz.questionBtn = (CustomButton)Make(system.readyMenu, typeof(CustomButton), "questionBtn", true, 0);
 		quiz.questionBtn.releaseFunc = (Action)(() => quiz.GetQuestion());
 	}
 
-	static GameObject Hidden(string name, Transform parent)
+	/// <summary>A child of the menus, inactive until its ShowMenu.</summary>
+	static GameObject HiddenChild(string name, Transform parent)
 	{
 		var g = new GameObject(name);
 		g.transform.parent = parent;
@@ -329,8 +330,8 @@ public static class BootScene
 		return made;
 	}
 
-	/// <summary>The next place of the menus' buttons and panels: a grid far below where the ship and the enemies fly, so
-	/// that a touch meets one button only and a touch on the game never meets a button.</summary>
+	/// <summary>The next place of a button (or a row list, a map button): a grid far below where the ship and the enemies
+	/// fly, so that a touch meets one button only and a touch on the game never meets a button.</summary>
 	static Vector3 NextSpot()
 	{
 		var spot = new Vector3(200 * (placed % 20), -20000 - 200 * (placed / 20), 0);

@@ -75,7 +75,7 @@ public static class GoogleIAB
 		SDKAnswers.Later(() =>
 		{
 			if (!serviceBound) GoogleIABManager.QueryInventoryFailed("Billing service is not set up");
-			else if (Application.internetReachability == NetworkReachability.NotReachable) GoogleIABManager.QueryInventoryFailed("Network unreachable");
+			else if (SDKAnswers.Offline) GoogleIABManager.QueryInventoryFailed("Network unreachable");
 			else GoogleIABManager.QueryInventorySucceeded(Owned.ToList(), Products().Where(p => skus.Contains(p.productId)).ToList());
 		});
 	}

@@ -2,7 +2,6 @@
 // later frame (it fails without network) and the signed-in state is kept; the leaderboard and achievements screens
 // are recorded as shown. No network is used.
 using System;
-using UnityEngine;
 
 namespace GooglePlayGames
 {
@@ -18,7 +17,7 @@ namespace GooglePlayGames
 		{
 			SDKAnswers.Later(() =>
 			{
-				authenticated = Application.internetReachability != NetworkReachability.NotReachable;
+				authenticated = !SDKAnswers.Offline;
 				callback?.Invoke(authenticated);
 			});
 		}

@@ -1,7 +1,8 @@
 using System;
 using UnityEngine;
 
-// The base of the pop-up panels shown over a menu: ShowMenu opens the panel with the dark cover behind it and puts its HideMenu on InputManager's back stack, so Escape or the back button close it.
+// The base of the pop-up panels shown over a menu: ShowMenu opens the panel with the dark cover behind it and puts its
+// HideMenu on InputManager's back stack, so Escape or the back button close it.
 [Serializable]
 public class BasePanel : MonoBehaviour
 {
