@@ -40,9 +40,11 @@ public static class BootScene
 		{ "InputManager.weaponCount", 16 }, { "InputManager.equipSlots", 0 }, { "MessageManager.chooseBtns", 3 }, { "MessageManager.tChoose", 3 }, { "OptionPanel.supportedLang", 1 },
 		{ "CoinPanel.shopItemBtns", 3 }, { "CoinPanel.textPay", 3 }, { "CoinPanel.textGet", 3 },
 		{ "FishPanel.shopItemBtns", 5 }, { "ShopPanel.shopItems", 4 }, { "OfferwallManager.adapters", 3 }, { "BagPanel.textItems", 28 }, { "CatsMenu.catBtns", 15 }, { "CatsMenu.catAvatars", 15 }, { "CatsMenu.newFlags", 15 },
-		{ "CatTeamBar.teamSlots", 3 }, { "MissionBoard.textMissions", 4 }, { "MissionBoard.stars", 4 },
+		{ "CatTeamBar.teamSlots", 5 }, { "MissionBoard.textMissions", 4 }, { "MissionBoard.stars", 4 },
 		{ "PresentMenu.presentButtons", 6 }, { "PresentMenu.presentGotButtons", 6 }, { "PresentMenu.presentBlocks", 6 },
-		{ "PresentMenu.presentText", 6 }, { "PresentMenu.pricesText", 6 }, { "OpenChestMenu.chestSlots", 15 },
+		{ "PresentMenu.presentText", 6 }, { "PresentMenu.pricesText", 6 }, { "GlobalPresentMenu.presents", 1 }, { "GlobalPresentMenu.presentButtons", 1 },
+		{ "GlobalPresentMenu.presentGotButtons", 1 }, { "GlobalPresentMenu.presentText", 1 }, { "GlobalPresentMenu.prices", 1 },
+		{ "QuestionMenu.answerBtn", 2 }, { "QuestionMenu.answersText", 2 }, { "TestManager.cheatBtns", 3 }, { "OpenChestMenu.chestSlots", 15 },
 		{ "MenuSpriteManager.sprites", 9 }, { "StaminaPanel.shopItemBtns", 3 }, { "StaminaPanel.iconPay", 3 },
 		{ "StaminaPanel.textPay", 3 }, { "StaminaPanel.iconGet", 3 }, { "StaminaPanel.textGet", 3 }, { "LanguagePanel.langs", 6 },
 		{ "StoryModeMenu.levelPoints", 30 }, { "StoryModeMenu.endlessLevelPoints", 3 }, { "LevelPoint.stars", 3 },
@@ -174,6 +176,7 @@ public static class BootScene
 			button.stageIndex = i;
 			button.mapPanel = map;
 			Wire(button, true, 1);
+			button.tRequireLevel.transform.parent = button.lockObj.transform;
 		}
 		// the quiz: its question and rewards as the scene held them, asked by the hangar's question button
 		var quiz = (QuestionMenu)Add(HiddenChild("questionMenu", menus), "QuestionMenu");

@@ -70,9 +70,10 @@ public static class GamePrefabs
 		ship.comboShip = Child(g, "comboShip", typeof(ComboShip)).GetComponent<ComboShip>();
 		ship.comboShip.gameObject.SetActive(false);
 		ship.comboshipPos = Pos(g, "comboshipPos", -60, -80);
-		ship.subshipInfos = new SubshipInfo[3];
-		for (int i = 0; i < 3; i++)
-			ship.subshipInfos[i] = new SubshipInfo { type = (SubshipType)i, posInfo = Pos(g, "subshipPos" + i, -80 - 40 * i, 90) };
+		// a place for each sub-ship that a ship may take (SubshipMenu.SUBSHIP_MAX_COUNT): Weapon, Repair, Gold, then Weapon ones
+		ship.subshipInfos = new SubshipInfo[5];
+		for (int i = 0; i < 5; i++)
+			ship.subshipInfos[i] = new SubshipInfo { type = i < 3 ? (SubshipType)i : SubshipType.Weapon, posInfo = Pos(g, "subshipPos" + i, -80 - 40 * i, 90) };
 		for (int i = 0; i < ShipSlots[n]; i++)
 		{
 			var slot = Child(g, "slot" + i, typeof(EquipSlot));

@@ -31,7 +31,8 @@ public class DataTests
 			Assert.Equal(0, Database.Instance().player.curStage);
 			Assert.Same(AudioManager.Instance().errorClip, AudioManager.Instance().menuSource.lastPlayed);
 			Database.Instance().SetPlayerLevel(5);
-			game.Run("key escape", "tap mapPreview", "tap stage1");
+			Assert.DoesNotContain("stage1/tRequireLevel", game.Run("key escape", "tap mapPreview", "screen"));
+			game.Run("tap stage1");
 			Assert.Equal(1, Database.Instance().player.curStage);
 			Assert.Null(Object.FindObjectOfType<MapPanel>());	// the map closes
 			Assert.Empty(Engine.Exceptions);

@@ -197,6 +197,52 @@ public class GameTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// the beam boss (Endless2, chosen on the level map) swings across the ship's height wherever it came in, and its
+	// beam hurts the ship
+	[Fact]
+	public void TheBeamBossSwingsAcrossTheShipAndItsBeamHurtsIt()
+	{
+		using var game = Hangar();
+		Data.SetPlayerLevel(5);
+		game.Run("tap mapPreview", "tap stage1", "tap readyBtn", "wait 1", "tap playBtn", "wait 6");
+		Player.ship.maxHP = Player.ship.HP = 100000;	// outlives the stage's waves
+		Enemy boss = null;
+		for (int t = 0; t < 80 && boss == null; t++)
+		{
+			game.Run("wait 1");
+			boss = EnemyManager.Instance().GetEnemyList().FirstOrDefault(e => e.boss);
+		}
+		Assert.Equal(EnemyType.EnemyBoss03_Beam, boss.type);
+		float top = float.MinValue, bottom = float.MaxValue, beamHurt = 0;
+		for (int t = 0; t < 240 && boss != null; t++)
+		{
+			float hurt = Score.hurt;
+			bool beamAlone = EnemyManager.Instance().GetEnemyList().Count == 1 && boss.positronGun.positron.gameObject.activeInHierarchy;
+			game.Run("wait 0.25");
+			if (boss == null) break;
+			float height = boss.transform.position.y - Player.ship.transform.position.y;
+			(top, bottom) = (Mathf.Max(top, height), Mathf.Min(bottom, height));
+			if (beamAlone) beamHurt += Score.hurt - hurt;
+		}
+		Assert.True(top > 100 && bottom < -100);
+		Assert.True(beamHurt > 0);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// the chest menu names the item of a boss's item chest, and tells it, as the Item sheet does
+	[Fact]
+	public void TheChestMenuNamesAndTellsTheItemOfAnItemChest()
+	{
+		using var game = Hangar();
+		var chests = ChestManager.Instance();
+		do { chests.ClearChests(); chests.AddChestByEnemyBoss(EnemyType.EnemyBoss03_Beam); } while (chests.GetChest(0).GetItemID() != "ITEM_2");
+		Menus.resultMenu.ShowResult();	// a game's end: its chests first
+		var screen = game.Run("tap openChestBtn", "wait 3", "screen");
+		Assert.Contains("openChestMenu/descriptionTitle: Boost", screen);
+		Assert.Contains("openChestMenu/descriptionDetail: Speeds up the cats' attacks for a while.", screen);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	static int Has(Chest chest) => chest.GetChestType() == ChestType.Coin ? Data.player.GetCoins()
 		: chest.GetChestType() == ChestType.Fish ? Data.player.GetFish() : ItemManager.Instance().GetItemNumInBag(chest.GetItemID());
 

@@ -173,6 +173,46 @@ public class HangarTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// with every cat owned, each ship's sub-ships fill every place of its team, and the Golden departs with its five
+	[Fact]
+	public void EveryShipsSubshipsFillItsTeamAndTheGoldenDepartsWithFiveCats()
+	{
+		using var game = Hangar(0);
+		foreach (var cat in ConfigHelper.Instance().catConfig.configData) Data.CatUnlock(cat.type);
+		for (int i = 0; i < Data.ships.Length; i++)
+		{
+			if (i > 0) { Data.ShipUnlock(100000 + i); game.Run("tap rightButton", "wait 0.5"); }
+			game.Run("tap readyMenu/subshipBtn", "tap loadAllCatBtn", "key escape");
+			Assert.DoesNotContain(WeaponType.None, Data.GetCurShip().team.weapons);
+		}
+		game.Run("tap readyBtn", "wait 1", "tap playBtn", "wait 6");
+		Assert.True(GameManager.Instance().isInGamePlay);
+		Assert.Equal(Data.GetCurShip().catsAndSubShips.Select(c => c.cat).OrderBy(t => t), InputManager.Instance().equipSlots.Select(s => s.weapon.type).OrderBy(t => t));
+		Assert.Equal(5, InputManager.Instance().equipSlots.Length);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// a hangar tutorial that still runs at the departure is put aside unsaved: no tip in the game, whose Escape pauses;
+	// the next hangar visit starts it again
+	[Fact]
+	public void AHangarTutorialRunningAtTheDepartureIsPutAsideUntilTheNextHangarVisit()
+	{
+		using var game = new Session();
+		for (int i = 0; i < Data.tutorials.Length; i++) Data.tutorials[i] = i == (int)TutorialStage.UpgradeCat ? 1 : 0;
+		MissionManager.Instance().curMissionIndex = 1;
+		Assert.Contains("Your cats can get stronger.", game.Run("tap gameStartBtn", "wait 1", "tap okBtn", "screen"));
+		game.Run("tap readyBtn", "wait 1", "tap playBtn", "wait 6");
+		var tutorials = TutorialManager.Instance();
+		Assert.False(tutorials.InTutorial());
+		Assert.False(tutorials.tipBtn.gameObject.activeSelf);
+		game.Run("key escape");
+		Assert.True(GameManager.Instance().pauseMenu.gameObject.activeSelf);
+		game.Run("tap homeBtn", "wait 4", "key escape", "wait 2");	// the story menu, then back to the hangar
+		Assert.True(tutorials.InTutorial(TutorialStage.UpgradeCat));
+		Assert.Equal(1, Data.tutorials[(int)TutorialStage.UpgradeCat]);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void SubshipMenuShowsTheShipsCatsLoadsThemAndIntroducesTheSubships()
 	{

@@ -39,14 +39,15 @@ public class Database : MonoBehaviour
 	private static readonly int[] shipArt = { 6, 1, 2, 3, 4, 5 };
 	private static readonly string[] shipNames = { "Rocket", "Tube", "Fishbone", "Bubble", "Skull", "Golden" };
 	private static readonly int[] shipCats = { 2, 3, 3, 4, 4, 5 };
-	// the cats of each ship's sub-ships (Weapon, Repair, Gold): every cat on sale rides in some ship
-	private static readonly WeaponType[,] shipSubshipCats = {
-		{ WeaponType.MachineGun, WeaponType.RepairRobot, WeaponType.RichCat },
-		{ WeaponType.BeamGun, WeaponType.Nurse, WeaponType.BarrageLauncher },
-		{ WeaponType.MissleLauncher, WeaponType.RepairCat, WeaponType.Funnel },
-		{ WeaponType.LaserGun, WeaponType.RepairRobot, WeaponType.FireGun },
-		{ WeaponType.FrozenGun, WeaponType.Nurse, WeaponType.Robot },
-		{ WeaponType.Dragonball, WeaponType.PandaCat, WeaponType.RichCat } };
+	// the cats of each ship's sub-ships (Weapon, Repair, Gold, then more Weapon ones), as many as the ship takes:
+	// every cat on sale rides in some ship
+	private static readonly WeaponType[][] shipSubshipCats = {
+		new[] { WeaponType.MachineGun, WeaponType.RepairRobot },
+		new[] { WeaponType.BeamGun, WeaponType.Nurse, WeaponType.BarrageLauncher },
+		new[] { WeaponType.MissleLauncher, WeaponType.RepairCat, WeaponType.Funnel },
+		new[] { WeaponType.LaserGun, WeaponType.RepairRobot, WeaponType.FireGun, WeaponType.BeamGun },
+		new[] { WeaponType.FrozenGun, WeaponType.Nurse, WeaponType.Robot, WeaponType.MissleLauncher },
+		new[] { WeaponType.Dragonball, WeaponType.PandaCat, WeaponType.RichCat, WeaponType.MachineGun, WeaponType.FrozenGun } };
 	private static readonly int[] skillCoins = { 1000, 1500, 1000, 800, 1200, 1500, 1000 };
 	private float[] mutedVolumes;
 
@@ -98,13 +99,13 @@ public class Database : MonoBehaviour
 			s.team.weapons = new WeaponType[s.cats];
 			for (int n = 0; n < s.cats; n++)
 				s.team.weapons[n] = WeaponType.None;
-			// cat n of the sub-ships goes into team place n (SubshipMenu.LoadAllCat): no more than the ship takes
-			s.catsAndSubShips = new CatAndSubShip[Mathf.Min(3, s.cats)];
+			// cat n of the sub-ships goes into team place n (SubshipMenu.LoadAllCat)
+			s.catsAndSubShips = new CatAndSubShip[s.cats];
 			for (int n = 0; n < s.catsAndSubShips.Length; n++)
 			{
 				s.catsAndSubShips[n] = new CatAndSubShip();
-				s.catsAndSubShips[n].cat = shipSubshipCats[i, n];
-				s.catsAndSubShips[n].subShip = (SubshipType)n;
+				s.catsAndSubShips[n].cat = shipSubshipCats[i][n];
+				s.catsAndSubShips[n].subShip = n < 3 ? (SubshipType)n : SubshipType.Weapon;
 			}
 			ships[i] = s;
 		}
@@ -146,6 +147,12 @@ public class Database : MonoBehaviour
 		pm.LoadShipConfigData();
 		pm.LoadCatConfigData();
 		pm.LoadItemConfigData();
+		// the items' names and descriptions from the Item sheet, as the menus show them
+		foreach (ItemData info in itemInfos)
+		{
+			info.name = Language.Get(info.id, "Item");
+			info.item.desc = ItemManager.Instance().GetItemDescription(info.id);
+		}
 		pm.LoadMissionData();
 		pm.LoadRewardConfigData();
 		pm.LoadEnemyConfigData();

@@ -219,6 +219,7 @@ public class GameManager : MonoBehaviour
 		MenuSystem.Instance().GameStart();
 		wm.GameStart();		
 		im.GameStart();
+		tm.GameStart();
 		sm.Reset();
 		em.DestroyAllEnemies();
 		

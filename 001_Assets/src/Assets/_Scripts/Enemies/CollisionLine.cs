@@ -8,15 +8,17 @@ public class CollisionLine : MonoBehaviour
 	public Vector3 offset;
 
 	// builds the line of a path kind: waves for the sine/snake paths, a straight run to the left for the others;
-	// a boss comes in and keeps swinging up and down in front of the ship, which stops to fight it
+	// a boss comes in and keeps swinging up and down across the ship's height (the enemy manager's, which the spawn
+	// point's height is taken from) in front of the ship, which stops to fight it
 	public virtual void Build (EnemyPath _path, float _length)
 	{
 		nodes.Clear();
 		if (_path == EnemyPath.Boss01)
 		{
+			float shipHeight = -transform.localPosition.y;
 			nodes.Add(Vector3.zero);
 			for (int i = 0; i < 40; i++)
-				nodes.Add(new Vector3(-_length / 3, i % 2 == 0 ? 150 : -150, 0));
+				nodes.Add(new Vector3(-_length / 3, shipHeight + (i % 2 == 0 ? 150 : -150), 0));
 			offset = nodes[0];
 			return;
 		}

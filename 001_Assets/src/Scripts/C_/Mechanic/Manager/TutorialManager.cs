@@ -135,6 +135,16 @@ public class TutorialManager : MonoBehaviour
 
 	// ---- the hangar's tutorials: each starts when it is due and no other runs ----
 
+	// a game starts: a hangar tutorial that still runs is put aside unsaved, to start again at the next hangar visit
+	public virtual void GameStart()
+	{
+		if (!InTutorial())
+			return;
+		curTutorial.running = false;
+		curTutorial = null;
+		HideTip();
+	}
+
 	bool Begin(TutorialStage _stage, bool _due)
 	{
 		if (InTutorial() || !_due || Database.Instance().tutorials[(int)_stage] == 0)
