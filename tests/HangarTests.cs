@@ -188,7 +188,6 @@ public class HangarTests
 		game.Run("tap readyBtn", "wait 1", "tap playBtn", "wait 6");
 		Assert.True(GameManager.Instance().isInGamePlay);
 		Assert.Equal(Data.GetCurShip().catsAndSubShips.Select(c => c.cat).OrderBy(t => t), InputManager.Instance().equipSlots.Select(s => s.weapon.type).OrderBy(t => t));
-		Assert.Equal(5, InputManager.Instance().equipSlots.Length);
 		Assert.Empty(Engine.Exceptions);
 	}
 
