@@ -47,7 +47,7 @@ public static class BootScene
 		{ "QuestionMenu.answerBtn", 2 }, { "QuestionMenu.answersText", 2 }, { "TestManager.cheatBtns", 3 }, { "OpenChestMenu.chestSlots", 15 },
 		{ "MenuSpriteManager.sprites", 9 }, { "StaminaPanel.shopItemBtns", 3 }, { "StaminaPanel.iconPay", 3 },
 		{ "StaminaPanel.textPay", 3 }, { "StaminaPanel.iconGet", 3 }, { "StaminaPanel.textGet", 3 }, { "LanguagePanel.langs", 6 },
-		{ "StoryModeMenu.levelPoints", 30 }, { "StoryModeMenu.endlessLevelPoints", 3 }, { "LevelPoint.stars", 3 },
+		{ "StoryModeMenu.levelPoints", 30 }, { "StoryModeMenu.endlessLevelPoints", 3 }, { "LevelPoint.stars", 3 }, { "SubshipMenu.subshipInfos", 5 },
 	};
 
 	/// <summary>Fields that the game fills while it runs (type.field), never a placeholder.</summary>
@@ -281,7 +281,7 @@ public static class BootScene
 					var element = type.GetElementType();
 					bool art = typeof(UnityEngine.Object).IsAssignableFrom(element) && !IsRuntime(element);
 					if (!ArraySizes.TryGetValue(t.Name + "." + f.Name, out int n)) n = art ? DefaultArraySize : 0;
-					if (value is Array a && a.Length >= n) continue;
+					if (value is Array a && a.Length >= n && (!art || n == 0 || a.GetValue(0) != null)) continue;	// a script's own empty places are filled
 					var array = Array.CreateInstance(element, n);
 					for (int i = 0; i < n && art; i++) array.SetValue(Make(c, element, f.Name + i, inScene, depth), i);
 					for (int i = 0; i < n && element.IsEnum; i++) array.SetValue(Enum.GetValues(element).GetValue(i), i);

@@ -32,7 +32,7 @@ public class DataTests
 			Assert.Same(AudioManager.Instance().errorClip, AudioManager.Instance().menuSource.lastPlayed);
 			Database.Instance().SetPlayerLevel(5);
 			Assert.DoesNotContain("stage1/tRequireLevel", game.Run("key escape", "tap mapPreview", "screen"));
-			game.Run("tap stage1");
+			Assert.Contains("mapPreview/tName: Dusk Skies", game.Run("tap stage1", "screen"));	// the hangar's preview too
 			Assert.Equal(1, Database.Instance().player.curStage);
 			Assert.Null(Object.FindObjectOfType<MapPanel>());	// the map closes
 			Assert.Empty(Engine.Exceptions);

@@ -290,6 +290,27 @@ public class GameTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// a level reached in the result: the first Escape closes its panel over the result, the next goes to base
+	[Fact]
+	public void EscapeClosesTheLevelUpPanelBeforeItLeavesTheResult()
+	{
+		using var game = Play();
+		Data.AddLevelExp(99);
+		var mission = MissionManager.Instance().GetCurMission();
+		mission.SetProgress(mission.goal);
+		Player.ship.HP = 1;
+		Crash(game);
+		game.Run("wait 3", "tap countDownNoBtn", "wait 6", "tap missionResultMenu/okBtn", "wait 3");
+		Assert.Contains("levelUpPanel/textLevel: Lv.2", game.Screen());
+		game.Run("key escape", "wait 1");
+		Assert.False(Menus.levelUpPanel.gameObject.activeSelf);
+		Assert.True(Menus.resultMenu.gameObject.activeSelf);
+		game.Run("key escape", "wait 4");
+		Assert.Same(Menus.storyModeMenu, Menus.curMenu);
+		Assert.False(Menus.levelUpPanel.gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// a new player's 1-1: the result with its missions (finish, kill 7, no cannon fired, the main mission), then the
 	// hangar, whose story button opens the story menu again, and back
 	[Fact]

@@ -119,6 +119,7 @@ public class MapButon : MonoBehaviour {
 		if(IsLevelUnlock()){
 			Database.Instance().SetCurStage(stageIndex);
 			Database.Instance().Save();
+			MenuSystem.Instance().readyMenu.mapPreview.UpdatePreview();
 			mapPanel.HideMenu();
 		}else{
 			am.PlaySound(am.errorClip);

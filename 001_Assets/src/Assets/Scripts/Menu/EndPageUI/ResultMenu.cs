@@ -46,6 +46,8 @@ public class ResultMenu : MonoBehaviour
 		tDistance.text = sm.GetDistance().ToString("n0");
 		tCoins.text = sm.GetTotalCoins().ToString("n0");
 		screenShotPanel.Show(Database.Instance().screenShot);
+		InputManager.Instance().ClearBackFunction();
+		InputManager.Instance().AddBackFunction(GotoBase);
 		if (expAdd > 0)
 		{
 			Database db = Database.Instance();
@@ -57,8 +59,6 @@ public class ResultMenu : MonoBehaviour
 				ms.levelUpPanel.ShowMenu();
 		}
 		UpdateLevelUpTimes();
-		InputManager.Instance().ClearBackFunction();
-		InputManager.Instance().AddBackFunction(GotoBase);
 	}
 
 	public virtual void UpdateLevelUpTimes()
