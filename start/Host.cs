@@ -39,9 +39,15 @@ public class Host
 		switch (command)
 		{
 			case "tap": Tap(arg, output); break;
-			case "key": Input.Key(arg == "escape" ? KeyCode.Escape : Enum.Parse<KeyCode>(arg, true)); Frames(2); break;
+			case "key":
+				if (Enum.TryParse(arg, true, out KeyCode key)) { Input.Key(key); Frames(2); }
+				else output.WriteLine("key: unknown key " + arg);
+				break;
 			case "type": TouchScreenKeyboard.Type(arg); Frames(2); break;
-			case "wait": Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) / FrameTime)); break;
+			case "wait":
+				if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Frames((int)Math.Ceiling(seconds / FrameTime));
+				else output.WriteLine("wait: not a number " + arg);
+				break;
 			case "pause": Engine.Broadcast("OnApplicationPause", arg == "on"); Frames(1); break;
 			case "net": Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; Frames(1); break;
 			case "screen": output.Write(Screen()); break;
@@ -62,7 +68,7 @@ public class Host
 	public static GameObject Find(string path)
 	{
 		int hash = path.LastIndexOf('#'), n = 1;
-		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int nth)) { n = nth; path = path.Substring(0, hash); }
 		var parts = path.Split('/');
 		var found = Engine.Live().Where(g => g.activeInHierarchy && PathOf(g).Split('/').Reverse().Take(parts.Length).Reverse().SequenceEqual(parts)).ToList();
 		var tappable = found.Where(g => g.GetComponent<Collider>() != null).ToList();
