@@ -194,7 +194,9 @@ namespace PELTARO
             if (textAsset == null)
             {
                 InitConfigData();
-                SaveConfigData();
+#if UNITY_EDITOR
+                SaveConfigData();	// a player cannot write into the project's assets
+#endif
             }
             else
             {
