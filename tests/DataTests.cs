@@ -127,7 +127,7 @@ public class DataTests
 	public void QuizPaysTheRightAnswerOnly()
 	{
 		using var game = Hangar();
-		int coins = Database.Instance().player.GetCoins();
+		int coins = Database.Instance().player.GetCoins(), level = Database.Instance().GetPlayerLevel();
 		var screen = game.Run("tap questionBtn", "screen");
 		Assert.Contains("questionMenu/questionText: What do the cats defend?", screen);
 		screen = game.Run("tap answerBtn0", "screen");
@@ -136,7 +136,7 @@ public class DataTests
 		screen = game.Run("tap okBtn", "tap questionBtn", "tap answerBtn1", "screen");
 		Assert.Contains("tText: Right answer!", screen);
 		Assert.Contains("textFish: 15", screen);
-		Assert.Equal(coins + 100, Database.Instance().player.GetCoins());	// the first commit pays its exp as coins
+		Assert.Equal((coins, level + 1), (Database.Instance().player.GetCoins(), Database.Instance().GetPlayerLevel()));	// 100 exp: the next level
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -152,6 +152,22 @@ public class DataTests
 		Assert.Contains("PELTARO_LoggerTransaction", cloud);
 		Assert.Contains("ExceptionTest", cloud);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// a build that ships no GAConfig: the analytics start from their defaults, writing nothing into the game's assets
+	[Fact]
+	public void AnalyticsStartWithoutAConfig()
+	{
+		var config = Path.Combine(AppContext.BaseDirectory, "Resources", "GAConfig.txt");
+		File.Move(config, config + ".away");
+		try
+		{
+			using var game = new Session();
+			game.Run("tap GALogBtn");
+			Assert.Equal(Enum.GetNames(typeof(GASDKEnum)).Length, AnalyticsManager.instance.SDKs.Count);
+			Assert.Empty(Engine.Exceptions);
+		}
+		finally { File.Move(config + ".away", config); }
 	}
 
 	// only the SDKs of the config that are active get the call

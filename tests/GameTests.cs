@@ -229,6 +229,36 @@ public class GameTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// the positron guns (the Fishbone's, the beam boss's) fire for their time, then fade out and close once
+	[Fact]
+	public void PositronGunsCloseOnceTheirTimeIsUp()
+	{
+		using var game = Play(2, ShipSkillType.None, WeaponType.MachineGun, WeaponType.RepairRobot, WeaponType.RichCat);
+		Player.ship.maxHP = Player.ship.HP = 100000;
+		var gun = (PositronGunController)Player.ship.fire;
+		game.Run("tap fireBtn");
+		Assert.InRange(FramesFiredPastTheTime(game, () => gun.stage, () => gun.toggle >= gun.positron.duration), 0, 1);
+		var boss = EnemyManager.Instance().GenerateEnemy(EnemyType.EnemyBoss03_Beam, Vector3.zero, EnemyPath.Boss01, true, 0, 1);
+		var enemyGun = boss.positronGun;
+		Assert.InRange(FramesFiredPastTheTime(game, () => enemyGun.stage, () => enemyGun.toggle >= enemyGun.positron.duration), 0, 1);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// frame by frame from now until the gun has fired and is closed again: the frames it still fired past its time
+	static int FramesFiredPastTheTime(Session game, System.Func<int> stage, System.Func<bool> timeUp)
+	{
+		int late = 0;
+		bool fired = false;
+		for (int f = 0; f < 600 && !(fired && stage() == 0); f++)
+		{
+			game.Run("wait 0.03");
+			fired |= stage() == 2;
+			if (stage() == 2 && timeUp()) late++;
+		}
+		Assert.True(fired && stage() == 0);
+		return late;
+	}
+
 	// the chest menu names the item of a boss's item chest, and tells it, as the Item sheet does
 	[Fact]
 	public void TheChestMenuNamesAndTellsTheItemOfAnItemChest()
@@ -250,9 +280,11 @@ public class GameTests
 	public void DeathCountsDownAndRevivesForFish()
 	{
 		using var game = Play();
+		Data.player.SetFish(3);	// more than the first revive's 1 fish
 		Player.ship.HP = 1;
 		Crash(game);
 		Assert.Contains("countDownMenu/countDownText: Continue?", game.Run("wait 2", "screen"));
+		Assert.True(Menus.countDownMenu.countDownYesBtn.gameObject.activeSelf);
 		int fish = Data.player.GetFish();
 		game.Run("tap countDownYesBtn", "wait 3");
 		Assert.Equal(fish - 1, Data.player.GetFish());
@@ -286,6 +318,7 @@ public class GameTests
 		Assert.Contains("resultMenu/tCoins: " + Score.GetTotalCoins(), screen);
 		game.Run("tap resultMenu/okBtn", "wait 4");
 		Assert.Same(Menus.storyModeMenu, Menus.curMenu);
+		Assert.Equal(2, Engine.Live().Count(g => g.name.StartsWith("OptionPanel")));	// the option panels made again, none left over
 		Assert.Equal(coins + Score.GetTotalCoins(), Data.player.GetCoins());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -404,6 +437,21 @@ public class GameTests
 		Assert.Equal(0, Score.combo);
 		Assert.Equal(1, Score.comboCount);
 		Assert.Equal(WeaponType.None, ComboReinforcementMgr.Instance().curType);
+		// three Robots aboard: the lightning hits twice as hard
+		var robots = WeaponManager.Instance().weapons[(int)WeaponType.Robot];
+		slots[0].SetWeapon(robots);
+		var robot = (RobotController)slots[0].weaponObj.GetComponentInChildren(typeof(RobotController));
+		var enemy = EnemyManager.Instance().GenerateEnemy(EnemyType.EnemyMSGun, Vector3.zero, EnemyPath.Straight, true, 0, 1);
+		enemy.HP = 1000000;
+		robot.target = enemy;
+		robot.Fire();
+		float single = 1000000 - enemy.HP;
+		slots[1].SetWeapon(robots);
+		slots[2].SetWeapon(robots);
+		Assert.Equal(WeaponType.Robot, ComboReinforcementMgr.Instance().curType);
+		float hp = enemy.HP;
+		robot.Fire();
+		Assert.Equal(2 * single, hp - enemy.HP, 2);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -65,6 +65,13 @@ public class HangarTests
 		Assert.Equal(1000, Data.player.GetCoins());
 		Assert.Equal(4, Data.GetCurShip().GetLevel());
 		Assert.Equal(0, ItemManager.Instance().GetItemNumInBag(blueprint));
+		// a player who has paid once may evolve with fish instead of blueprints: the fish are taken
+		GoogleIAB.TestCompleteNextPurchase();
+		game.Run("key escape", "tap fishBtn", "tap fishPanel/shopItemBtns1", "wait 0.5", "tap okBtn", "key escape");
+		Assert.Equal(60, Data.player.GetFish());
+		game.Run("tap shipSelectBoard/upgradeBtn", "tap evolveWithFishBtn");
+		Assert.Equal(5, Data.GetCurShip().GetLevel());
+		Assert.Equal(59, Data.player.GetFish());	// a blueprint's price: 1 fish
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -157,19 +164,20 @@ public class HangarTests
 	// a new player has the Barrage and Repair Robot cats; three missions done, the slot's tutorial gives the Gunner Cat
 	// (ITEM_303), new to the player, whom the Rocket's sub-ships then load into the team
 	[Fact]
-	public void TheSlotTutorialsNewCatJoinsTheRocketsSubships()
+	public void TheSlotTutorialsNewCatJoinsTheTubesSubships()
 	{
 		using var game = new Session();
 		for (int i = 0; i < Data.tutorials.Length; i++) Data.tutorials[i] = i == (int)TutorialStage.SlotCat ? 1 : 0;
 		MissionManager.Instance().curMissionIndex = 3;
 		Data.SetPlayerLevel(3);
+		Data.ShipUnlock(100001);	// the Tube, whose third sub-ship takes the Gunner Cat; a ship new to the hangar is chosen
 		Assert.Contains("Try the cat slot", game.Run("tap gameStartBtn", "wait 1", "tap okBtn", "screen"));
 		game.Run("tap readyMenu/catSlotBtn", "wait 2", "tap advanceSlotBtn", "wait 3");
 		Assert.Equal(ItemState.Bought, WeaponManager.Instance().GetState(WeaponType.MachineGun));
 		Assert.Equal(3, WeaponManager.Instance().GetCatCount());
 		Assert.Equal(10, Data.player.GetFish());	// the tutorial's spin is free
 		game.Run("tap slotPanel/okBtn", "tap catSlotMenu/backBtn", "wait 2", "tap readyMenu/subshipBtn", "tap loadAllCatBtn");
-		Assert.Equal(new[] { WeaponType.MachineGun, WeaponType.RepairRobot }, Data.GetCurShip().team.weapons);
+		Assert.Equal(new[] { WeaponType.None, WeaponType.None, WeaponType.MachineGun }, Data.GetCurShip().team.weapons);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -220,12 +228,11 @@ public class HangarTests
 		Assert.All(ConfigHelper.Instance().catConfig.configData, c => Assert.Contains(Data.ships, s => s.catsAndSubShips.Any(x => x.cat == c.type)));
 		var team = Data.GetCurShip().team.weapons;
 		team[0] = team[1] = WeaponType.None;
-		Data.CatUnlock(WeaponType.MachineGun);
 		game.Run("tap readyMenu/subshipBtn");
 		var infos = MenuSystem.Instance().subshipMenu.subshipInfos;
 		Assert.False(infos[0].iconSprite.gameObject.activeSelf);
 		game.Run("tap loadAllCatBtn");
-		Assert.Equal(new[] { WeaponType.MachineGun, WeaponType.RepairRobot }, team);
+		Assert.Equal(new[] { WeaponType.BarrageLauncher, WeaponType.RepairRobot }, team);	// the new player's cats, place n from sub-ship n
 		Assert.True(infos[0].iconSprite.gameObject.activeSelf && infos[1].iconSprite.gameObject.activeSelf);
 		Assert.Contains("subshipIntroMenu/catName: Attack Ship", game.Run("tap subshipInfos0/iconBtn", "screen"));
 		game.Run("tap subshipIntroMenu/backBtn", "tap toTheSlotBtn", "wait 2");

@@ -88,9 +88,10 @@ public class SinglePresentMenu : BasePanel
 			this.Init();
 			int freeIndex  =  0;
 			PresentManager presentManager  =  PresentManager.Instance();
-			while (presentManager.GetPresentGot((PresentType)freeIndex))
+			bool allGot  =  presentManager.GetPresentGot((PresentType)FREE_PRESENT_INDEX) && presentManager.GetPresentGot((PresentType)NEWBIE_PRESENT_INDEX) && presentManager.GetPresentGot((PresentType)CAT_PRESENT_INDEX);
+			while (!allGot && presentManager.GetPresentGot((PresentType)freeIndex))
 				freeIndex = UnityEngine.Random.Range(0, SINGLE_MENU_NUM - 1);
-			this.SetIndex(freeIndex);
+			this.SetIndex(allGot ? FISH_PRESENT_INDEX : freeIndex);
 			if (TutorialManager.Instance().InTutorial(TutorialStage.GetGift))
 				TutorialManager.Instance().curTutorial.ShowMenu();
 		}

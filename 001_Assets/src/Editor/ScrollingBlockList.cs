@@ -36,14 +36,14 @@ public class ScrollingBlockList : ScrollingList
 
         if (direction == ScrollingDirection.Vertical)
         {
-            float posY = blockListStart - (_index - 0.5f) * blockSize;
+            float posY = blockListStart - (index - 0.5f) * blockSize;
             Vector3 temp = target.transform.localPosition;
             temp.y = posY;
             target.transform.localPosition = temp;
         }
         else
         {
-            float posX = -blockListEnd - (_index + 0.5f) * blockSize;
+            float posX = -blockListEnd - (index + 0.5f) * blockSize;
             Vector3 temp = target.transform.localPosition;
             temp.x = posX;
             target.transform.localPosition = temp;
@@ -54,9 +54,9 @@ public class ScrollingBlockList : ScrollingList
         index = Mathf.Clamp(_index, 0, blockNum - 1);
 
         if (direction == ScrollingDirection.Vertical)
-            iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "y", blockListStart - (_index - 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
+            iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "y", blockListStart - (index - 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
         else
-            iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "x", -blockListEnd - (_index + 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
+            iTween.MoveTo(target.gameObject, iTween.Hash("islocal", true, "x", -blockListEnd - (index + 0.5f) * blockSize, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
     }
 
     public virtual void RemoveBlock(int _blockIndex)

@@ -244,7 +244,7 @@ public class InfoMenu : MonoBehaviour
 		if(getDiscount)
 		{
 			TimeSpan remain = discountEndTime - DateTime.Now;
-			tDiscountRemains.text = string.Format("{0:D2}:{1:D2}:{2:D2}", remain.Hours, remain.Minutes, remain.Seconds);
+			tDiscountRemains.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)remain.TotalHours, remain.Minutes, remain.Seconds);
 			if(remain.TotalSeconds <= 0)
 			{
 				RestoreDiscount();

@@ -143,8 +143,8 @@ public class MenuSystem : MonoBehaviour
 		if(storyModeReadyPanel != null)	Destroy(storyModeReadyPanel.gameObject);
 		if(menuBackground != null)		Destroy(menuBackground.gameObject);
 		if(storyMissionPanel != null)	Destroy(storyMissionPanel.gameObject);
-		if(optionMenu != null)			Destroy(optionMenu);
-		if(optionMenuChina != null)		Destroy(optionMenuChina);
+		if(optionMenu != null)			Destroy(optionMenu.gameObject);
+		if(optionMenuChina != null)		Destroy(optionMenuChina.gameObject);
 	}
 	
 	void ShowMenu()

@@ -90,8 +90,8 @@ public class CountDownMenu : BasePanel
 	{
 		PlayerController playerController = PlayerController.Instance();
 		Database database = Database.Instance();
-		int num = (int)(Mathf.Pow(2f, (float)playerController.continueCount) * 6f);
-		num = Mathf.Clamp(num, 0, 0xC0);
+		int num = (int)Mathf.Pow(2f, (float)playerController.continueCount);
+		num = Mathf.Clamp(num, 0, 0x20);
 		countDownFreeBtn.releaseFunc = new CallableAction(playerController.RebornWithVideo);
 		countDownYesBtn.releaseFunc = new CallableAction(playerController.RebornWithFish);
 		countDownNoBtn.releaseFunc = new CallableAction(playerController.GameOver);

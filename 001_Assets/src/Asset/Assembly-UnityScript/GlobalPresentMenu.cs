@@ -67,6 +67,7 @@ public class GlobalPresentMenu : BasePanel
 		TimeSpan presentTimeLeft = presentManager.GetPresentTimeLeft();
 		if (presentManager.CheckPresent())
 		{
+			presentTimeText.gameObject.SetActive(true);
 			presentTimeText.text = string.Format(Language.Get("LimitIn", "Menu"), presentTimeLeft.Hours, presentTimeLeft.Minutes, presentTimeLeft.Seconds);
 		}
 		else

@@ -130,7 +130,7 @@ public class OpenChestMenu : MonoBehaviour
 		selectedChestIndex = -1;
 		slotLength = ((Array)chestSlots).Length;
 		chestsNum = ChestManager.Instance().GetLength();
-		maxPage = chestsNum / slotLength + 1;
+		maxPage = (chestsNum - 1) / slotLength + 1;
 		uiPage.Init(maxPage);
 		uiPage.SetIndex(page);
 		((System.Collections.CollectionBase)isOpened).Clear();

@@ -166,6 +166,7 @@ public class TJOfferwallAdapter : OfferwallAdapter
 	{
 		DebugMgr.Log ("TJOfferwallAdapter HandleViewClosed");
 		viewIsShowing = false;
+		shouldTransition = false;
 		TapjoyPlugin.GetTapPoints ();
 		if (viewClosed != null) {
 			DebugMgr.Log ("TJOfferwallAdapter viewClosed");

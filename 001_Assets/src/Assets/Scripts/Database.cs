@@ -42,8 +42,8 @@ public class Database : MonoBehaviour
 	// the cats of each ship's sub-ships (Weapon, Repair, Gold, then more Weapon ones), as many as the ship takes:
 	// every cat on sale rides in some ship
 	private static readonly WeaponType[][] shipSubshipCats = {
-		new[] { WeaponType.MachineGun, WeaponType.RepairRobot },
-		new[] { WeaponType.BeamGun, WeaponType.Nurse, WeaponType.BarrageLauncher },
+		new[] { WeaponType.BarrageLauncher, WeaponType.RepairRobot },
+		new[] { WeaponType.BeamGun, WeaponType.Nurse, WeaponType.MachineGun },
 		new[] { WeaponType.MissleLauncher, WeaponType.RepairCat, WeaponType.Funnel },
 		new[] { WeaponType.LaserGun, WeaponType.RepairRobot, WeaponType.FireGun, WeaponType.BeamGun },
 		new[] { WeaponType.FrozenGun, WeaponType.Nurse, WeaponType.Robot, WeaponType.MissleLauncher },

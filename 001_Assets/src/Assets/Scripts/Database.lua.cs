@@ -235,8 +235,7 @@ public class ShipData
 
 	public virtual int GetDamage()
 	{
-		GetDamageByLevel(GetLevel());
-		return 0;
+		return GetDamageByLevel(GetLevel());
 	}
 
 	public virtual int GetHP()
@@ -303,7 +302,7 @@ public class ShipData
 	{
 		for (int i = 0; i < catsAndSubShips.Length; ++i) {
 			for (int j = 0; j <  team.weapons.Length; ++j) {
-				if(catsAndSubShips[i].cat == _weapon){
+				if(catsAndSubShips[i].cat == _weapon && team.weapons[j] == _weapon){
 					return true;
 				}
 			}

@@ -398,6 +398,7 @@ public class ShipUpgradeMenu : BasePanel
         }
         else
         {
+            database.AddFish(-fish);
             Stats.Analytics.LogShipLevelUp(shipData.id, shipData.GetLevel());
             shipData.Levelup();
             if (shipData.GetLevel() == shipData.GetMaxLevel())

@@ -110,7 +110,7 @@ public class ConfigHelper : MonoBehaviour {
 		requestStop = false;
 		checkDateTimeDone = false;
 		yield return null;
-		if (requestStop) yield break;
+		if (requestStop) { requestingDateTime = false; yield break; }
 		dateTime = DateTime.Now;
 		requestingDateTime = false;
 		checkDateTimeDone = true;

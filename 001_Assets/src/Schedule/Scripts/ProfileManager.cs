@@ -365,10 +365,11 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	public virtual void SaveDataWithCloud() {
 		SaveData();
 		if (Account.Instance().isSyncDone == false) return;
-		if (XmlSaver.hasFile(dataFileName)) {
+		string path = GetDataPath()+"/"+dataFileName;
+		if (XmlSaver.hasFile(path)) {
 			string localData;
 			try {
-				localData = XmlSaver.LoadXML(dataFileName);
+				localData = XmlSaver.LoadXML(path);
 			}
 			catch (Exception e) {
 				UnityEngine.Debug.Log("failed to load dataFil! e: " + e);

@@ -28,7 +28,7 @@ public class RichCatController : WeaponController {
 	public void OnDestroy () {
 		if (shellPool == null) return;
 		for (int i = 0; i < shellPool.Length; i++) {
-			if (!shellPool[i].ent.alive) {
+			if (shellPool[i] == null || !shellPool[i].ent.alive) {
 				if (shellPool[i] != null) Destroy(shellPool[i].gameObject);
 			}
 			else {
@@ -152,7 +152,7 @@ public class RichCatController : WeaponController {
 		if (cat.level <= 2) {
 			guardHead.SetFrame("Cat16_Guard", 0);
 		}
-		else if (cat.level < 6) {
+		else if (cat.level < 7) {
 			guardHead.SetFrame("Cat16_Guard", 1);
 		}
 		else {

@@ -184,9 +184,11 @@ public class RobotController : WeaponController {
 	//----
 	public override void PowerUp () {
 		damageFactor = 2;
+		LevelUp();
 	}
 	public override void PowerDown () {
 		damageFactor = 1;
+		LevelUp();
 	}
 	//-----
 	

@@ -58,6 +58,7 @@ public class EnemyPositronGunController : MonoBehaviour {
 	}
 	
 	public IEnumerator Finish () {
+		stage = 3;	// fading out: Close brings it back to 0
 		glow.FadeOut(1);
 		yield return new WaitForSeconds(1);
 		Close();

@@ -89,7 +89,7 @@ public class QuestionMenu : BasePanel
 	public virtual void RightAnswer()
 	{
 		int questionIndex = 0;
-		data.player.AddCoins(questions[questionIndex].exp);
+		data.AddLevelExp(questions[questionIndex].exp);
 		data.player.AddFish(questions[questionIndex].fish);
 		MenuSystem.Instance().infoMenu.UpdateText();
 		am.PlaySFX(am.rankUp);

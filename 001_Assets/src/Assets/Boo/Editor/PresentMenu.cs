@@ -107,7 +107,7 @@ public class PresentMenu : BasePanel
 
         PresentManager presentManager = PresentManager.Instance();
 
-        while (presentManager.GetPresentGot((PresentType)index))
+        while (GetPresentNotGotNum() > 0 && presentManager.GetPresentGot((PresentType)index))
             index = Random.Range(0, PRESENT_SHOW_NUM);
 
         SetIndex(index);

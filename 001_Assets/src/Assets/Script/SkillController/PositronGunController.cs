@@ -63,6 +63,7 @@ public class PositronGunController : ShipSkill {
 	}
 
 	public virtual void Finish () {
+		stage = 3;	// closing: Close brings it back to 0
 		glow.FadeOut(1);
 		iTween.MoveTo(up, iTween.Hash("islocal", true, "x", 390, "y",0, "time", 1, "delay", 1));
 		iTween.MoveTo(down, iTween.Hash("islocal", true, "x", 390, "y", -120, "time", 1, "oncompletetarget", gameObject, "oncomplete", "Close", "delay", 1));

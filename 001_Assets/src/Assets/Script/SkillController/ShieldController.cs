@@ -6,7 +6,7 @@ public class ShieldController : ShipSkill {
 	float toggle = 0f;
 	int stage = 0;
 	float duartion = 5f;
-	AudioClip fieldSound;
+	public AudioClip fieldSound;
 
 	public float baseInterval = 20f;
 	public float baseDuration = 5f;

@@ -11,5 +11,7 @@ public class WeaponSlot : MonoBehaviour
 	{
 		type = _type;
 		gameObject.SetActive(_type != WeaponType.None);
+		if (_type != WeaponType.None)
+			avatar.SetSprite(WeaponManager.Instance().weapons[(int)_type].GetAvatar().atlas, WeaponManager.Instance().weapons[(int)_type].GetAvatar().index, true);
 	}
 }

@@ -122,7 +122,10 @@ public class QigongBall : MonoBehaviour
 			if (life < lifeTime)
 				life += TimerController.deltaTime;
 			else
+			{
 				Explode();
+				return;	// spent: no more steering
+			}
 			
 			if (target != null && target.CanTarget())
 			{

@@ -63,7 +63,7 @@ public class Ship : MonoBehaviour
 		if (HP >= maxHP)
 			return;
 		
-		HP += _point;
+		HP = Mathf.Min(HP + _point, maxHP);
 	}
 	
 	public virtual void Awake ()
@@ -269,7 +269,7 @@ public class Ship : MonoBehaviour
 		{
 			for (int i = 0; i < subships.Length; ++i)
 				if (subships[i] != null)
-					Destroy(subships[i]);
+					Destroy(subships[i].gameObject);
 			subships = null;
 		}
 		subships = new Subship[ship.catsAndSubShips.Length];

@@ -64,7 +64,7 @@ public class ShipSkill : MonoBehaviour
 	public virtual void Update ()
 	{
 		// debug
-		if (Input.GetKeyDown(KeyCode.E))
+		if (DebugMgr.IsOn && Input.GetKeyDown(KeyCode.E))
 			coolDown = interval;
 
 		if (!ready)

@@ -30,7 +30,7 @@ public class RedeemPanel : BasePanel {
 
     public virtual void RedeemAction() {
         StartCoroutine(Redeem());
-        keyboard.active = false;
+        if (keyboard!=null) keyboard.active = false;
     }
 
     public virtual IEnumerator Redeem() {
@@ -145,6 +145,9 @@ public class RedeemPanel : BasePanel {
                     break;
 
                 default:
+                    ui.waitingPanel.HideMenu();
+                    MessageManager.Instance().AddMessage(Language.Get("Message","Menu"),
+                                                         string.Format(Language.Get("NetworkErrorTip","Tip"), pi.error));
                     break;
             }
         }
@@ -158,12 +161,12 @@ public class RedeemPanel : BasePanel {
 
         viewPos.y = 0.8f;
         redeemCode = "";
-        keyboard.text = "";
+        if (keyboard!=null) keyboard.text = "";
     }
     
     public override void HideMenu() {
         base.HideMenu();
-        keyboard.active = false;
+        if (keyboard!=null) keyboard.active = false;
     }
     
 
@@ -172,7 +175,7 @@ public class RedeemPanel : BasePanel {
             if (keyboard!=null)
                 redeemCode = keyboard.text;
 
-        if (keyboard.active)
+        if (keyboard!=null && keyboard.active)
             viewPos.y = 0.8f;
         else
             viewPos.y = 0.6f;

@@ -248,7 +248,7 @@ public class CatSlotMenu : GameMenu
 		else
 		{
 			Database.Instance().AddFish(-advanceFish * 10);
-			Stats.Analytics.LogEventCount("SpendFish", advanceFish, "Item", "SlotCrazy");
+			Stats.Analytics.LogEventCount("SpendFish", advanceFish * 10, "Item", "SlotCrazy");
 			catLevel = 0;
 			PerformCrazySlot();
 		}
@@ -361,6 +361,7 @@ public class CatSlotMenu : GameMenu
 			else
 			{
 				Database.Instance().AddCoins(-normalCoins);
+				Stats.Analytics.LogEventCount("SpendCoins", normalCoins, "Item", "SlotNormal");
 			}
 		}
 		else
@@ -379,8 +380,6 @@ public class CatSlotMenu : GameMenu
 	
 	public virtual void ConfirmNormalSlot()
 	{
-		Stats.Analytics.LogEventCount("SpendFish", normalCoins, "Item", "SlotNormal");
-
 		WeaponManager wm = WeaponManager.Instance();
 		
 		slotWeapons.Clear();

@@ -37,4 +37,13 @@ public class ColorFlash : MonoBehaviour
 			sprites[i].color = colors[i];
 		flashing = false;
 	}
+
+	// turned off during a flash (the ship dies, a pooled object): its colours come back, so it flashes again later
+	public virtual void OnDisable()
+	{
+		if (!flashing) return;
+		for (int i = 0; i < sprites.Length; i++)
+			sprites[i].color = colors[i];
+		flashing = false;
+	}
 }

@@ -70,8 +70,8 @@ public class MapButon : MonoBehaviour {
 		maxDistance = Mathf.Clamp(maxDistance, 0, 9999999);
 		tMaxDistance.text = string.Format("{0}km", maxDistance);
 		
-		int cPer = (int)(curLevel.coinsFactor - 1);
-		int ePer = (int)(curLevel.expFactor - 1);
+		float cPer = curLevel.coinsFactor - 1;
+		float ePer = curLevel.expFactor - 1;
 		tCoins.text = string.Format(Language.Get("CoinsFactor", "Tip"), cPer.ToString("P0"));
 		tExp.text = string.Format(Language.Get("ExpFactor", "Tip"), ePer.ToString("P0"));
 		tName.text = Language.Get(string.Format("Level{0}_Name", stageIndex), "Level");

@@ -23,8 +23,8 @@ public class MapPreview : MonoBehaviour {
 		var level = db.GetStage(curIndex);
 		
 		var title = string.Format("LV.{0}", level.requireLevel);				
-		int cPer = (int)(level.coinsFactor - 1);
-		int ePer = (int)(level.expFactor - 1);
+		float cPer = level.coinsFactor - 1;
+		float ePer = level.expFactor - 1;
 		tCoins.text = string.Format(Language.Get("CoinsFactor", "Tip"), cPer.ToString("P0"));
 		tExp.text = string.Format(Language.Get("ExpFactor", "Tip"), ePer.ToString("P0"));
 		tName.text = Language.Get(string.Format("Level{0}_Name", curIndex), "Level");

@@ -119,7 +119,8 @@ public class CustomPath : MonoBehaviour {
 	}
 
 	public virtual Vector3 GetPathPos (float _curLength, float _totalLength) {
-		endPoint = 1;
+		endPoint = pathDist.Count - 1;	// past the end: the last segment
+		startPoint = endPoint - 1;
 		int _i;
 		
 		for (_i = 1; _i < pathDist.Count; _i++) {

@@ -158,7 +158,7 @@ public class PlayerController : MonoBehaviour {
         if(ship == null) return;
         
         // press D to die (for testing)
-        if(Input.GetKeyDown(KeyCode.D)){
+        if(DebugMgr.IsOn && Input.GetKeyDown(KeyCode.D)){
             Die();
         }
         

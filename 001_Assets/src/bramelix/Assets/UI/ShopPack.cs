@@ -283,7 +283,7 @@ public class ShopPack : MonoBehaviour
 					name = Language.Get("cookies", "Menu");
 					MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(tipMessage, stamina, name));
 					data.AddStamina(stamina);
-					Stats.Analytics.LogEventCount("SpendFish", payFish, "Item", "Coins");
+					Stats.Analytics.LogEventCount("SpendFish", payFish, "Item", "Cookies");
 				}
 				data.AddFish(-payFish);
 				am.PlaySound(am.upgradeClip);

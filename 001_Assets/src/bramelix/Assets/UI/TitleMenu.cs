@@ -81,6 +81,8 @@ public class TitleMenu : GameMenu
 
 		if (Database.Instance().GetPlayerLevel() < 5)
 			bLevel.gameObject.SetActive(false);
+		else
+			bLevel.gameObject.SetActive(true);
 	}
 
 	public override void Update()

@@ -26,7 +26,7 @@ public virtual void Init ( int _maxPage  ){
 	}
 
 public virtual void SetIndex ( int _index  ){
-		if ( _index < 0 || _index > this.maxPage ) return;
+		if ( _index < 0 || _index >= this.maxPage ) return;
 		this.index = _index;
 		UpdatePage();
 	}

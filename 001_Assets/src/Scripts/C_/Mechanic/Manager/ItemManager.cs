@@ -317,7 +317,7 @@ public class ItemManager : MonoBehaviour
 			"ITEM_313",
 			"ITEM_314"
 		};
-		int index = UnityEngine.Random.Range(0, 12);
+		int index = UnityEngine.Random.Range(0, array.Length);
 		ItemData itemData = Database.Instance().GetItemData(array[index]);
 		Item result;
 		if (!RuntimeServices.EqualityOperator(itemData, null)) {

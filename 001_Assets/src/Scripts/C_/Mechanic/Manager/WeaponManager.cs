@@ -130,7 +130,10 @@ public class WeaponManager : MonoBehaviour
 				slots[i].SetWeapon(weapons[(int)dealt[i]]);
 			}
 			else
+			{
+				dealt.Add(WeaponType.None);	// one entry a slot: the panel's place i is slot i
 				slots[i].Clear();
+			}
 		}
 		WeaponSlot[] panel = MenuSystem.Instance().inGameUI.weaponSlots;
 		for (int i = 0; panel != null && i < panel.Length; i++)
