@@ -223,6 +223,7 @@ public class InputManager : MonoBehaviour
 							if ((hit.collider.GetComponent(typeof(PreviewEnemy)) as PreviewEnemy) == null)
 								aim.SetTarget(hit.collider.transform);
 						}
+						break;	// the nearest enemy is the one tapped
 					}
 					if (hit.collider.CompareTag("CustomButton"))
 					{
