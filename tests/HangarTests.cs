@@ -162,7 +162,7 @@ public class HangarTests
 	}
 
 	// a new player has the Barrage and Repair Robot cats; three missions done, the slot's tutorial gives the Gunner Cat
-	// (ITEM_303), new to the player, whom the Rocket's sub-ships then load into the team
+	// (ITEM_303), new to the player, whom the Tube's sub-ships then load into the team
 	[Fact]
 	public void TheSlotTutorialsNewCatJoinsTheTubesSubships()
 	{
