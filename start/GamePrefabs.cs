@@ -117,7 +117,7 @@ public static class GamePrefabs
 			case 1:
 			{
 				var cannon = g.AddComponent<FireCannonController>();
-				cannon.fire = Child(g, "flame", typeof(hg)).GetComponent<hg>();
+				cannon.fire = Child(g, "flame", typeof(FireCannonFlame)).GetComponent<FireCannonFlame>();
 				cannon.baseDamage = 150; cannon.baseFireInterval = 3; cannon.baseRangeWidth = 300; cannon.baseRangeLength = 1200;
 				return cannon;
 			}
@@ -208,7 +208,7 @@ public static class GamePrefabs
 		}
 		else if (skill is FireCannonController cannon)
 		{
-			cannon.fire = Child(g, "flame", typeof(hg)).GetComponent<hg>();
+			cannon.fire = Child(g, "flame", typeof(FireCannonFlame)).GetComponent<FireCannonFlame>();
 			cannon.baseInterval = 10; cannon.baseDamage = 150; cannon.baseFireInterval = 3; cannon.baseRangeWidth = 300; cannon.baseRangeLength = 1200;
 		}
 		else if (skill is BoostController boost) boost.baseInterval = 10;

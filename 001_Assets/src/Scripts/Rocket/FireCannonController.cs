@@ -3,7 +3,7 @@ using UnityEngine;
 public class FireCannonController : ShipSkill {
 	public AudioClip fireVoice;
 	
-	public hg fire;
+	public FireCannonFlame fire;
 	
 	public WeaponFlag flag;
 	

@@ -3,7 +3,7 @@ using UnityEngine;
 // The fire cannon's flame (FireCannonController.fire): while it fires, every enemy in the box ahead of the ship
 // (rangeLength long, rangeWidth wide) burns for damage a second.
 [System.Serializable]
-public class hg : MonoBehaviour
+public class FireCannonFlame : MonoBehaviour
 {
 	public float damage = 100;
 	public float rangeWidth = 300;
