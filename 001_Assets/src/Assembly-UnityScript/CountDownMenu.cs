@@ -64,10 +64,10 @@ public class CountDownMenu : BasePanel
 	{
 		PlayerController playerController = PlayerController.Instance();
 		base.ShowMenu();
-		int num = (int)Mathf.Pow(2f, (float)playerController.continueCount);
-		num = Mathf.Clamp(num, 0, 0x20);
+		int fishPrice = (int)Mathf.Pow(2f, (float)playerController.continueCount);
+		fishPrice = Mathf.Clamp(fishPrice, 0, 32);
 		countDownFreeBtn.gameObject.SetActive(false);
-		fishText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("x", num.ToString());
+		fishText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("x", fishPrice.ToString());
 		tReborn.text = Language.Get("YES", "Menu");
 		tReborn.gameObject.SetActive(false);
 		countDownYesBtn.releaseFunc = new CallableAction(playerController.RebornWithFish);
@@ -90,19 +90,19 @@ public class CountDownMenu : BasePanel
 	{
 		PlayerController playerController = PlayerController.Instance();
 		Database database = Database.Instance();
-		int num = (int)Mathf.Pow(2f, (float)playerController.continueCount);
-		num = Mathf.Clamp(num, 0, 0x20);
+		int fishPrice = (int)Mathf.Pow(2f, (float)playerController.continueCount);
+		fishPrice = Mathf.Clamp(fishPrice, 0, 32);
 		countDownFreeBtn.releaseFunc = new CallableAction(playerController.RebornWithVideo);
 		countDownYesBtn.releaseFunc = new CallableAction(playerController.RebornWithFish);
 		countDownNoBtn.releaseFunc = new CallableAction(playerController.GameOver);
 		countDownYesBtn.gameObject.SetActive(true);
 		countDownFreeBtn.gameObject.SetActive(true);
-		bool flag = true;
-		bool flag2 = true;
-		if (database.player.GetFish() < num || Database.Instance().tutorials[2] == 1)
-			flag = false;
+		bool canPayFish = true;
+		bool canWatchVideo = true;
+		if (database.player.GetFish() < fishPrice || Database.Instance().tutorials[2] == 1)
+			canPayFish = false;
 		if (WatchVideoManager.Instance().GetFreeButtonStatus(Placement.reborn) != FreeButtonStatus.show || playerController.continueCount >= 2 || Database.Instance().tutorials[2] == 1)
-			flag2 = false;
+			canWatchVideo = false;
 		Vector3 localPosition = countDownNoBtn.transform.localPosition;
 		localPosition.y = -110f;
 		countDownNoBtn.transform.localPosition = localPosition;
@@ -116,7 +116,7 @@ public class CountDownMenu : BasePanel
 		textFree.outlineColor = new Color(0.15686275f, 0.5882353f, 0.78431374f);
 		textFree.Commit();
 		DebugMgr.Log("a");
-		if (flag2 && flag != false)
+		if (canWatchVideo && canPayFish)
 		{
 			DebugMgr.Log("b");
 			Vector3 localPosition4 = countDownNoBtn.transform.localPosition;
@@ -129,7 +129,7 @@ public class CountDownMenu : BasePanel
 			localPosition6.x = 450f;
 			countDownYesBtn.transform.localPosition = localPosition6;
 		}
-		else if (!flag2 && flag != false)
+		else if (!canWatchVideo && canPayFish)
 		{
 			DebugMgr.Log("c");
 			countDownFreeBtn.releaseFunc = new CallableAction(playerController.NoVideo);
@@ -146,7 +146,7 @@ public class CountDownMenu : BasePanel
 			textFree.outlineColor = new Color(0.5882353f, 0.5882353f, 0.5882353f);
 			textFree.Commit();
 		}
-		else if (flag2 && !flag)
+		else if (canWatchVideo && !canPayFish)
 		{
 			DebugMgr.Log("d");
 			Vector3 localPosition10 = countDownNoBtn.transform.localPosition;
