@@ -70,11 +70,11 @@ public class OpenChestMenu : MonoBehaviour
 		rightBtn.releaseFunc = new CallableAction(RightPage);
 		openChestBtn.releaseFunc = new CallableAction(ShowBigChestAnim);
 		backToMenuBtn.releaseFunc = new CallableAction(BackToMenu);
-		int num = 0;
-		while (num < slotLength)
+		int i = 0;
+		while (i < slotLength)
 		{
-			chestSlots[num].btn.releaseFunc = ChestSelectedFunc(num);
-			num++;
+			chestSlots[i].btn.releaseFunc = ChestSelectedFunc(i);
+			i++;
 		}
 	}
 
@@ -128,23 +128,23 @@ public class OpenChestMenu : MonoBehaviour
 		page = 0;
 		chestIsOpening = false;
 		selectedChestIndex = -1;
-		slotLength = ((Array)chestSlots).Length;
+		slotLength = chestSlots.Length;
 		chestsNum = ChestManager.Instance().GetLength();
 		maxPage = (chestsNum - 1) / slotLength + 1;
 		uiPage.Init(maxPage);
 		uiPage.SetIndex(page);
-		((System.Collections.CollectionBase)isOpened).Clear();
-		int num = 0;
-		while (num < chestsNum)
+		isOpened.Clear();
+		int i = 0;
+		while (i < chestsNum)
 		{
 			isOpened.Add(false);
-			num++;
+			i++;
 		}
-		int num2 = 0;
-		while (num2 < slotLength)
+		int j = 0;
+		while (j < slotLength)
 		{
-			chestSlots[num2].SetButtonEnabled(false);
-			num2++;
+			chestSlots[j].SetButtonEnabled(false);
+			j++;
 		}
 		gameObject.SetActive(true);
 		chestsMenu.SetActive(false);
@@ -180,8 +180,8 @@ public class OpenChestMenu : MonoBehaviour
 	{
 		backToMenuBtn.gameObject.SetActive(true);
 		PageBtnUpdate();
-		for (int num = 0; num < slotLength; num++)
-			chestSlots[num].SetButtonEnabled(true);
+		for (int i = 0; i < slotLength; i++)
+			chestSlots[i].SetButtonEnabled(true);
 		selectedChestIndex = 0;
 		ChestUpdate();
 		InputManager.Instance().ClearBackFunction();
@@ -191,8 +191,8 @@ public class OpenChestMenu : MonoBehaviour
 	public virtual void BackToMenu()
 	{
 		selectedChestIndex = -1;
-		for (int num = 0; num < slotLength; num++)
-			chestSlots[num].SetButtonEnabled(false);
+		for (int i = 0; i < slotLength; i++)
+			chestSlots[i].SetButtonEnabled(false);
 		MenuSystem.Instance().resultMenu.ShowResult();
 		gameObject.SetActive(false);
 	}
@@ -289,15 +289,15 @@ public class OpenChestMenu : MonoBehaviour
 		{
 			if (i != selectedChestIndex)
 				chestSlots[i].SetSelected(false);
-			int num = slotLength * page + i;
-			if (num >= chestsNum)
+			int chestIndex = slotLength * page + i;
+			if (chestIndex >= chestsNum)
 			{
 				chestSlots[i].SetIconVisible(false);
 				chestSlots[i].SetNumVisible(false);
 				continue;
 			}
-			Chest chest = ChestManager.Instance().GetChest(num);
-			if (Boo.Lang.Runtime.RuntimeServices.ToBool(isOpened[num]))
+			Chest chest = ChestManager.Instance().GetChest(chestIndex);
+			if (Boo.Lang.Runtime.RuntimeServices.ToBool(isOpened[chestIndex]))
 			{
 				ChestType chestType = chest.GetChestType();
 				if (chestType == ChestType.Coin)
