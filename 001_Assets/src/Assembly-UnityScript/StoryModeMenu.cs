@@ -33,7 +33,7 @@ public class StoryModeMenu : GameMenu
 			int i = 0;
 			base.Start();
 			for (i = 0; i < levelStatus.Length; i++)
-				levelStatus[i] = enemyManager.GetStoryLevelUnlocked((int)i);
+				levelStatus[i] = enemyManager.GetStoryLevelUnlocked(i);
 			this.isNewStage = false;
 		}
 		public override void ShowMenu()
@@ -55,27 +55,27 @@ public class StoryModeMenu : GameMenu
 			int missionNum  =  0;
 			latestLevel = 0;
 			for (i = 0; i < levelPoints.Length; i++)
-				if (latestLevel < i && enemyManager.GetStoryLevelUnlocked((int)i))
+				if (latestLevel < i && enemyManager.GetStoryLevelUnlocked(i))
 					latestLevel = i;
 			for (i = 0; i < levelPoints.Length; i++)
 			{
-				level = enemyManager.GetStoryLevel((int)i);
+				level = enemyManager.GetStoryLevel(i);
 				missionNum = level.GetMissionCompleteNum();
-				this.SetLevelPoint(i, levelPoints[i], enemyManager.GetStoryLevelUnlocked((int)i), level);
+				this.SetLevelPoint(i, levelPoints[i], enemyManager.GetStoryLevelUnlocked(i), level);
 			}
-			index = (int)EnemyManager.Instance().GetCurLevelChapter();
+			index = EnemyManager.Instance().GetCurLevelChapter();
 			if (index == -1)
 				index = latestLevel / LEVEL_NUM;
-			if (latestLevel == 20 && !levelStatus[(int)latestLevel])
+			if (latestLevel == 20 && !levelStatus[latestLevel])
 				isNewStage = true;
 			if (TutorialManager.Instance().InTutorial(TutorialStage.Departure) || TutorialManager.Instance().InTutorial(TutorialStage.UnlockEndless) || TutorialManager.Instance().InTutorial(TutorialStage.SelectNewCat))
 				index = 0;
 			for (i = 0; i < levelStatus.Length; i++)
-				levelStatus[i] = enemyManager.GetStoryLevelUnlocked((int)i);
+				levelStatus[i] = enemyManager.GetStoryLevelUnlocked(i);
 			for (i = 0; i < endlessLevelPoints.Length; i++)
 			{
-				level = enemyManager.GetEndlessLevel((int)i);
-				this.SetEndlessLevelPoint(endlessLevelPoints[i], enemyManager.GetStoryLevelFinished((int)(i + 1) * LEVEL_NUM - 1), (int)i);
+				level = enemyManager.GetEndlessLevel(i);
+				this.SetEndlessLevelPoint(endlessLevelPoints[i], enemyManager.GetStoryLevelFinished((i + 1) * LEVEL_NUM - 1), i);
 			}
 			this.RefreshMenu();
 			this.UpdateIndex();
@@ -134,7 +134,7 @@ public class StoryModeMenu : GameMenu
 				for (i = 0; i < _levelPoint.stars.Length; i++)
 				{
 					_levelPoint.stars[i].gameObject.SetActive(true);
-					if (_level.missionList[(int)i].IsClear())
+					if (_level.missionList[i].IsClear())
 						menuSpriteManager.SetSprite(_levelPoint.stars[i], "Level_Star_2");
 					else
 						menuSpriteManager.SetSprite(_levelPoint.stars[i], "Level_Star_1");
@@ -219,9 +219,9 @@ public class StoryModeMenu : GameMenu
 		internal class StoryLevelInvoker
 		{
 			internal StoryModeMenu.StoryLevelClosure closure;
-			public StoryLevelInvoker(StoryModeMenu.StoryLevelClosure a)
+			public StoryLevelInvoker(StoryModeMenu.StoryLevelClosure levelClosure)
 			{
-				closure = a;
+				closure = levelClosure;
 			}
 			public void Invoke()
 			{
@@ -240,9 +240,9 @@ public class StoryModeMenu : GameMenu
 		internal class EndlessLevelInvoker
 		{
 			internal StoryModeMenu.EndlessLevelClosure closure;
-			public EndlessLevelInvoker(StoryModeMenu.EndlessLevelClosure a)
+			public EndlessLevelInvoker(StoryModeMenu.EndlessLevelClosure levelClosure)
 			{
-				closure = a;
+				closure = levelClosure;
 			}
 			public void Invoke()
 			{
