@@ -114,7 +114,7 @@ public class SinglePresentMenu : BasePanel
 							if (menuSystem.readyMenu.gameObject.activeInHierarchy)
 							{
 								menuSystem.readyMenu.UpdatePresentBtn();
-								((ShipBoard)menuSystem.readyMenu.shipSelectBoard).RefreshShips();
+								menuSystem.readyMenu.shipSelectBoard.RefreshShips();
 							}
 			TutorialManager.Instance().CheckTutorialDeparture();
 		}
@@ -161,9 +161,9 @@ public class SinglePresentMenu : BasePanel
 		internal class PresentInvoker
 		{
 			internal SinglePresentMenu.PresentClosure closure;
-			public PresentInvoker(SinglePresentMenu.PresentClosure a)
+			public PresentInvoker(SinglePresentMenu.PresentClosure presentClosure)
 			{
-				closure = a;
+				closure = presentClosure;
 			}
 			public void Invoke()
 			{
