@@ -22,8 +22,8 @@ public class StoryModeFailMenu : MonoBehaviour
 	{
 		MenuSystem menuSystem  =  MenuSystem.Instance();
 		this.okBtn.releaseFunc = new CallableAction(SlideToGotoBase);
-		this.shipUpgradeBtn.releaseFunc = new CallableAction(((ShipUpgradeMenu)menuSystem.shipUpgradeMenu).ShowMenu);
-		this.catUpgradeBtn.releaseFunc = new CallableAction(((CatUpgradeMenu)menuSystem.catUpgradeMenu).ShowMenuWithCatBar);
+		this.shipUpgradeBtn.releaseFunc = new CallableAction(menuSystem.shipUpgradeMenu.ShowMenu);
+		this.catUpgradeBtn.releaseFunc = new CallableAction(menuSystem.catUpgradeMenu.ShowMenuWithCatBar);
 		this.toCatSlotBtn.releaseFunc = new CallableAction(SlideToCatSlotMenu);
 	}
 
@@ -56,12 +56,12 @@ public class StoryModeFailMenu : MonoBehaviour
 
 	public virtual void UpdateLevelUpTimes()
 	{
-		int shipLevelUpTime  =  (int)Database.Instance().GetCurShip().GetAvailableLevelUpTimes();
+		int shipLevelUpTime  =  Database.Instance().GetCurShip().GetAvailableLevelUpTimes();
 		this.shipUpgradeBtnNum.ShowWithNum(shipLevelUpTime);
 		int weaponLevelUpTime  =  0;
 		int i = 0;
 		for (i = 0; i < UnityScript.Lang.Extensions.get_length(Database.Instance().GetCurTeam().weapons); i++)
-			if (Database.Instance().GetCurTeam().weapons[i] != WeaponType.None) weaponLevelUpTime = weaponLevelUpTime + (int)WeaponManager.Instance().weapons[(int)Database.Instance().GetCurTeam().weapons[i]].GetAvailableLevelUpTimes();
+			if (Database.Instance().GetCurTeam().weapons[i] != WeaponType.None) weaponLevelUpTime = weaponLevelUpTime + WeaponManager.Instance().weapons[(int)Database.Instance().GetCurTeam().weapons[i]].GetAvailableLevelUpTimes();
 		this.catUpgradeBtnNum.ShowWithNum(weaponLevelUpTime);
 	}
 

@@ -56,7 +56,7 @@ using System;
 			if (weaponManager.GetCatCount() < database.GetCurShip().cats)
 			{
 				audioManager.PlaySound(audioManager.errorClip);
-				messageManager.AddMessage(Language.Get("Message", "Menu"), Language.Get("NotEnoughCat", "Tip"), new CallableAction(((CatsMenu)MenuSystem.Instance().catsMenu).SlideToSlotMenu));
+				messageManager.AddMessage(Language.Get("Message", "Menu"), Language.Get("NotEnoughCat", "Tip"), new CallableAction(MenuSystem.Instance().catsMenu.SlideToSlotMenu));
 				messageManager.SetYNDisplay(Language.Get("GotoSlot", "Menu"), Language.Get("I SEE", "Menu"));
 				return;
 			}
