@@ -58,11 +58,11 @@ public class FloatingPanel : MonoBehaviour
 			if (!(toggle >= SHOW_INTERVAL) && trsfrm != null && trsfrm.gameObject.activeInHierarchy)
 			{
 				toggle += TimerController.realDeltaTime;
-				Vector3 vector = text.renderer.bounds.size / text.transform.lossyScale.x;
+				Vector3 textSize = text.renderer.bounds.size / text.transform.lossyScale.x;
 				if (!(trsfrm.position.x >= CameraController.Instance().transform.position.x))
-					transform.position = trsfrm.position + new Vector3(BORDER_WIDTH + TEXT_MARGIN + vector.x / 2f, 0f, -5f) + offSet;
+					transform.position = trsfrm.position + new Vector3(BORDER_WIDTH + TEXT_MARGIN + textSize.x / 2f, 0f, -5f) + offSet;
 				else
-					transform.position = trsfrm.position + new Vector3(0f - BORDER_WIDTH - TEXT_MARGIN - vector.x / 2f, 0f, -5f) + offSet;
+					transform.position = trsfrm.position + new Vector3(0f - BORDER_WIDTH - TEXT_MARGIN - textSize.x / 2f, 0f, -5f) + offSet;
 				if (!(transform.localPosition.z <= -90f))
 				{
 					Vector3 localPosition = transform.localPosition;
@@ -70,8 +70,8 @@ public class FloatingPanel : MonoBehaviour
 					transform.localPosition = localPosition;
 				}
 
-				frame.width = vector.x + (TEXT_MARGIN + BORDER_WIDTH) * 2f;
-				float x = (vector.x + TEXT_MARGIN * 2) / BG_WIDTH;
+				frame.width = textSize.x + (TEXT_MARGIN + BORDER_WIDTH) * 2f;
+				float x = (textSize.x + TEXT_MARGIN * 2) / BG_WIDTH;
 				Vector2 scale = bg.scale;
 				scale.x = x;
 				bg.scale = scale;
