@@ -60,7 +60,7 @@ public class MissionPanel : BasePanel
 			{
 				progressBar.SetValue(1);
 				textProgress.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(
-				Boo.Lang.Runtime.RuntimeServices.op_Addition((object)(curMission.goal), "/"), (object)(curMission.goal));
+				Boo.Lang.Runtime.RuntimeServices.op_Addition(curMission.goal, "/"), curMission.goal);
 			}
 		}
 		else
@@ -70,7 +70,7 @@ public class MissionPanel : BasePanel
 			{
 				progressBar.SetValue(mm.GetProgress(curMission));
 				textProgress.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(
-				Boo.Lang.Runtime.RuntimeServices.op_Addition((object)(curMission.progress), "/"), (object)(curMission.goal));
+				Boo.Lang.Runtime.RuntimeServices.op_Addition(curMission.progress, "/"), curMission.goal);
 			}
 		}
 		
