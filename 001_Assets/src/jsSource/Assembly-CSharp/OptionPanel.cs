@@ -70,9 +70,9 @@ public class OptionPanel : BasePanel
 			SlideToTutorial();
 		};
 		base.Start();
-		((Component)facebookBtn).gameObject.SetActive(true);
-		((Component)twitterBtn).gameObject.SetActive(true);
-		((Component)languageBtn).gameObject.SetActive(true);
+		facebookBtn.gameObject.SetActive(true);
+		twitterBtn.gameObject.SetActive(true);
+		languageBtn.gameObject.SetActive(true);
 		facebookBtn.releaseFunc = delegate()
 		{
 			OpenFacebookPage();
@@ -106,8 +106,8 @@ public class OptionPanel : BasePanel
 		database.Save();
 		database.UpdateCatsMood();
 		MenuSystem.Instance().bagPanel.ResetAllBagItemInfos();
-		Debug.Log((object)RuntimeServices.op_Addition("deviceId: ", profileManager.GetGameData().deviceId));
-		Debug.Log((object)RuntimeServices.op_Addition("playerObjId: ", profileManager.GetGameData().playerObjId));
+		Debug.Log(RuntimeServices.op_Addition("deviceId: ", profileManager.GetGameData().deviceId));
+		Debug.Log(RuntimeServices.op_Addition("playerObjId: ", profileManager.GetGameData().playerObjId));
 		MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("ResetDoneTip", "Tip"), new MenuCallback(GobackTitle));
 	}
 
@@ -158,7 +158,7 @@ public class OptionPanel : BasePanel
 	public virtual void SlideToTutorial()
 	{
 		am.PlaySound(am.depart);
-		CameraFade.Instance().SlideTo(((Component)this).gameObject, "PlayTutorial", 2f);
+		CameraFade.Instance().SlideTo(this.gameObject, "PlayTutorial", 2f);
 	}
 
 	public virtual void TutorialOn()
@@ -241,7 +241,7 @@ public class OptionPanel : BasePanel
 		creditsObj = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("GamePlay/Credits", typeof(GameObject)));
 		if (creditsObj != null)
 		{
-			creditsObj.transform.parent = ((Component)this).transform.GetChild(0);
+			creditsObj.transform.parent = this.transform.GetChild(0);
 			creditsObj.transform.localScale = new Vector3(1f, 1f, 1f);
 			creditsObj.transform.localPosition = new Vector3(0f, 0f, 0f);
 		}
@@ -269,10 +269,10 @@ public class OptionPanel : BasePanel
 		{
 			tutorialBtn.SetOn(false);
 		}
-		((Component)resetBtn).gameObject.SetActive(true);
+		resetBtn.gameObject.SetActive(true);
 		if (tPublisher != null)
 		{
-			((Component)tPublisher).gameObject.SetActive(false);
+			tPublisher.gameObject.SetActive(false);
 		}
 	}
 
