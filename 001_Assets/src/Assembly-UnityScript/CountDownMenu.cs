@@ -103,15 +103,15 @@ public class CountDownMenu : BasePanel
 			canPayFish = false;
 		if (WatchVideoManager.Instance().GetFreeButtonStatus(Placement.reborn) != FreeButtonStatus.show || playerController.continueCount >= 2 || Database.Instance().tutorials[2] == 1)
 			canWatchVideo = false;
-		Vector3 localPosition = countDownNoBtn.transform.localPosition;
-		localPosition.y = -110f;
-		countDownNoBtn.transform.localPosition = localPosition;
-		Vector3 localPosition2 = countDownYesBtn.transform.localPosition;
-		localPosition2.y = -110f;
-		countDownYesBtn.transform.localPosition = localPosition2;
-		Vector3 localPosition3 = countDownFreeBtn.transform.localPosition;
-		localPosition3.y = -110f;
-		countDownFreeBtn.transform.localPosition = localPosition3;
+		Vector3 noBtnPos = countDownNoBtn.transform.localPosition;
+		noBtnPos.y = -110f;
+		countDownNoBtn.transform.localPosition = noBtnPos;
+		Vector3 yesBtnPos = countDownYesBtn.transform.localPosition;
+		yesBtnPos.y = -110f;
+		countDownYesBtn.transform.localPosition = yesBtnPos;
+		Vector3 freeBtnPos = countDownFreeBtn.transform.localPosition;
+		freeBtnPos.y = -110f;
+		countDownFreeBtn.transform.localPosition = freeBtnPos;
 		((exSpriteBorder)countDownFreeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(database.blueBorder.guiBorder, database.blueBorder.atlas, database.blueBorder.index);
 		textFree.outlineColor = new Color(0.15686275f, 0.5882353f, 0.78431374f);
 		textFree.Commit();
@@ -119,29 +119,29 @@ public class CountDownMenu : BasePanel
 		if (canWatchVideo && canPayFish)
 		{
 			DebugMgr.Log("b");
-			Vector3 localPosition4 = countDownNoBtn.transform.localPosition;
-			localPosition4.x = -450f;
-			countDownNoBtn.transform.localPosition = localPosition4;
-			Vector3 localPosition5 = countDownFreeBtn.transform.localPosition;
-			localPosition5.x = 0f;
-			countDownFreeBtn.transform.localPosition = localPosition5;
-			Vector3 localPosition6 = countDownYesBtn.transform.localPosition;
-			localPosition6.x = 450f;
-			countDownYesBtn.transform.localPosition = localPosition6;
+			Vector3 noPos = countDownNoBtn.transform.localPosition;
+			noPos.x = -450f;
+			countDownNoBtn.transform.localPosition = noPos;
+			Vector3 freePos = countDownFreeBtn.transform.localPosition;
+			freePos.x = 0f;
+			countDownFreeBtn.transform.localPosition = freePos;
+			Vector3 yesPos = countDownYesBtn.transform.localPosition;
+			yesPos.x = 450f;
+			countDownYesBtn.transform.localPosition = yesPos;
 		}
 		else if (!canWatchVideo && canPayFish)
 		{
 			DebugMgr.Log("c");
 			countDownFreeBtn.releaseFunc = new CallableAction(playerController.NoVideo);
-			Vector3 localPosition7 = countDownNoBtn.transform.localPosition;
-			localPosition7.x = -450f;
-			countDownNoBtn.transform.localPosition = localPosition7;
-			Vector3 localPosition8 = countDownFreeBtn.transform.localPosition;
-			localPosition8.x = 0f;
-			countDownFreeBtn.transform.localPosition = localPosition8;
-			Vector3 localPosition9 = countDownYesBtn.transform.localPosition;
-			localPosition9.x = 450f;
-			countDownYesBtn.transform.localPosition = localPosition9;
+			Vector3 noPos = countDownNoBtn.transform.localPosition;
+			noPos.x = -450f;
+			countDownNoBtn.transform.localPosition = noPos;
+			Vector3 freePos = countDownFreeBtn.transform.localPosition;
+			freePos.x = 0f;
+			countDownFreeBtn.transform.localPosition = freePos;
+			Vector3 yesPos = countDownYesBtn.transform.localPosition;
+			yesPos.x = 450f;
+			countDownYesBtn.transform.localPosition = yesPos;
 			((exSpriteBorder)countDownFreeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(database.grayBorder.guiBorder, database.grayBorder.atlas, database.grayBorder.index);
 			textFree.outlineColor = new Color(0.5882353f, 0.5882353f, 0.5882353f);
 			textFree.Commit();
@@ -149,23 +149,23 @@ public class CountDownMenu : BasePanel
 		else if (canWatchVideo && !canPayFish)
 		{
 			DebugMgr.Log("d");
-			Vector3 localPosition10 = countDownNoBtn.transform.localPosition;
-			localPosition10.x = -340f;
-			countDownNoBtn.transform.localPosition = localPosition10;
-			Vector3 localPosition11 = countDownFreeBtn.transform.localPosition;
-			localPosition11.x = 340f;
-			countDownFreeBtn.transform.localPosition = localPosition11;
+			Vector3 noPos = countDownNoBtn.transform.localPosition;
+			noPos.x = -340f;
+			countDownNoBtn.transform.localPosition = noPos;
+			Vector3 freePos = countDownFreeBtn.transform.localPosition;
+			freePos.x = 340f;
+			countDownFreeBtn.transform.localPosition = freePos;
 			countDownYesBtn.gameObject.SetActive(false);
 		}
 		else
 		{
 			DebugMgr.Log("e");
-			Vector3 localPosition12 = countDownNoBtn.transform.localPosition;
-			localPosition12.x = -340f;
-			countDownNoBtn.transform.localPosition = localPosition12;
-			Vector3 localPosition13 = countDownFreeBtn.transform.localPosition;
-			localPosition13.x = 340f;
-			countDownFreeBtn.transform.localPosition = localPosition13;
+			Vector3 noPos = countDownNoBtn.transform.localPosition;
+			noPos.x = -340f;
+			countDownNoBtn.transform.localPosition = noPos;
+			Vector3 freePos = countDownFreeBtn.transform.localPosition;
+			freePos.x = 340f;
+			countDownFreeBtn.transform.localPosition = freePos;
 			countDownYesBtn.gameObject.SetActive(false);
 			countDownFreeBtn.releaseFunc = new CallableAction(playerController.NoVideo);
 			((exSpriteBorder)countDownFreeBtn.GetComponent(typeof(exSpriteBorder))).SetBorder(database.grayBorder.guiBorder, database.grayBorder.atlas, database.grayBorder.index);
