@@ -76,10 +76,10 @@ public class ScrollingBlockList : ScrollingList
 
     public override void EndScrolling()
     {
-        int index = this.index;
+        int oldIndex = this.index;
         UpdateIndex();
 
-        if (index != this.index)
+        if (oldIndex != this.index)
         {
             AfterSetIndex();
             AudioManager.Instance().PlaySound(AudioManager.Instance().menuPush);
