@@ -98,7 +98,7 @@ public class CatSlotMenu : GameMenu
 		tCrazyFish.text = string.Format("x{0}", (ADVANCE_SLOT_FISH * 10).ToString());
 		freeSlotBtn.gameObject.SetActive(false);
 		freeSlotBtn.releaseFunc = FreeSlot;
-		if(Database.Instance().tutorials[2] == 1)
+		if(Database.Instance().tutorials[(int)TutorialStage.SlotCat] == 1)
 		{
 			HideFreeButton();
 		}
@@ -147,7 +147,7 @@ public class CatSlotMenu : GameMenu
 		}
 		
 		freeSlotBtn.releaseFunc = FreeSlot;
-		if(Database.Instance().tutorials[2] == 1)
+		if(Database.Instance().tutorials[(int)TutorialStage.SlotCat] == 1)
 		{
 			HideFreeButton();
 		}
@@ -187,7 +187,7 @@ public class CatSlotMenu : GameMenu
 			()=>{},
 			()=>
 			{
-				if(Database.Instance().tutorials[2] == 1)
+				if(Database.Instance().tutorials[(int)TutorialStage.SlotCat] == 1)
 				{
 					HideFreeButton();
 				}
@@ -601,7 +601,7 @@ public class CatSlotMenu : GameMenu
 				}
 			}
 
-			if(TutorialManager.Instance().curTutorial == TutorialManager.Instance().flows[2])
+			if(TutorialManager.Instance().curTutorial == TutorialManager.Instance().flows[(int)TutorialStage.SlotCat])
 			{
 				_result = "ITEM_NEWCAT";
 			}
@@ -618,7 +618,7 @@ public class CatSlotMenu : GameMenu
 			{
 				GetSpecialGift(0, 21, specialitempool, 5);
 			}
-			else if(TutorialManager.Instance().curTutorial == TutorialManager.Instance().flows[2])
+			else if(TutorialManager.Instance().curTutorial == TutorialManager.Instance().flows[(int)TutorialStage.SlotCat])
 			{
 				_result = "ITEM_303";
 				item = Database.Instance().GetItemData(_result);
