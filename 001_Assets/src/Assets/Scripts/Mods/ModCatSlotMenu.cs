@@ -264,8 +264,8 @@ public class CatSlotMenu : GameMenu
 	{
 		if(!canFreeNormalSlot)
 		{
-			string str = String.Format(Language.Get("NormalSlotTipCoin1", "Tip"), normalCoins);
-			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), str, UseCoinsToNormalSlot);
+			string coinString = String.Format(Language.Get("NormalSlotTipCoin1", "Tip"), normalCoins);
+			MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), coinString, UseCoinsToNormalSlot);
 		}
 		else
 		{
@@ -491,13 +491,13 @@ public class CatSlotMenu : GameMenu
 
 	public virtual void GetSpecialGift(int _randomLeft, int _randomRight, string[] _itemPool, int _times)
 	{
-		int items = UnityEngine.Random.Range(_randomLeft, _randomRight);
-		ItemData data = Database.Instance().GetItemData(_itemPool[items]);
+		int poolIndex = UnityEngine.Random.Range(_randomLeft, _randomRight);
+		ItemData data = Database.Instance().GetItemData(_itemPool[poolIndex]);
 		for(int i = 0; i < _times; i++)
 		{
 			ItemManager.Instance().AddItemToBag(data.item);
 		}
-		slotInfos.Add(new SlotInfo(_itemPool[items], _times, false, SlotItemType.Item));
+		slotInfos.Add(new SlotInfo(_itemPool[poolIndex], _times, false, SlotItemType.Item));
 		Database.Instance().Save();
 	}
 
@@ -516,8 +516,8 @@ public class CatSlotMenu : GameMenu
 		int i;
 		int j;
 		int k;
-		int range;
-		int count2;
+		int catIndex;
+		int chanceSum;
 		
 		slotPanel.showNewItemFunc = ShowGetCat;
 
@@ -529,26 +529,26 @@ public class CatSlotMenu : GameMenu
 			specialitempool = new string[]{"ITEM_100", "ITEM_101", "ITEM_102", "ITEM_300", "ITEM_301", "ITEM_302", "ITEM_303", "ITEM_304", "ITEM_305", "ITEM_306", "ITEM_309", "ITEM_312", "ITEM_313", "ITEM_314", "ITEM_200", "ITEM_201", "ITEM_202", "ITEM_203"};
 
 			count = 100;
-			count2 = 0;
+			chanceSum = 0;
 			randomResult = UnityEngine.Random.Range(0, count+1);
 			Debug.Log(randomResult);
 			for (i=0;i<pool.Length;i++)
 			{
 				if(i == 0)
 				{
-					count2 += 70;
+					chanceSum += 70;
 				}
 				else if(i == 1)
 				{
-					count2 += 15;
+					chanceSum += 15;
 
 				}
 				else
 				{
-					count2 += 15;
+					chanceSum += 15;
 				}
 				
-				if (count2 >= randomResult)
+				if (chanceSum >= randomResult)
 				{
 					_result = pool [i];
 					break;
@@ -573,28 +573,28 @@ public class CatSlotMenu : GameMenu
 			specialitempool = new string[]{"ITEM_300", "ITEM_301", "ITEM_302", "ITEM_303", "ITEM_304", "ITEM_305", "ITEM_306", "ITEM_307", "ITEM_308", "ITEM_309", "ITEM_310", "ITEM_311", "ITEM_312", "ITEM_313", "ITEM_314", "ITEM_200", "ITEM_201", "ITEM_202", "ITEM_203", "ITEM_204", "ITEM_205"};
 
 			count = 100;
-			count2 = 0;
+			chanceSum = 0;
 			randomResult = UnityEngine.Random.Range(0, count+1);
 			for (i=0;i<pool.Length;i++)
 			{
 				if(i == 0)
 				{
-					count2 += 15;
+					chanceSum += 15;
 				}
 				else if(i == 1)
 				{
-					count2 += 35;
+					chanceSum += 35;
 				}
 				else if(i == 2)
 				{
-					count2 += 35;
+					chanceSum += 35;
 				}
 				else
 				{
-					count2 += 15;
+					chanceSum += 15;
 				}
 				
-				if (count2 >= randomResult)
+				if (chanceSum >= randomResult)
 				{
 					_result = pool [i];
 					break;
@@ -636,8 +636,8 @@ public class CatSlotMenu : GameMenu
 			}
 			else
 			{
-				range = UnityEngine.Random.Range(0, 15);
-				_result = specialitempool[range];
+				catIndex = UnityEngine.Random.Range(0, 15);
+				_result = specialitempool[catIndex];
 				item = Database.Instance().GetItemData(_result);
 
 				if(Database.Instance().ItemIsOwned(_result))
@@ -677,8 +677,8 @@ public class CatSlotMenu : GameMenu
 				specialitempool = new string[]{"ITEM_300", "ITEM_301", "ITEM_302", "ITEM_303", "ITEM_304", "ITEM_305", "ITEM_306", "ITEM_307", "ITEM_308", "ITEM_309", "ITEM_310", "ITEM_311", "ITEM_312", "ITEM_313", "ITEM_314", "ITEM_200", "ITEM_201", "ITEM_202", "ITEM_203", "ITEM_204", "ITEM_205"};
 				if(m == 10)
 				{
-					range = UnityEngine.Random.Range(0, 15);
-					_result = specialitempool[range];
+					catIndex = UnityEngine.Random.Range(0, 15);
+					_result = specialitempool[catIndex];
 					if(Database.Instance().ItemIsOwned(_result))
 					{
 						item = Database.Instance().GetItemData(_result);
@@ -709,29 +709,29 @@ public class CatSlotMenu : GameMenu
 				else
 				{
 					count = 100;
-					count2 = 0;
+					chanceSum = 0;
 					randomResult = UnityEngine.Random.Range(0, count+1);
 					Debug.Log(randomResult);
 					for (i=0;i<pool.Length;i++)
 					{
 						if(i == 0)
 						{
-							count2 += 15;
+							chanceSum += 15;
 						}
 						else if(i == 1)
 						{
-							count2 += 35;
+							chanceSum += 35;
 						}
 						else if(i == 2)
 						{
-							count2 += 35;
+							chanceSum += 35;
 						}
 						else
 						{
-							count2 += 15;
+							chanceSum += 15;
 						}
 						
-						if (count2 >= randomResult)
+						if (chanceSum >= randomResult)
 						{
 							_result = pool [i];
 							break;
@@ -752,8 +752,8 @@ public class CatSlotMenu : GameMenu
 					}
 					else
 					{
-						range = UnityEngine.Random.Range(0, 15);
-						_result = specialitempool[range];
+						catIndex = UnityEngine.Random.Range(0, 15);
+						_result = specialitempool[catIndex];
 						item = Database.Instance().GetItemData(_result);
 						if(Database.Instance().ItemIsOwned(_result))
 						{
@@ -790,20 +790,20 @@ public class CatSlotMenu : GameMenu
 		{
 			return;
 		}
-		string item = slotInfos[0].itemID;
+		string itemID = slotInfos[0].itemID;
 		int num = slotInfos[0].num;
-		bool text = slotInfos[0].showText;
+		bool owned = slotInfos[0].showText;
 		SlotItemType type = slotInfos[0].type;
 		ItemData _item = null;
 		if(type == SlotItemType.Item)
 		{
-			_item = Database.Instance().GetItemData(item);
+			_item = Database.Instance().GetItemData(itemID);
 			slotPanel.ShowNewItem(_item, num);
 		}
 		else if(type == SlotItemType.Cat)
 		{
-			_item = Database.Instance().GetItemData(item);
-			slotPanel.ShowNewCat(_item.item.catType, text);
+			_item = Database.Instance().GetItemData(itemID);
+			slotPanel.ShowNewCat(_item.item.catType, owned);
 		}
 		else if(type == SlotItemType.Coin)
 		{
