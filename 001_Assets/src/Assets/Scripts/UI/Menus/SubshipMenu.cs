@@ -94,7 +94,7 @@ private  void GotoSlot (){
 			return;
 		}
 		
-		((GameMenu) MenuSystem.Instance().readyMenu).SlideTo( ( (GameMenu) MenuSystem.Instance().catSlotMenu ) );
+		MenuSystem.Instance().readyMenu.SlideTo( MenuSystem.Instance().catSlotMenu );
 		HideMenu();
 		
 		if ( Database.Instance().tutorials[(int)(TutorialStage.SlotCat)] != 1 ){
@@ -127,7 +127,7 @@ private  void LoadAllCat (){
 			ship.team.weapons[j] = weapon;
 		}
 		
-		((ShipBoard) MenuSystem.Instance().readyMenu.shipSelectBoard).RefreshShips();
+		MenuSystem.Instance().readyMenu.shipSelectBoard.RefreshShips();
 		this.UpdateSubship();
 	}
 
