@@ -19,12 +19,12 @@ public virtual void  Update (){
 
 public virtual void ShowGameObejct ( int _num  ){
 		if ( _num > gameObjects.Length ) _num = gameObjects.Length;
-		int num = 0;
-		for ( num = 0; num < gameObjects.Length; num++  ){
-			if (num < _num)
-				gameObjects[num].SetActive( true );
+		int i = 0;
+		for ( i = 0; i < gameObjects.Length; i++  ){
+			if (i < _num)
+				gameObjects[i].SetActive( true );
 			else
-				gameObjects[num].SetActive( false );
+				gameObjects[i].SetActive( false );
 		}
 	}
 }
