@@ -12,7 +12,7 @@ public class WrapText : MonoBehaviour
 	{
 		exSpriteFont label = GetComponent(typeof(exSpriteFont)) as exSpriteFont;
 		string[] words = label.text.Replace("\n", " ").Split(' ');
-		StringBuilder text = new StringBuilder();
+		StringBuilder wrapped = new StringBuilder();
 		int lineLen = 0;
 		foreach (string w in words)
 		{
@@ -21,25 +21,25 @@ public class WrapText : MonoBehaviour
 				continue;
 			if (lineLen > 0 && lineLen + 1 + word.Length > lineLength)
 			{
-				text.Append('\n');
+				wrapped.Append('\n');
 				lineLen = 0;
 			}
 			else if (lineLen > 0)
 			{
-				text.Append(' ');
+				wrapped.Append(' ');
 				lineLen++;
 			}
 			// a word (or a text without spaces) longer than a line is cut
 			while (word.Length > lineLength - lineLen)
 			{
 				int cut = lineLength - lineLen;
-				text.Append(word.Substring(0, cut)).Append('\n');
+				wrapped.Append(word.Substring(0, cut)).Append('\n');
 				word = word.Substring(cut);
 				lineLen = 0;
 			}
-			text.Append(word);
+			wrapped.Append(word);
 			lineLen += word.Length;
 		}
-		label.text = text.ToString();
+		label.text = wrapped.ToString();
 	}
 }
