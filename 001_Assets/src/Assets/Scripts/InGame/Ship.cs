@@ -68,9 +68,9 @@ public class Ship : MonoBehaviour
 	
 	public virtual void Awake ()
 	{
-		Component c = GetComponent(typeof(ColorFlash));
-		if (c != null)
-			cf = c as ColorFlash;
+		Component flash = GetComponent(typeof(ColorFlash));
+		if (flash != null)
+			cf = flash as ColorFlash;
 		
 		ent = GetComponent(typeof(Entity)) as Entity;
 	}
@@ -87,11 +87,11 @@ public class Ship : MonoBehaviour
 		{
 			ShipSkillData shipSkill = Database.Instance().shipSkills[(int)skillType];
 			// create ship skill
-			GameObject skillPrefab = (GameObject)Instantiate(
+			GameObject skillObj = (GameObject)Instantiate(
 				shipSkill.skillObj,	
 				transform.position + new Vector3 (0, 0, -1),
 				Quaternion.identity);
-			skill = skillPrefab.GetComponent(typeof(ShipSkill)) as ShipSkill;
+			skill = skillObj.GetComponent(typeof(ShipSkill)) as ShipSkill;
 			skill.transform.parent = transform;
 			
 			skill.LevelUp(shipSkill.level);
@@ -264,7 +264,7 @@ public class Ship : MonoBehaviour
 		Database d = Database.Instance();
 		if (d.GetPlayerLevel() < 3)	return;
 		int numWeapon = 0;
-		GameObject g = null;
+		GameObject subshipObj = null;
 		if (subships != null)
 		{
 			for (int i = 0; i < subships.Length; ++i)
@@ -279,27 +279,27 @@ public class Ship : MonoBehaviour
 			if (subshipInfos[i].type == SubshipType.Weapon && numWeapon < ship.GetSubShipNum(SubshipType.Weapon))
 			{
 				numWeapon++;
-				g = (GameObject)Instantiate(d.subshipPrefab[0]);
-				g.transform.parent = transform;
-				subships[i] = g.GetComponent(typeof(Subship)) as Subship;
+				subshipObj = (GameObject)Instantiate(d.subshipPrefab[(int)SubshipType.Weapon]);
+				subshipObj.transform.parent = transform;
+				subships[i] = subshipObj.GetComponent(typeof(Subship)) as Subship;
 				subships[i].ship = this;
 				subships[i].Init(subshipInfos[i].posInfo);
 			}
 			// is repair?
 			else if (subshipInfos[i].type == SubshipType.Repair && ship.GetSubShipNum(SubshipType.Repair) == 1)
 			{
-				g = (GameObject)Instantiate(d.subshipPrefab[1]);
-				g.transform.parent = transform;
-				subships[i] = g.GetComponent(typeof(Subship)) as Subship;
+				subshipObj = (GameObject)Instantiate(d.subshipPrefab[(int)SubshipType.Repair]);
+				subshipObj.transform.parent = transform;
+				subships[i] = subshipObj.GetComponent(typeof(Subship)) as Subship;
 				subships[i].ship = this;
 				subships[i].Init(subshipInfos[i].posInfo);
 			}
 			// is gold?
 			else if (subshipInfos[i].type == SubshipType.Gold && ship.GetSubShipNum(SubshipType.Gold) == 1)
 			{
-				g = (GameObject)Instantiate(d.subshipPrefab[2]);
-				g.transform.parent = transform;
-				subships[i] = g.GetComponent(typeof(Subship)) as Subship;
+				subshipObj = (GameObject)Instantiate(d.subshipPrefab[(int)SubshipType.Gold]);
+				subshipObj.transform.parent = transform;
+				subships[i] = subshipObj.GetComponent(typeof(Subship)) as Subship;
 				subships[i].ship = this;
 				subships[i].Init(subshipInfos[i].posInfo);
 			}
