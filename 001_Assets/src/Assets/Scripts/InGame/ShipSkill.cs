@@ -90,8 +90,7 @@ public class ShipSkill : MonoBehaviour
 		if (!string.IsNullOrEmpty(itemName))
 		{
 			// consume
-			bool ret = ConsumeItem();
-			if (!ret) return false;
+			if (!ConsumeItem()) return false;
 			// open
 			Open();
 		}
