@@ -169,10 +169,10 @@ public class QigongBall : MonoBehaviour
 		StopEmit();
 		collider.enabled = false;
 		
-		GameObject g = (GameObject)Instantiate(
+		GameObject explosion = (GameObject)Instantiate(
 			explosionObj, transform.position, Quaternion.identity);
 			
-		QigongExplosion qe = g.GetComponent(typeof(QigongExplosion)) as QigongExplosion;
+		QigongExplosion qe = explosion.GetComponent(typeof(QigongExplosion)) as QigongExplosion;
 		qe.SetDamage(damage);
 		qe.transform.parent = EnemyManager.Instance().transform;
 	}
