@@ -87,10 +87,10 @@ public class ThrowObject : MonoBehaviour
 	}
 	
 	// for different throw speed
-	public virtual Vector2 GetInitVel (float speed, float g, Vector3 bp, Vector3 tp)
+	public virtual Vector2 GetInitVel (float speed, float g, Vector3 fromPos, Vector3 toPos)
 	{
-		float deltaX = tp.x - bp.x;
-		float deltaY = tp.y - bp.y;
+		float deltaX = toPos.x - fromPos.x;
+		float deltaY = toPos.y - fromPos.y;
 		float a = g * deltaX / (2 * speed * speed);
 		float theta1 = (1 + Mathf.Sqrt(1 - 4 * a * (a + deltaY / deltaX))) / (2 * a);
 		float theta2 = (1 - Mathf.Sqrt(1 - 4 * a * (a + deltaY / deltaX))) / (2 * a);
