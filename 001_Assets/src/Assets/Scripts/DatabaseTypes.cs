@@ -115,7 +115,7 @@ public class ShipData
 
 	public virtual GameObject GetPreview()
 	{
-		return Database.Instance().shipPreview[(int)previewIndex];
+		return Database.Instance().shipPreview[previewIndex];
 	}
 
 	public virtual void AddUseTimes()
@@ -181,18 +181,18 @@ public class ShipData
 		if(GetLevel() >= GetMaxLevel())
 			return 0;
 
-		LevelupCost tmpLc = new LevelupCost();
-		tmpLc.coins = 0;
-		tmpLc.fish = 0;
-		tmpLc.blueprint = 0;
+		LevelupCost totalCost = new LevelupCost();
+		totalCost.coins = 0;
+		totalCost.fish = 0;
+		totalCost.blueprint = 0;
 		for (int i = GetLevel();i < GetMaxLevel(); i++) {
-			tmpLc.coins += GetLevelupCost(i).coins;
-			tmpLc.fish += GetLevelupCost(i).fish;
-			tmpLc.blueprint += GetLevelupCost(i).blueprint;
+			totalCost.coins += GetLevelupCost(i).coins;
+			totalCost.fish += GetLevelupCost(i).fish;
+			totalCost.blueprint += GetLevelupCost(i).blueprint;
 
-			if(tmpLc.coins > Database.Instance().player.GetCoins()
-			   || tmpLc.fish > Database.Instance().player.GetFish()
-			   || tmpLc.blueprint > Database.Instance().GetBlueprintData(id).item.num)
+			if(totalCost.coins > Database.Instance().player.GetCoins()
+			   || totalCost.fish > Database.Instance().player.GetFish()
+			   || totalCost.blueprint > Database.Instance().GetBlueprintData(id).item.num)
 			{
 				return (i - GetLevel());
 			}
