@@ -80,10 +80,10 @@ public class ShipBoard : ScrollingList
 		if(ships == null  && !GameManager.Instance().isInGamePlay)
 		{
 			ships = new ShipInfo[6];
-			int[] sid = new int[6]{6, 1, 2, 3, 4, 5};
+			int[] shipArt = new int[6]{6, 1, 2, 3, 4, 5};
 			for(i=0; i<ships.Length; i++)
 			{
-				GameObject shipObj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GamePlay/ship"+sid[i]+"_Previews", typeof(GameObject)));
+				GameObject shipObj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GamePlay/ship"+shipArt[i]+"_Previews", typeof(GameObject)));
 				ShipInfo shipInfo = (ShipInfo)shipObj.GetComponent("ShipInfo");
 				shipInfo.shipBoard = this;
 				shipInfo.catSelectBar = catSelectBarForShip;
@@ -136,13 +136,13 @@ public class ShipBoard : ScrollingList
 		if(ships != null)
 		for(int i=0; i<ships.Length; i++)
 		{
-			float dst = Mathf.InverseLerp(600, 0, Mathf.Abs(transform.InverseTransformPoint(ships[i].transform.position).x));
-			float scale = Mathf.Lerp(0.4f, 0.8f, dst);
+			float closeness = Mathf.InverseLerp(600, 0, Mathf.Abs(transform.InverseTransformPoint(ships[i].transform.position).x));
+			float scale = Mathf.Lerp(0.4f, 0.8f, closeness);
 			ships[i].transform.localScale = new Vector3(scale, ships[i].transform.localScale.y, ships[i].transform.localScale.z);
 			scale = ships[i].transform.localScale.x;
 			ships[i].transform.localScale = new Vector3(ships[i].transform.localScale.x, scale, ships[i].transform.localScale.z);
 			
-			ships[i].transform.localPosition = new Vector3(ships[i].transform.localPosition.x, ships[i].transform.localPosition.y, Mathf.Lerp(0, -1, dst));
+			ships[i].transform.localPosition = new Vector3(ships[i].transform.localPosition.x, ships[i].transform.localPosition.y, Mathf.Lerp(0, -1, closeness));
 		}
 		else
 			GetShip();
@@ -178,7 +178,7 @@ public class ShipBoard : ScrollingList
 		
 		freeUpgradeBtn.releaseFunc = FreeUpgradeWithVideo;
 		
-		if(CanShowFreeButton() == false)
+		if(!CanShowFreeButton())
 			HideFreeButton();
 		else{
 			if(WatchVideoManager.Instance().GetFreeButtonStatus(Placement.shipUpgrade) == FreeButtonStatus.show)
@@ -196,7 +196,7 @@ public class ShipBoard : ScrollingList
 			buyBtn.releaseFunc = null;
 			tGetShip.gameObject.SetActive(false);
 			buyBtn.gameObject.SetActive(false);
-			if(Database.Instance().tutorials[3] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip))
+			if(Database.Instance().tutorials[(int)TutorialStage.UpgradeShip] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip))
 			{
 				if(ships[shipIndex].shipData.GetLevel() >= ships[shipIndex].shipData.GetMaxLevel())
 				{
@@ -223,7 +223,7 @@ public class ShipBoard : ScrollingList
 		}
 		else if(ships[shipIndex].shipData.itemState == ItemState.OnSale)
 		{
-			if(Database.Instance().tutorials[3] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip))
+			if(Database.Instance().tutorials[(int)TutorialStage.UpgradeShip] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip))
 			{
 				cannotbuyBtn.gameObject.SetActive(false);
 				buyBtn.releaseFunc = ShowBuyShip;
@@ -250,8 +250,8 @@ public class ShipBoard : ScrollingList
 				cannotbuyBtn.releaseFunc = delegate(){
 					int curMission = MissionManager.Instance().curMissionIndex;
 					int newMission = 2;
-					string ss = Language.Get("UnlockTip1", "Tip");
-					MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(ss, newMission - curMission));
+					string tipFormat = Language.Get("UnlockTip1", "Tip");
+					MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(tipFormat, newMission - curMission));
 
 				};
 				buyBtn.releaseFunc = null;
@@ -272,7 +272,7 @@ public class ShipBoard : ScrollingList
 			upgradeBtn.gameObject.SetActive(false);
 			buyBtn.gameObject.SetActive(false);
 			
-			if(Database.Instance().tutorials[3] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip))
+			if(Database.Instance().tutorials[(int)TutorialStage.UpgradeShip] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip))
 			{
 				buyNowBtn.gameObject.SetActive(false);
 			}
@@ -284,8 +284,8 @@ public class ShipBoard : ScrollingList
 				cannotbuyBtn.releaseFunc = delegate(){
 					int curMission = MissionManager.Instance().curMissionIndex;
 					int newMission = 2;
-					string ss = Language.Get("UnlockTip1", "Tip");
-					MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(ss, newMission - curMission));
+					string tipFormat = Language.Get("UnlockTip1", "Tip");
+					MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), string.Format(tipFormat, newMission - curMission));
 				};
 			}
 		
@@ -423,7 +423,7 @@ public class ShipBoard : ScrollingList
 		}, () => {
 			
 		}, () => {
-			if (CanShowFreeButton() == false)
+			if (!CanShowFreeButton())
 				HideFreeButton();
 			else{
 				if(WatchVideoManager.Instance().GetFreeButtonStatus(Placement.shipUpgrade) == FreeButtonStatus.show)
@@ -464,21 +464,21 @@ public class ShipBoard : ScrollingList
 	public virtual bool CanShowFreeButton(){
 		int goldCost = ships [shipIndex].shipData.GetLevelupCost ().coins;
 		int fishCost = ships [shipIndex].shipData.GetLevelupCost ().fish;
-		bool b = goldCost <= WatchVideoManager.Instance().videoGoldValue && goldCost > 0 && fishCost ==0;
-		if (!b)
-			b = fishCost <= WatchVideoManager.Instance().videoFishValue && fishCost > 0 && goldCost == 0;
+		bool canShow = goldCost <= WatchVideoManager.Instance().videoGoldValue && goldCost > 0 && fishCost ==0;
+		if (!canShow)
+			canShow = fishCost <= WatchVideoManager.Instance().videoFishValue && fishCost > 0 && goldCost == 0;
 					
-		if (b) {
+		if (canShow) {
 			if (ships[shipIndex].shipData.itemState != ItemState.Bought)
-				b = false;
+				canShow = false;
 			else if (ships [shipIndex].shipData.GetLevel () >= ships [shipIndex].shipData.GetMaxLevel ())
-				b = false;
-			else if (Database.Instance ().tutorials [3] == 1)
-				b = false;
+				canShow = false;
+			else if (Database.Instance ().tutorials [(int)TutorialStage.UpgradeShip] == 1)
+				canShow = false;
 		}
 		
 		 
-		return b;
+		return canShow;
 	}
 
 	public virtual bool CanUseFreeButton(){
