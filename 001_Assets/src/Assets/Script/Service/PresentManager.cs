@@ -85,7 +85,7 @@ public class PresentManager : MonoBehaviour {
 		LoadPresentInfo();
 		
 		for(i=0; i<MAX_PRESENT_NUM; i++)
-		if(presentGot[i]==false)
+		if(!presentGot[i])
 		result++;
 		
 		return result;
@@ -372,8 +372,8 @@ public class PresentManager : MonoBehaviour {
 		
 		if(_type==PresentType.Cat){
 			string title = Language.Get("Congratulations","Menu");
-			string text = Language.Get("YouHaveGot","Tip") + "\n" + Language.Get("Present_Cat_Description","Menu");
-			MessageManager.Instance().AddMessage(title,text);
+			string message = Language.Get("YouHaveGot","Tip") + "\n" + Language.Get("Present_Cat_Description","Menu");
+			MessageManager.Instance().AddMessage(title,message);
 
 		}
 	}
