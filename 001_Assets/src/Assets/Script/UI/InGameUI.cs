@@ -259,17 +259,17 @@ public class InGameUI : MonoBehaviour
 	
 	
 	private void SetChestNum(){
-		int num = ChestManager.Instance().GetLength();
+		int chestCount = ChestManager.Instance().GetLength();
 
 		if(chestGameObject != null)
 			GameObject.Destroy(chestGameObject);
 		
-		if(num == 0){
+		if(chestCount == 0){
 			chestNumText.gameObject.SetActive(false);
 		}else{
 			iTween.PunchScale(chestNumText.gameObject,new Vector3(1.1f,1.1f,1.0f),1);
 			chestNumText.gameObject.SetActive(true);
-			chestNumText.text = "x" + num;
+			chestNumText.text = "x" + chestCount;
 		}
 	}
 	
@@ -311,7 +311,7 @@ public class InGameUI : MonoBehaviour
 		
 		if(fireSkill != null){
 			if(fireSkill.Ready){
-				if(fireBtn.alive == false){
+				if(!fireBtn.alive){
 					AudioManager.Instance().PlaySFX(PlayerController.Instance().readySound);
 					fireBtn.SetEnabled(true);
 				}
@@ -346,7 +346,7 @@ public class InGameUI : MonoBehaviour
 			if(itemSkill.Ready){
 				skillBtn.SetCount(true,d.shipSkills[(int)itemType].count);
 				
-				if(skillBtn.alive == false){
+				if(!skillBtn.alive){
 					AudioManager.Instance().PlaySFX(PlayerController.Instance().readySound);
 					skillBtn.SetEnabled(true);
 				}
