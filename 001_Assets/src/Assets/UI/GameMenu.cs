@@ -46,13 +46,13 @@ public class GameMenu : MonoBehaviour {
 		
 	public virtual void FadeTo(GameMenu _target)
 	{
-		if(MenuSystem.Instance().isSliding == true) return;
+		if(MenuSystem.Instance().isSliding) return;
 		target = _target;
 		CameraFade.Instance().FadeTo(gameObject, "SwitchTo", 0.1f);
 	}
 	
 	public virtual void SlideTo(GameMenu _target)
-	{	if(MenuSystem.Instance().isSliding == true) return;
+	{	if(MenuSystem.Instance().isSliding) return;
 		MenuSystem.Instance().lastMenu = this;
 		AudioManager am = AudioManager.Instance();
 		if(_target.cameraTarget != null)
