@@ -93,9 +93,9 @@ public class CatUpgradeMenu : BasePanel
 		{		
 			PlayerController.Instance().ResumeCountDown();		
 		}	
-		if( menuSys.catsMenu.gameObject.activeInHierarchy == true)
+		if( menuSys.catsMenu.gameObject.activeInHierarchy)
 		menuSys.catsMenu.ShowDetailMenu();
-		if( menuSys.resultMenu.gameObject.activeInHierarchy == true)
+		if( menuSys.resultMenu.gameObject.activeInHierarchy)
 		menuSys.resultMenu.UpdateLevelUpTimes();								
 				
 		AudioManager.Instance().fxVol	= sfxOrigVol;		
@@ -165,7 +165,7 @@ public class CatUpgradeMenu : BasePanel
 		Database 		db 	= Database.Instance();
 		WeaponManager 	wm	= WeaponManager.Instance();
 		
-		int	 		blueprintOwnCost		= wm.weapons[(int)weapon].GetLevelupCost().blueprint;				
+		int	 		blueprintNeed		= wm.weapons[(int)weapon].GetLevelupCost().blueprint;				
 		ItemData	itemData	= db.GetCatFossilData( weapon );		
 						
 		ItemManager	im			= ItemManager.Instance();
@@ -250,7 +250,7 @@ public class CatUpgradeMenu : BasePanel
 				textFree.gameObject.SetActive(false);
 	            upgradeBlueprintSprite.SetSprite(itemData.graphics.atlas, itemData.graphics.index, true);
 				upgradeBlueprintText.text =string.Format("{0}("+ 
-					Language.Get("STORAGE","Menu") + "{1})" , blueprintOwnCost 
+					Language.Get("STORAGE","Menu") + "{1})" , blueprintNeed 
 				, im.GetItemNumInBag( itemData.item) .ToString() );
 			}		
 			else 
