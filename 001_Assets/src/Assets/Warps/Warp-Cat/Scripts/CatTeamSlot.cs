@@ -31,8 +31,8 @@ public class CatTeamSlot : MonoBehaviour
 
 	public virtual void Select()
 	{
-		if (locked == true) return;
-		if (alive == false) return;
+		if (locked) return;
+		if (!alive) return;
 		if (weapon == WeaponType.None) return;
 		if (releaseFunc != null)
 			releaseFunc.Call(new object[] { this });

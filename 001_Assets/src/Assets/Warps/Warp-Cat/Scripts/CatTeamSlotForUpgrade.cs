@@ -6,8 +6,8 @@ public class CatTeamSlotForUpgrade : CatTeamSlot
 	public  SelectUI selectUI;
 	
 	public override void	Select(){				
-		if(locked == true)			return;				
-		if(alive == false)			return;	
+		if(locked)			return;				
+		if(!alive)			return;	
 		if( releaseFunc !=  null )
 			releaseFunc.Call(new object[] { this }); 
 	}	
