@@ -35,9 +35,9 @@ public class FishBombController : ShipSkill {
 		base.Start();
 		fishPool = new FishBomb[poolSize];
 		for(int i = 0; i < fishPool.Length; i ++){
-			GameObject obj = Instantiate(fishBombPrefab, transform.position, transform.rotation) as GameObject;
-			fishPool[i] = (obj.GetComponent(typeof(FishBomb))) as FishBomb;
-			obj.SetActive(false);
+			GameObject fishBombObject = Instantiate(fishBombPrefab, transform.position, transform.rotation) as GameObject;
+			fishPool[i] = (fishBombObject.GetComponent(typeof(FishBomb))) as FishBomb;
+			fishBombObject.SetActive(false);
 		}
 	}
 

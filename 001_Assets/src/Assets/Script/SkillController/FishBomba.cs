@@ -36,7 +36,7 @@ public class FishBomb : MonoBehaviour {
 				}else{
 					life += TimerController.deltaTime;
 				}
-				ent.velocity = dir.normalized * (float)2500 * life;
+				ent.velocity = dir.normalized * 2500 * life;
 				ent.velocity.y = Mathf.Sin((Time.time + offset) * frequent) * factor * life;
 
 				if(Mathf.Abs(ent.velocity.x) + Mathf.Abs(ent.velocity.y) > 0.1f){
@@ -53,9 +53,9 @@ public class FishBomb : MonoBehaviour {
 				}
 			}
 			float angle = Mathf.LerpAngle(ent.myTransform.eulerAngles.z, targetRotation, TimerController.deltaTime * 15);
-			Vector3 ange = ent.myTransform.eulerAngles;
-			ange.z = angle;
-			ent.myTransform.eulerAngles = ange;
+			Vector3 angles = ent.myTransform.eulerAngles;
+			angles.z = angle;
+			ent.myTransform.eulerAngles = angles;
 		}
 	}
 	
