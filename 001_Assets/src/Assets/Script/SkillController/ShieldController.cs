@@ -85,8 +85,8 @@ public class ShieldController : ShipSkill {
 				}
 			}
 		}
-		PlayerController p = PlayerController.Instance();
-		p.shielding = shield.collider.enabled;
+		PlayerController player = PlayerController.Instance();
+		player.shielding = shield.collider.enabled;
 	}
 
 	public override void LevelUp (int _level) {

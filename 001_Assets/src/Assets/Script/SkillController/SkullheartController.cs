@@ -88,11 +88,11 @@ public class SkullheartController : ShipSkill {
 		AudioManager.Instance().PlaySFX(eatClip);
 		AudioManager.Instance().PlaySFX(skullClip);
 		/*Eat all enemies*/
-		Component[] coms = GetComponentsInChildren(typeof(Entity));
+		Component[] entities = GetComponentsInChildren(typeof(Entity));
 		int i = 0;
-		PlayerController.Instance().Heal(coms.Length * 200);
-		for(i = 0; i < coms.Length; i ++){
-			Destroy(coms[i].gameObject);
+		PlayerController.Instance().Heal(entities.Length * 200);
+		for(i = 0; i < entities.Length; i ++){
+			Destroy(entities[i].gameObject);
 		}
 	}
 
