@@ -42,9 +42,9 @@ public class WaitingPanel : BasePanel
 		waitingCounter += 3 * TimerController.realDeltaTime;
 		if (waitingCounter > 11)
 			waitingCounter = 0;
-		var a = string.Empty;
+		var dots = string.Empty;
 		for (int t = 0; t < Mathf.Floor(waitingCounter); t++)
-			a += ".";
-		msg.text = string.Format("{0}{1}", Language.Get("ConnectingTip", "Tip"), a);
+			dots += ".";
+		msg.text = string.Format("{0}{1}", Language.Get("ConnectingTip", "Tip"), dots);
 	}
 }
