@@ -36,8 +36,7 @@ public class TitleMenu : GameMenu
 
 	public override void Start()
 	{
-		var s = MenuSystem.Instance();
-		optionBtn.releaseFunc = s.optionMenu.ShowMenu;
+		optionBtn.releaseFunc = MenuSystem.Instance().optionMenu.ShowMenu;
 		gameStartBtn.releaseFunc = FadeToMainMenu;
 		bLevel.releaseFunc = ConfigHelper.Instance().CallRequestDialyLevel;
 		googlePlayBtnshowed = false;
