@@ -31,11 +31,11 @@ public class Level {
 	}
 
 	public virtual int GetMissionCompleteNum() {
-		int num = 0;
+		int clearCount = 0;
 		for (int i = 0; i < missionList.Length; i++) {
 			if (missionList[i].IsClear())
-				num++;
+				clearCount++;
 		}
-		return num;
+		return clearCount;
 	}
 }
