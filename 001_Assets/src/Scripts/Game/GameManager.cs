@@ -255,7 +255,7 @@ public class GameManager : MonoBehaviour
 	
 	public virtual void OnApplicationPause (bool pauseStatus)
 	{
-		if(pauseStatus==true&&puaseBtn.gameObject.activeInHierarchy==true)GamePause();
+		if(pauseStatus&&puaseBtn.gameObject.activeInHierarchy)GamePause();
 	}
 	
 	public virtual void GoBackPause()
@@ -618,7 +618,7 @@ public class GameManager : MonoBehaviour
 	private void CheckToShowRating()
 	{
 		Database db = Database.Instance();
-		if(db.player.rated == false)
+		if(!db.player.rated)
 		{
 			int playTimes = db.player.playTimes;
 			for(int n = 1; n <= 20; n++)
