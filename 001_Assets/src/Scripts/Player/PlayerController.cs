@@ -109,12 +109,12 @@ public class PlayerController : MonoBehaviour {
         cc.FollowPlayer();
 	}
 
-    public void Shuffle(Array a){
-        for(int i = 0; i< a.length; i++){
-            var tmp = a[i];
-            var r = Random.Range(i, a.length);
-            a[i] = a[r];
-            a[r] = tmp;
+    public void Shuffle(Array items){
+        for(int i = 0; i< items.length; i++){
+            var tmp = items[i];
+            var r = Random.Range(i, items.length);
+            items[i] = items[r];
+            items[r] = tmp;
         }
     }
 	
@@ -166,13 +166,13 @@ public class PlayerController : MonoBehaviour {
         healBuff.Update();
         
 		if(stage == 0){
-            if(ent.alive == true){
+            if(ent.alive){
                 ent.velocity.y = Mathf.Sin(Time.time)*20;
             }
 		}else if(stage == 1){              
             ent.velocity.y = -3*speed;
             
-			if(ship.explosion.alive == false){
+			if(!ship.explosion.alive){
 				StartCoroutine(GameOverCountDown());
 			}
 		}else if(stage == 2){
