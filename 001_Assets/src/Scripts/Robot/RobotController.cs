@@ -50,8 +50,8 @@ public class RobotController : WeaponController {
 	public void OnTriggerStay (Collider other) {
 		if (target != null && target.collider.enabled) return;
 		if (other.collider.CompareTag("Enemy")) {
-			Entity tmpEnemy = other.GetComponent(typeof(Entity)) as Entity;
-			if (tmpEnemy.CanTarget())
+			Entity enemy = other.GetComponent(typeof(Entity)) as Entity;
+			if (enemy.CanTarget())
 			target = other.collider.GetComponent(typeof(Enemy)) as Enemy;
 		}
 	}
@@ -86,8 +86,7 @@ public class RobotController : WeaponController {
 			
 			if (cat != null && !cat.isCatPreview) am.PlaySFX(attackClip);
 			
-			float rand = Random.value;
-			if (rand > 0.5f) {
+			if (Random.value > 0.5f) {
 				GameObject explosion = Instantiate(boom, target.ent.myTransform.position + new Vector3(0, 0, -0.1f), Quaternion.identity) as GameObject;
 				explosion.transform.parent = target.ent.myTransform;
 			}
@@ -103,17 +102,17 @@ public class RobotController : WeaponController {
 	
 	public void LightenningToTarget (Transform _target) {
 		lightening.gameObject.SetActive(true);
-		Vector3 tmpVector = _target.position - lighteningAnimation.transform.position;
-		float tmpAngle = Vector3.Angle(tmpVector, Vector3.up);
+		Vector3 toTarget = _target.position - lighteningAnimation.transform.position;
+		float angle = Vector3.Angle(toTarget, Vector3.up);
 		Vector3 tmpEuler = lighteningObj.eulerAngles;
-		if (tmpVector.x <= 0) {
-			tmpEuler.z = tmpAngle;
+		if (toTarget.x <= 0) {
+			tmpEuler.z = angle;
 		}
 		else {
-			tmpEuler.z = -tmpAngle;
+			tmpEuler.z = -angle;
 		}
 		lighteningObj.eulerAngles = tmpEuler;
-		float scaleFactor = tmpVector.magnitude * 0.002f;
+		float scaleFactor = toTarget.magnitude * 0.002f;
 		Vector2 tmpScale = lightening.scale;
 		tmpScale.x = scaleFactor;
 		lightening.scale = tmpScale;
@@ -199,8 +198,7 @@ public class RobotController : WeaponController {
 	}
 	
 	public override void SetTarget () {
-		Entity tmpTarget = cat.target;
-		target = tmpTarget.gameObject.GetComponent(typeof(Enemy)) as Enemy;
+		target = cat.target.gameObject.GetComponent(typeof(Enemy)) as Enemy;
 	}
 	//-----
 }
