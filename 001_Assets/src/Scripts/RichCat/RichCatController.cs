@@ -59,8 +59,8 @@ public class RichCatController : WeaponController {
 	public void Start () {
 		shellPool = new CoinsBullet[shellSize];
 		for (int i = 0; i < shellPool.Length; i++) {
-			GameObject tmpGo = Instantiate(shell, transform.position, transform.rotation) as GameObject;
-			shellPool[i] = tmpGo.GetComponent(typeof(CoinsBullet)) as CoinsBullet;
+			GameObject shellObj = Instantiate(shell, transform.position, transform.rotation) as GameObject;
+			shellPool[i] = shellObj.GetComponent(typeof(CoinsBullet)) as CoinsBullet;
 			shellPool[i].gameObject.SetActive(false);
 		}
 	}
@@ -90,7 +90,7 @@ public class RichCatController : WeaponController {
 		Vector3 targetPos = target.myTransform.position;
 		
 		//all damage divide by amount of shell
-		float tmpDamage = damage / maxShootCount * PlayerController.Instance().damageFactor;
+		float shellDamage = damage / maxShootCount * PlayerController.Instance().damageFactor;
 		
 		int count = 0;
 		for (int i = 0; i < shellPool.Length; i++) {
@@ -98,7 +98,7 @@ public class RichCatController : WeaponController {
 				shellPool[i].Init(missileTransform);
 				
 				shellPool[i].SetTargetPos(targetPos + new Vector3(Random.Range(-200, 200), Random.Range(-200, 200), 0));
-				shellPool[i].SetDamage(tmpDamage);
+				shellPool[i].SetDamage(shellDamage);
 				
 				count++;
 				if (count >= maxShootCount) {
@@ -115,10 +115,10 @@ public class RichCatController : WeaponController {
 		if (target != null && target.collider.enabled) return;
 		if (other.collider.CompareTag("Enemy")) {
 			if (cat.target == null || !cat.target.collider.enabled) {
-				Entity tmpEnemy = other.collider.GetComponent(typeof(Entity)) as Entity;
+				Entity enemy = other.collider.GetComponent(typeof(Entity)) as Entity;
 				if (other.collider.transform.position.x - myTransform.position.x <= 0) return;
-				if (tmpEnemy.CanTarget())
-				target = tmpEnemy;
+				if (enemy.CanTarget())
+				target = enemy;
 			}
 		}
 	}
