@@ -33,9 +33,9 @@ public class BubbleGunController : ShipSkill {
 		bulletPool = new BubbleBall[bulletPoolSize];
 		
 		for (int i = 0; i < bulletPool.Length; i++) {
-			GameObject tmpGo = Instantiate(bullet, transform.position, transform.rotation) as GameObject;
-			bulletPool[i] = tmpGo.GetComponent(typeof(BubbleBall)) as BubbleBall;
-			tmpGo.SetActive(false);
+			GameObject bubbleObj = Instantiate(bullet, transform.position, transform.rotation) as GameObject;
+			bulletPool[i] = bubbleObj.GetComponent(typeof(BubbleBall)) as BubbleBall;
+			bubbleObj.SetActive(false);
 		}
 		
 		openFunc = Open;
