@@ -68,8 +68,8 @@ public class GunCatController : WeaponController {
 			if (e != null) e.Hurt(dmg, hurtType, cat.type);
 			return;
 		}
-		GameObject g = Instantiate(bullet, from.position, Quaternion.identity) as GameObject;
-		Missle missle = g.GetComponent(typeof(Missle)) as Missle;
+		GameObject shot = Instantiate(bullet, from.position, Quaternion.identity) as GameObject;
+		Missle missle = shot.GetComponent(typeof(Missle)) as Missle;
 		if (missle != null) {
 			missle.flag = WeaponFlag.Player;
 			missle.damage = dmg;
@@ -78,7 +78,7 @@ public class GunCatController : WeaponController {
 			missle.SetTarget(target.transform);
 			missle.UpdateTarget();
 		}
-		ThrowObject shell = g.GetComponent(typeof(ThrowObject)) as ThrowObject;
+		ThrowObject shell = shot.GetComponent(typeof(ThrowObject)) as ThrowObject;
 		if (shell != null) {
 			FrozenShell frozen = shell as FrozenShell;
 			if (frozen != null) frozen.explosionDamage = dmg;
@@ -88,7 +88,7 @@ public class GunCatController : WeaponController {
 			shell.Reset(from);
 			shell.SetTargetPos(target.myTransform.position);
 		}
-		QigongBall ball = g.GetComponent(typeof(QigongBall)) as QigongBall;
+		QigongBall ball = shot.GetComponent(typeof(QigongBall)) as QigongBall;
 		if (ball != null) {
 			ball.toDestroy = true;
 			ball.Init(from);
