@@ -57,7 +57,7 @@ public class RepairCatController : WeaponController {
 	}
 	
 	public void SelectTool(){
-		exSprite exs = repairTool.GetComponent(typeof(exSprite)) as exSprite;
+		exSprite toolSprite = repairTool.GetComponent(typeof(exSprite)) as exSprite;
         
         if(Random.value < luck){
             if(cat!=null && !cat.isCatPreview){
@@ -66,19 +66,19 @@ public class RepairCatController : WeaponController {
             
             repairType = 1;
             
-            Vector2 scale = exs.scale;
+            Vector2 scale = toolSprite.scale;
             scale.x = 2;
 			scale.y = 2;
-            exs.scale = scale;
+            toolSprite.scale = scale;
             
             spark.Play();
         }else{
             repairType = 0;
             
-            Vector2 scale = exs.scale;
+            Vector2 scale = toolSprite.scale;
             scale.x = 1;
 			scale.y = 1;
-            exs.scale = scale;
+            toolSprite.scale = scale;
         }
 	}
 
