@@ -32,8 +32,8 @@ public class FireCannonFlame : MonoBehaviour
 		Vector3 origin = transform.position;
 		foreach (Enemy e in EnemyManager.Instance().GetEnemyList())
 		{
-			Vector3 d = e.ent.myTransform.position - origin;
-			if (e.ent.alive && d.x >= 0 && d.x <= rangeLength && Mathf.Abs(d.y) <= rangeWidth / 2)
+			Vector3 offset = e.ent.myTransform.position - origin;
+			if (e.ent.alive && offset.x >= 0 && offset.x <= rangeLength && Mathf.Abs(offset.y) <= rangeWidth / 2)
 				e.Hurt(damage * TimerController.deltaTime * PlayerController.Instance().damageFactor, HurtType.Explosion, WeaponType.FireGun);
 		}
 	}
