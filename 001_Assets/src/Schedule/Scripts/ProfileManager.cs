@@ -153,20 +153,18 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		}
 	}
 	public virtual string GetDeviceId() {
-		string s = UnityEngine.SystemInfo.deviceUniqueIdentifier.ToString();
-		return s;
+		return UnityEngine.SystemInfo.deviceUniqueIdentifier.ToString();
 	}
 	
 	public virtual void LoadGameDataFromFile (string _fileName) {
 		MessageManager msgMger = MessageManager.Instance();
 		
-		string result1 = XmlSaver.LoadXML(_fileName);
+		string xml = XmlSaver.LoadXML(_fileName);
 
-		if (result1 == "ERROR") {
+		if (xml == "ERROR") {
 			msgMger.AddMessage(Language.Get("Message", "Menu"), Language.Get("SaveData_Error", "Menu"));
 		} else {
-			GameData gDataRetr = XmlSaver.DeserializeObject(result1, typeof(GameData)) as GameData;
-			gameData = gDataRetr;
+			gameData = XmlSaver.DeserializeObject(xml, typeof(GameData)) as GameData;
 			if (gameData.playerData.googleShopPacks == null) {
 				gameData.playerData.googleShopPacks = new bool[4];
 				for (int i=0; i<4; i++) {
@@ -416,8 +414,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(endTime, null) == true) return null;
 		string timeStr = endTime["iso"] as string;
 		
-		DateTime t = DateTime.Parse(timeStr);
-		return t;
+		return DateTime.Parse(timeStr);
 	}
 	
 	public virtual Hashtable getDiscountInfoByIndex(int index) {
@@ -451,8 +448,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 			string result = pi.json["result"] as string;
 			
 			if (result != null) {
-				ArrayList array = JSONHelper.JsonDecode(result) as ArrayList;
-				discountArrayList = array;
+				discountArrayList = JSONHelper.JsonDecode(result) as ArrayList;
 	
 				if(getDiscountCount() > 0) {
 					DateTime endTime = (DateTime)getDiscountEndTimeByIndex(0);
@@ -469,17 +465,17 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	}
 	
 	public virtual void onSaveDateConflict(object localDataStr, object remoteDataStr) {
-		GameData data1, data2;
-		string str, str2, str3;
+		GameData remoteData, localData;
+		string message, localButton, remoteButton;
 
-		data1 = XmlSaver.DeserializeObject(remoteDataStr as string,typeof(GameData)) as GameData;
-		data2 = XmlSaver.DeserializeObject(localDataStr as string,typeof(GameData)) as GameData;
+		remoteData = XmlSaver.DeserializeObject(remoteDataStr as string,typeof(GameData)) as GameData;
+		localData = XmlSaver.DeserializeObject(localDataStr as string,typeof(GameData)) as GameData;
 
-		str = String.Format(Language.Get("SaveConflictMsg1", "Menu"),data2.playerData.level+1, data2.playerData.coins, data2.playerData.fish, data1.playerData.level+1, data1.playerData.coins, data1.playerData.fish);
+		message = String.Format(Language.Get("SaveConflictMsg1", "Menu"),localData.playerData.level+1, localData.playerData.coins, localData.playerData.fish, remoteData.playerData.level+1, remoteData.playerData.coins, remoteData.playerData.fish);
 
 		string title = Language.Get("SaveConflictTitle", "Menu");
 
-		MessageManager.Instance().AddYNMessage(title, str,
+		MessageManager.Instance().AddYNMessage(title, message,
 			new CallableAction(delegate(){
 			MessageManager.Instance().AddYNMessage(title, Language.Get("SaveConflictMsg2", "Menu"),new CallableAction(delegate(){
 				MessageManager.Instance().AddYNMessage(title, Language.Get("SaveConflictMsg3", "Menu"),new CallableAction(delegate(){
@@ -508,10 +504,10 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 			}));
 			MessageManager.Instance().SetYNDisplay(Language.Get("YES", "Menu"),Language.Get("NO", "Menu"));
 		}));
-		str2 = Language.Get("SaveConflictLocalButton", "Menu");
-		str3 = Language.Get("SaveConflictRemoteButton", "Menu");
+		localButton = Language.Get("SaveConflictLocalButton", "Menu");
+		remoteButton = Language.Get("SaveConflictRemoteButton", "Menu");
 	
-		MessageManager.Instance().SetYNDisplay(str2,str3);
+		MessageManager.Instance().SetYNDisplay(localButton,remoteButton);
 	}
 
 	public virtual void onBindAccountOverwriteDone(object DataStr) {
@@ -557,16 +553,16 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		MessageManager.Instance().AddMessage(Language.Get("AccountConflictTitle", "Menu") , Language.Get("AccountConflictBindSuccess", "Menu"));
 	}
 	public virtual void onBindAccountOverwrite(string account,string accountColumn,string remoteDataStr,string localDataStr) {
-		string s;
+		string accountName;
 
-		s = null;
-		if(accountColumn == "account1") s = "Game Center";
-		else if(accountColumn == "account2") s = "Facebook";
+		accountName = null;
+		if(accountColumn == "account1") accountName = "Game Center";
+		else if(accountColumn == "account2") accountName = "Facebook";
 		GameData remoteData = XmlSaver.DeserializeObject(remoteDataStr,typeof(GameData)) as GameData;
 		GameData localData = XmlSaver.DeserializeObject(localDataStr,typeof(GameData)) as GameData;
 
 		string content = Language.Get("AccountConflictContent1.1", "Menu");
-		content = String.Format(content, s, (remoteData.playerData.level+1), remoteData.playerData.coins, remoteData.playerData.fish);
+		content = String.Format(content, accountName, (remoteData.playerData.level+1), remoteData.playerData.coins, remoteData.playerData.fish);
 
 		string title = Language.Get("AccountConflictTitle", "Menu");
 		string yes = Language.Get("AccountConflictButtonLoad", "Menu");
@@ -595,23 +591,23 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	}
 
 	public virtual void onBindAccountNewData(string account,string accountColumn,string localDataStr) {
-		GameData gameData;
-		string s, s2;
-		gameData = XmlSaver.DeserializeObject(localDataStr,typeof(GameData)) as GameData;
-		s = null;
-		if(accountColumn == "account1") s = "Game Center";
-		else if(accountColumn == "account2") s = "Facebook";
+		GameData localData;
+		string accountName, content;
+		localData = XmlSaver.DeserializeObject(localDataStr,typeof(GameData)) as GameData;
+		accountName = null;
+		if(accountColumn == "account1") accountName = "Game Center";
+		else if(accountColumn == "account2") accountName = "Facebook";
 		string title = Language.Get("AccountConflictTitle", "Menu");
 		string yes = Language.Get("AccountConflictButtonCreate", "Menu");
 		string no = Language.Get("AccountConflictButtonStay", "Menu");
-		s2 = Language.Get("AccountConflictContent2.1", "Menu");
-		s2 = String.Format(s2, (s));
-		MessageManager.Instance().AddYNMessage(title, s2,new CallableAction(delegate() {
+		content = Language.Get("AccountConflictContent2.1", "Menu");
+		content = String.Format(content, (accountName));
+		MessageManager.Instance().AddYNMessage(title, content,new CallableAction(delegate() {
 			string str, str2;
 			str = Language.Get("AccountConflictContent2.2", "Menu");
-			str = String.Format(str, (gameData.playerData.level+1), gameData.playerData.coins, gameData.playerData.fish);
+			str = String.Format(str, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
 			str2 = Language.Get("AccountConflictContent2.3", "Menu");
-			str2 = String.Format(str2, (gameData.playerData.level+1), gameData.playerData.coins, gameData.playerData.fish);
+			str2 = String.Format(str2, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
 			MessageManager.Instance().AddYNMessage(title,str,new CallableAction(delegate(){
 				MessageManager.Instance().AddYNMessage(title ,str2,new CallableAction(delegate(){
 					StartCoroutine(Account.Instance().BindAccount(account,accountColumn));
@@ -909,10 +905,9 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	
 	//------------------折扣活動用-------------------
 	public virtual void CheckSavedDiscount () {
-		string d = gameData.discountInfo;
-		if (d != null) {
-			ArrayList array = JSONHelper.JsonDecode(d) as ArrayList;
-			discountArrayList = array;
+		string discountInfo = gameData.discountInfo;
+		if (discountInfo != null) {
+			discountArrayList = JSONHelper.JsonDecode(discountInfo) as ArrayList;
 			if(discountCheckDoneCalback != null) discountCheckDoneCalback.Call(new object[0]);
 		}
 		
@@ -940,8 +935,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		gameData.discountInfo = temp;
 		
 		if (temp != null) {
-			ArrayList array = JSONHelper.JsonDecode(temp) as ArrayList;
-			discountArrayList = array;
+			discountArrayList = JSONHelper.JsonDecode(temp) as ArrayList;
 		}
 		
 		Database.Instance().Save();
