@@ -58,8 +58,8 @@ public class ConfigHelper : MonoBehaviour {
 	}
 
 	protected virtual T Load<T>(string _name) {
-		TextAsset text = Resources.Load(configPath + _name, typeof(TextAsset)) as TextAsset;
-		return JsonConvert.DeserializeObject<T>(text.text);
+		TextAsset asset = Resources.Load(configPath + _name, typeof(TextAsset)) as TextAsset;
+		return JsonConvert.DeserializeObject<T>(asset.text);
 	}
 
 	// a shop pack's detail is the product hash that ShopIAPItem.GetProduct answers
