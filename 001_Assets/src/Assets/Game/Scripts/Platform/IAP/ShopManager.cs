@@ -39,7 +39,7 @@ public class ShopManager : MonoBehaviour {
 	
 	static public ShopManager Instance()
 	{
-		if ((UnityEngine.Object) instance == (UnityEngine.Object) null)
+		if (instance == null)
 			instance = UnityEngine.Object.FindObjectOfType(typeof(ShopManager)) as ShopManager;
 		return instance;
 	}
