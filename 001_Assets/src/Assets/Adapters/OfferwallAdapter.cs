@@ -50,15 +50,14 @@ public class OfferwallWeight
 		LanguageCode currentLanguage = Language.CurrentLanguage ();
 		int weight;
 		weight = 0;
-		LanguageCode languageCheck = currentLanguage;
-		if (languageCheck == LanguageCode.KO) {
+		if (currentLanguage == LanguageCode.KO) {
 			if (KOWeight > -1) {
 				weight = KOWeight;
 			} else {
 				weight = defaultWeight;
 			}
 		} else {
-			if (languageCheck == LanguageCode.JA) {
+			if (currentLanguage == LanguageCode.JA) {
 				if (JAWeight > -1) {
 					weight = JAWeight;
 				} else {
