@@ -95,14 +95,14 @@ public class FrozenExplosion : MonoBehaviour
 		{
 			if(other.gameObject.CompareTag("Enemy"))
 			{
-				Enemy tempEnemy = other.gameObject.GetComponent<Enemy>() as Enemy;
+				Enemy tempEnemy = other.gameObject.GetComponent<Enemy>();
 				tempEnemy.Hurt(damage*Time.fixedDeltaTime*Time.timeScale,HurtType.Freeze,WeaponType.FrozenGun);
 			}
 		}else if(flag == WeaponFlag.Enemy)
 		{
 			if(other.gameObject.CompareTag("Player"))
 			{
-				PlayerController tempPlayer = other.gameObject.GetComponent<PlayerController>() as PlayerController;
+				PlayerController tempPlayer = other.gameObject.GetComponent<PlayerController>();
 				tempPlayer.Hurt(damage*Time.fixedDeltaTime*Time.timeScale,HurtType.Freeze);
 			}
 		}

@@ -31,7 +31,7 @@ public class FrozenShell : ThrowObject
 	
 	public override void Awake()
 	{
-		ent = this.GetComponent<Entity>() as Entity;
+		ent = this.GetComponent<Entity>();
 		myTransform = this.transform;
 		
 		explosion.flag = flag;

@@ -11,7 +11,7 @@ public class HPbar : UIValue
 	
 	public virtual void Reset()
 	{
-		graphics = this.GetComponent<exSprite>() as exSprite;
+		graphics = this.GetComponent<exSprite>();
 		fullScale = graphics.scale.x;
 	}
 	

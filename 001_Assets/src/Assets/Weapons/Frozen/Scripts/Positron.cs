@@ -32,9 +32,9 @@ public class Positron : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		graphics = this.GetComponent<exSprite>() as exSprite;
-		cc = Camera.main.GetComponent<CameraController>() as CameraController;
-		im = GameObject.Find("InputManager").GetComponent<InputManager>() as InputManager;
+		graphics = this.GetComponent<exSprite>();
+		cc = Camera.main.GetComponent<CameraController>();
+		im = GameObject.Find("InputManager").GetComponent<InputManager>();
 		
 	}
 	
@@ -67,7 +67,7 @@ public class Positron : MonoBehaviour
 		{
 			if(other.gameObject.CompareTag("Enemy"))
 			{
-				Enemy tempEnemy = other.gameObject.GetComponent<Enemy>() as Enemy;
+				Enemy tempEnemy = other.gameObject.GetComponent<Enemy>();
 				tempEnemy.Hurt(damage*Time.fixedDeltaTime*Time.timeScale,HurtType.Beam,WeaponType.None);
 			}
 		}

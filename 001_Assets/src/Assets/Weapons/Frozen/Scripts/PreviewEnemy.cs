@@ -6,7 +6,7 @@ public class PreviewEnemy : Enemy
 	public override void Start()
 	{
 		base.Start();
-		ent = GetComponent<Entity>() as Entity;
+		ent = GetComponent<Entity>();
 	}
 	
 	public override void Update()
