@@ -13,15 +13,15 @@ public class IceGenerator : MonoBehaviour
 		for(i=0;i<count;i++)
 		{
 			GameObject iceObj = Instantiate(iceObjs[Random.Range(0,iceObjs.Length)],transform.position,Quaternion.identity) as GameObject;
-			IceSword nice = iceObj.GetComponent<IceSword>() as IceSword;
+			IceSword iceSword = iceObj.GetComponent<IceSword>();
 			
 			float angle = i*step+Random.Range(-10,10);
 			
-			Vector3 angles = nice.transform.eulerAngles;
+			Vector3 angles = iceSword.transform.eulerAngles;
 			angles.z = angle;
-			nice.transform.eulerAngles = angles;
+			iceSword.transform.eulerAngles = angles;
 			
-			nice.speed = Random.Range(4,6);
+			iceSword.speed = Random.Range(4,6);
 			
 		}
 	}
