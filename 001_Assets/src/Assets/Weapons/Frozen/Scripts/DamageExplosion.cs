@@ -39,9 +39,9 @@ public class DamageExplosion : MonoBehaviour
 		if (flag == WeaponFlag.Player && other.CompareTag("Enemy"))
 		{
 			hit.Add(other.gameObject);
-			Enemy e = other.gameObject.GetComponent(typeof(Enemy)) as Enemy;
-			if (e != null)
-				e.Hurt(damage, HurtType.Explosion, WeaponType.MissleLauncher);
+			Enemy enemy = other.gameObject.GetComponent(typeof(Enemy)) as Enemy;
+			if (enemy != null)
+				enemy.Hurt(damage, HurtType.Explosion, WeaponType.MissleLauncher);
 		}
 		else if (flag == WeaponFlag.Enemy && other.CompareTag("Player"))
 		{

@@ -48,7 +48,7 @@ public class Missle : MonoBehaviour
 	
 	public virtual void Awake()
 	{
-		ent = this.GetComponent<Entity>() as Entity;
+		ent = this.GetComponent<Entity>();
 		myTransform = this.transform;
 		
 		if(explosion != null)
@@ -99,7 +99,7 @@ public class Missle : MonoBehaviour
 	
 	public virtual void SetTarget(Transform _target)
 	{
-		target = _target.GetComponent<Entity>() as Entity;
+		target = _target.GetComponent<Entity>();
 	}
 	
 	public virtual void OnTriggerEnter(Collider other) 
@@ -108,17 +108,17 @@ public class Missle : MonoBehaviour
 		{
 			if(other.CompareTag("Enemy"))
 			{
-				Enemy e = other.gameObject.GetComponent<Enemy>() as Enemy;
+				Enemy enemy = other.gameObject.GetComponent<Enemy>();
 				
 				if(target != null)
 				{
 					if(explosion == null)
-						e.Hurt(damage,HurtType.Shell,WeaponType.MissleLauncher);
+						enemy.Hurt(damage,HurtType.Shell,WeaponType.MissleLauncher);
 					Explode();
 				}else
 				{
 					if(explosion == null)
-						e.Hurt(damage,HurtType.Shell,WeaponType.MissleLauncher);
+						enemy.Hurt(damage,HurtType.Shell,WeaponType.MissleLauncher);
 						
 					Explode();
 				}
@@ -127,8 +127,8 @@ public class Missle : MonoBehaviour
 		{
 			if(other.gameObject.CompareTag("Player"))
 			{
-				PlayerController e = PlayerController.Instance();
-				e.Hurt(damage,HurtType.Shell);
+				PlayerController player = PlayerController.Instance();
+				player.Hurt(damage,HurtType.Shell);
 				
 				Explode();
 			}
@@ -199,8 +199,7 @@ public class Missle : MonoBehaviour
 				if (target != null && target.alive && target.collider.enabled)
 				{
 					targetPos = target.myTransform.position;
-					Vector3 t = targetPos - ent.myTransform.position;
-					dir = t;
+					dir = targetPos - ent.myTransform.position;
 					dir.z = 0f;
 
 					ent.velocity = dir.normalized * 2500 * life;
@@ -236,11 +235,11 @@ public class Missle : MonoBehaviour
 		
 		float tfixedZ = Mathf.LerpAngle(ent.myTransform.eulerAngles.z, targetRotation, TimerController.deltaTime * 10);
 		
-		Vector3 tes = ent.myTransform.eulerAngles;
+		Vector3 angles = ent.myTransform.eulerAngles;
 
-		tes.z = tfixedZ;
+		angles.z = tfixedZ;
 
-		ent.myTransform.eulerAngles = tes;
+		ent.myTransform.eulerAngles = angles;
 		
 	}
 	
