@@ -696,10 +696,10 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		
 		if (XmlSaver.hasFile(filePath)) {
 			
-			string result1 = XmlSaver.LoadXML(filePath);
-			Level lDataRetr = XmlSaver.DeserializeObject(result1, typeof(Level)) as Level;
-			if (lDataRetr.version >= em.levels[_stage].version) {
-				em.levels[_stage] = lDataRetr;
+			string xml = XmlSaver.LoadXML(filePath);
+			Level savedLevel = XmlSaver.DeserializeObject(xml, typeof(Level)) as Level;
+			if (savedLevel.version >= em.levels[_stage].version) {
+				em.levels[_stage] = savedLevel;
 			}
 		}
 		
@@ -725,11 +725,11 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	public virtual void LoadShipConfigData() {
 		Database db = UnityEngine.Object.FindObjectOfType(typeof(Database)) as Database;
 		string filePath = GetDataPath()+"/"+shipFileName;
-		string result1;
+		string xml;
 		ShipConfig loadedConfigData;
 		if (XmlSaver.hasFile(filePath)) {
-			result1 = XmlSaver.LoadXML(filePath);
-			loadedConfigData = XmlSaver.DeserializeObject(result1, typeof(ShipConfig)) as ShipConfig;
+			xml = XmlSaver.LoadXML(filePath);
+			loadedConfigData = XmlSaver.DeserializeObject(xml, typeof(ShipConfig)) as ShipConfig;
 			if (loadedConfigData.version > ch.shipConfig.version) {
 				ch.shipConfig = loadedConfigData;
 			}
@@ -750,11 +750,11 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 
 	public virtual void LoadCatConfigData() {
 		string filePath = GetDataPath()+"/"+catFileName;
-		string result1;
+		string xml;
 		CatConfig loadedConfigData;
 		if (XmlSaver.hasFile(filePath)) {
-			result1 = XmlSaver.LoadXML(filePath);
-			loadedConfigData = XmlSaver.DeserializeObject(result1, typeof(CatConfig)) as CatConfig;
+			xml = XmlSaver.LoadXML(filePath);
+			loadedConfigData = XmlSaver.DeserializeObject(xml, typeof(CatConfig)) as CatConfig;
 			if (loadedConfigData.version > ch.catConfig.version) {
 				ch.catConfig = loadedConfigData;
 			}
@@ -779,11 +779,11 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	
 	public virtual void LoadMissionData() {
 		string filePath = GetDataPath()+"/"+missionFileName;
-		string result1;
+		string xml;
 		MissionConfig loadedConfigData;
 		if (XmlSaver.hasFile(filePath)) {
-			result1 = XmlSaver.LoadXML(filePath);
-			loadedConfigData = XmlSaver.DeserializeObject(result1, typeof(MissionConfig)) as MissionConfig;
+			xml = XmlSaver.LoadXML(filePath);
+			loadedConfigData = XmlSaver.DeserializeObject(xml, typeof(MissionConfig)) as MissionConfig;
 			if (loadedConfigData.version > ch.missionConfig.version) {
 				ch.missionConfig = loadedConfigData;
 			}
@@ -803,11 +803,11 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		ShopManager shopMger = ShopManager.Instance();
 		
 		string filePath = GetDataPath()+"/"+shopFileName;
-		string result1;
+		string xml;
 		ShopConfig loadedConfigData;
 		if (XmlSaver.hasFile(filePath)) {
-			result1 = XmlSaver.LoadXML(filePath);
-			loadedConfigData = XmlSaver.DeserializeObject(result1, typeof(ShopConfig)) as ShopConfig;
+			xml = XmlSaver.LoadXML(filePath);
+			loadedConfigData = XmlSaver.DeserializeObject(xml, typeof(ShopConfig)) as ShopConfig;
 			if (loadedConfigData.version > ch.shopConfig.version) {
 				ch.shopConfig = loadedConfigData;
 			}
@@ -828,8 +828,8 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	public virtual void LoadEnemyConfigData() {
 		string filePath = GetDataPath()+"/"+enemyFileName;
 		if (XmlSaver.hasFile(filePath)) {
-			string result1 = XmlSaver.LoadXML(filePath);
-			EnemyConfig loadedConfigData = XmlSaver.DeserializeObject(result1, typeof(EnemyConfig)) as EnemyConfig;
+			string xml = XmlSaver.LoadXML(filePath);
+			EnemyConfig loadedConfigData = XmlSaver.DeserializeObject(xml, typeof(EnemyConfig)) as EnemyConfig;
 			if (loadedConfigData.version > ch.enemyConfig.version) {
 				ch.enemyConfig = loadedConfigData;
 			}
@@ -846,8 +846,8 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	public virtual void LoadItemConfigData() {
 		string filePath = GetDataPath()+"/"+itemFileName;
 		if (XmlSaver.hasFile(filePath)) {
-			string result1 = XmlSaver.LoadXML(filePath);
-			ItemConfig loadedConfigData = XmlSaver.DeserializeObject(result1, typeof(ItemConfig)) as ItemConfig;
+			string xml = XmlSaver.LoadXML(filePath);
+			ItemConfig loadedConfigData = XmlSaver.DeserializeObject(xml, typeof(ItemConfig)) as ItemConfig;
 			if (loadedConfigData.version > ch.itemConfig.version) {
 				ch.itemConfig = loadedConfigData;
 			}
@@ -873,8 +873,8 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	public virtual void LoadRewardConfigData() {
 		string filePath = GetDataPath()+"/"+rewardFileName;
 		if (XmlSaver.hasFile(filePath)) {
-			string result1 = XmlSaver.LoadXML(filePath);
-			RewardConfig loadedConfigData = XmlSaver.DeserializeObject(result1, typeof(RewardConfig)) as RewardConfig;
+			string xml = XmlSaver.LoadXML(filePath);
+			RewardConfig loadedConfigData = XmlSaver.DeserializeObject(xml, typeof(RewardConfig)) as RewardConfig;
 			if (loadedConfigData.version > ch.rewardConfig.version) {
 				ch.rewardConfig = loadedConfigData;
 			}
