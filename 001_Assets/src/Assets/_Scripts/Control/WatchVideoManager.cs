@@ -124,14 +124,14 @@ public class WatchVideoManager : MonoBehaviour
 	}
 			
 	private bool VideoLoaded(Placement placement) {
-		bool _tempBool = CBVideo.HasVideo(placement.ToString());
-		if (_tempBool) _tempBool = CBAvailable;
+		bool _loaded = CBVideo.HasVideo(placement.ToString());
+		if (_loaded) _loaded = CBAvailable;
 		
-		if (!_tempBool) {
-			_tempBool = ADCVideo.HasVideo(placement.ToString());
-			if (_tempBool) _tempBool = ADCAvailable;
+		if (!_loaded) {
+			_loaded = ADCVideo.HasVideo(placement.ToString());
+			if (_loaded) _loaded = ADCAvailable;
 		}
-		return _tempBool;
+		return _loaded;
 	}
 	
 	private bool isOverLimited(Placement placement) {
@@ -165,16 +165,16 @@ public class WatchVideoManager : MonoBehaviour
 	}
 	
 	private bool isAvailble(Placement placement) {
-		int _temp = 0;
+		int _available = 0;
 		
 		switch (placement) {
-			case Placement.catSlot: if (catSlotLimit == -1) _temp = 0; else _temp = 1; break;
-			case Placement.catUpgrade: if (catUpgradeLimit == -1) _temp = 0; else _temp = 1; break;
-			case Placement.reborn: if (rebornLimit == -1) _temp = 0; else _temp = 1; break;
-			case Placement.shipUpgrade: if (shipUpgradeLimit == -1) _temp = 0; else _temp = 1; break;
-			default: _temp = 0; break;
+			case Placement.catSlot: if (catSlotLimit == -1) _available = 0; else _available = 1; break;
+			case Placement.catUpgrade: if (catUpgradeLimit == -1) _available = 0; else _available = 1; break;
+			case Placement.reborn: if (rebornLimit == -1) _available = 0; else _available = 1; break;
+			case Placement.shipUpgrade: if (shipUpgradeLimit == -1) _available = 0; else _available = 1; break;
+			default: _available = 0; break;
 		}
-		return (_temp!=0);
+		return (_available!=0);
 	}
 
 	private void PlayVideo() {
