@@ -86,9 +86,9 @@ namespace PELTARO
                 if (!dict.ContainsKey("NSAppTransportSecurity"))
                 {
                     // create NSAppTransportSecurity and NSAllowsArbitraryLoads keys
-                    Hashtable desctioninary = new Hashtable();
-                    desctioninary.Add("NSAllowsArbitraryLoads", true);
-                    dict.Add("NSAppTransportSecurity", desctioninary);
+                    Hashtable transportSecurity = new Hashtable();
+                    transportSecurity.Add("NSAllowsArbitraryLoads", true);
+                    dict.Add("NSAppTransportSecurity", transportSecurity);
 
                     PListManager.SavePlistToFile(plistPath, dict);
                 }
