@@ -28,12 +28,12 @@ public class GATest : MonoBehaviour {
 
     public void GALog()
     {
-        AMDictionary dics = new AMDictionary();
-        dics.Add("StringTest", "This is a string");
-        dics.Add("IntTest", 10);
-        dics.Add("DoubleTest", 100.0);
+        AMDictionary parameters = new AMDictionary();
+        parameters.Add("StringTest", "This is a string");
+        parameters.Add("IntTest", 10);
+        parameters.Add("DoubleTest", 100.0);
 
-        AnalyticsManager.instance.LogEventWithData("TestEvent", dics);
+        AnalyticsManager.instance.LogEventWithData("TestEvent", parameters);
     }
 
     public void AutoLog()
