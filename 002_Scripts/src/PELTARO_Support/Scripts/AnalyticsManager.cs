@@ -75,11 +75,11 @@ namespace PELTARO
             //创建GASDKEnum枚举里有的SDK
             for (int i = 0; i < count; ++i)
             {
-                GASDKEnum EnumName = (GASDKEnum)i;
-                string Enumstring = EnumName.ToString();
+                GASDKEnum sdk = (GASDKEnum)i;
+                string sdkName = sdk.ToString();
 
                 //也可以通过name创建对应的类
-                string name = "PELTARO." + Enumstring;
+                string name = "PELTARO." + sdkName;
                 AddConfigData(name);
             }
         }
@@ -369,27 +369,27 @@ namespace PELTARO
 
                 if (parameters != null)
                 {
-                    Dictionary<string, string> dic = parameters.GetStringDicCopy();
+                    Dictionary<string, string> stringParameters = parameters.GetStringDicCopy();
 
-                    foreach (var key in dic.Keys)
+                    foreach (var key in stringParameters.Keys)
                     {
                         if (key == "eventAction")
                         {
-                            action = dic[key];
+                            action = stringParameters[key];
                         }
                         else if (key == "eventLabel")
                         {
-                            label = dic[key];
+                            label = stringParameters[key];
                         }
                         else if (key == "value")
                         {
-                            value = long.Parse(dic[key]);
+                            value = long.Parse(stringParameters[key]);
                         }
                     }
 
                     if (label == string.Empty)
                     {
-                        label = JsonConvert.SerializeObject(dic);
+                        label = JsonConvert.SerializeObject(stringParameters);
                     }
                 }
 
@@ -419,7 +419,7 @@ namespace PELTARO
             }
         }
 
-        void LogUserData_GoogleCISGA(int age, string gender = "", string userId = "", string verion = "")
+        void LogUserData_GoogleCISGA(int age, string gender = "", string userId = "", string version = "")
         {
             GoogleAnalyticsV3 ga = GetV3Script();
             GASDKInfo info = this.GetSDKByName("GoogleCISGA");
@@ -500,11 +500,11 @@ namespace PELTARO
 
                 var name = type.ToString();
                 name = name.Replace("PELTARO.", string.Empty);
-                ParseClass logCLass = new ParseClass(@"/classes/" + name);
+                ParseClass logClass = new ParseClass(@"/classes/" + name);
                 var fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
                 if (fields != null && fields.Length > 0)
                 {
-                    passInstance = logCLass.New();
+                    passInstance = logClass.New();
 
                     foreach (var field in fields)
                     {
@@ -598,18 +598,18 @@ namespace PELTARO
             GASDKInfo info = this.GetSDKByName("LoggerCISGA");
             if (info != null && info.IsActive)
             {
-                Dictionary<string, object> mydic = new Dictionary<string, object>();
-                mydic.Add("eventName", eventName);
+                Dictionary<string, object> logEvent = new Dictionary<string, object>();
+                logEvent.Add("eventName", eventName);
                 if (parameters != null)
                 {
-                    mydic.Add("parameters", parameters.GetDicCopy());
+                    logEvent.Add("parameters", parameters.GetDicCopy());
                 }
                 else
                 {
-                    mydic.Add("parameters", null);
+                    logEvent.Add("parameters", null);
                 }
 
-                Log(JsonConvert.SerializeObject(mydic));
+                Log(JsonConvert.SerializeObject(logEvent));
             }
         }
 
@@ -618,19 +618,19 @@ namespace PELTARO
             GASDKInfo info = this.GetSDKByName("LoggerCISGA");
             if (info != null && info.IsActive)
             {
-                AMDictionary mydic = new AMDictionary();
-                mydic.Add("transID", transID);
-                mydic.Add("affiliation", affiliation);
-                mydic.Add("revenue", revenue);
-                mydic.Add("tax", tax);
-                mydic.Add("shipping", shipping);
-                mydic.Add("currencyCode", currencyCode);
+                AMDictionary parameters = new AMDictionary();
+                parameters.Add("transID", transID);
+                parameters.Add("affiliation", affiliation);
+                parameters.Add("revenue", revenue);
+                parameters.Add("tax", tax);
+                parameters.Add("shipping", shipping);
+                parameters.Add("currencyCode", currencyCode);
 
-                Dictionary<string, object> dic = new Dictionary<string, object>();
-                dic.Add("eventName", "PELTAROLoggerTransaction");
-                dic.Add("parameters", mydic.GetDicCopy());
+                Dictionary<string, object> logEvent = new Dictionary<string, object>();
+                logEvent.Add("eventName", "PELTAROLoggerTransaction");
+                logEvent.Add("parameters", parameters.GetDicCopy());
 
-                TransactionLog(paygrid, JsonConvert.SerializeObject(dic));
+                TransactionLog(paygrid, JsonConvert.SerializeObject(logEvent));
             }
         }
 
@@ -639,14 +639,14 @@ namespace PELTARO
             GASDKInfo info = this.GetSDKByName("LoggerCISGA");
             if (info != null && info.IsActive)
             {
-                AMDictionary mydic = new AMDictionary();
-                mydic.Add("exceptionDescription", exceptionDescription);
-                mydic.Add("isFatal", isFatal.ToString());
-                Dictionary<string, object> dic = new Dictionary<string, object>();
-                dic.Add("eventName", "PELTAROLoggerException");
-                dic.Add("parameters", mydic.GetDicCopy());
+                AMDictionary parameters = new AMDictionary();
+                parameters.Add("exceptionDescription", exceptionDescription);
+                parameters.Add("isFatal", isFatal.ToString());
+                Dictionary<string, object> logEvent = new Dictionary<string, object>();
+                logEvent.Add("eventName", "PELTAROLoggerException");
+                logEvent.Add("parameters", parameters.GetDicCopy());
 
-                Log(JsonConvert.SerializeObject(dic));
+                Log(JsonConvert.SerializeObject(logEvent));
             }
         }
 
