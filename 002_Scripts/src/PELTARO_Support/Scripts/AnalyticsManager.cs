@@ -434,7 +434,7 @@ namespace PELTARO
 
         List<PELTARO_LoggerBase> loglist = new List<PELTARO_LoggerBase>();
         PELTARO_LoggerBase currentLogger;
-        ParseInstance passInstance;
+        ParseInstance parseInstance;
         ParseInstanceCollection acquireCollection;
         string version = string.Empty;
         string deviceType = " ";
@@ -474,26 +474,26 @@ namespace PELTARO
 
         void Update_LoggerCISGA()
         {
-            if (passInstance != null && !passInstance.isDone)
+            if (parseInstance != null && !parseInstance.isDone)
             {
                 return;
             }
 
-            if (passInstance != null && passInstance.isDone)
+            if (parseInstance != null && parseInstance.isDone)
             {
                 if (currentLogger != null)
                 {
                     loglist.Remove(currentLogger);
-                    Debug.Log("New log: " + passInstance.objectId + " added!");
+                    Debug.Log("New log: " + parseInstance.objectId + " added!");
                 }
 
-                passInstance = null;
+                parseInstance = null;
                 currentLogger = null;
 
                 SaveLoggerCache();
             }
 
-            if (passInstance == null && currentLogger == null && loglist.Count > 0)
+            if (parseInstance == null && currentLogger == null && loglist.Count > 0)
             {
                 currentLogger = loglist[0];
                 var type = currentLogger.GetType();
@@ -504,25 +504,25 @@ namespace PELTARO
                 var fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
                 if (fields != null && fields.Length > 0)
                 {
-                    passInstance = logClass.New();
+                    parseInstance = logClass.New();
 
                     foreach (var field in fields)
                     {
                         if (field.FieldType == typeof(float))
                         {
-                            passInstance.Set(field.Name, (float)field.GetValue(currentLogger));
+                            parseInstance.Set(field.Name, (float)field.GetValue(currentLogger));
                         }
                         else if (field.FieldType == typeof(DateTime))
                         {
-                            passInstance.Set(field.Name, (((DateTime)field.GetValue(currentLogger)).ToString("yyyy-MM-ddTHH:mm:ss.fffZ")));
+                            parseInstance.Set(field.Name, (((DateTime)field.GetValue(currentLogger)).ToString("yyyy-MM-ddTHH:mm:ss.fffZ")));
                         }
                         else
                         {
-                            passInstance.Set(field.Name, field.GetValue(currentLogger).ToString());
+                            parseInstance.Set(field.Name, field.GetValue(currentLogger).ToString());
                         }
                     }
 
-                    passInstance.Create(null);
+                    parseInstance.Create(null);
                 }
             }
         }
