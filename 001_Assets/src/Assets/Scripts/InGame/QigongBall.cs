@@ -10,7 +10,7 @@ public class QigongBall : MonoBehaviour
 	private Entity target;
 	
 	// move 
-	private Transform myTransfrom;
+	private Transform myTransform;
 
 	// smoke effect
 	public ParticleSystem[] smoke;
@@ -43,14 +43,14 @@ public class QigongBall : MonoBehaviour
 	public virtual void Awake ()
 	{
 		ent = GetComponent(typeof(Entity)) as Entity;
-		myTransfrom = transform;
+		myTransform = transform;
 	}
 	
 	public virtual void Init ( Transform _t )
 	{
 		gameObject.SetActive(true);
 		ent.alive = true;
-		myTransfrom.position = _t.position + new Vector3 (0, 0, -0.1f);
+		myTransform.position = _t.position + new Vector3 (0, 0, -0.1f);
 		life = 0;
 		StartEmit();
 		
