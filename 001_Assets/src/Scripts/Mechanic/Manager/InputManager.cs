@@ -87,41 +87,41 @@ public class InputManager : MonoBehaviour
 	}
 	
 	public virtual void GetCount(WeaponType _type) {
-		int num = 0;
+		int count = 0;
 		int i = 0;
 		while (i < this.equipSlots.Length) {
 			if (!(this.equipSlots[i].weaponObj == null)
 					&& !RuntimeServices.EqualityOperator(this.equipSlots[i].weapon, null)
 					&& this.equipSlots[i].weapon.type == _type) {
-				num++;
+				count++;
 			}
 			i++;
 		}
-		this.weaponCount[(int) _type] = num;
+		this.weaponCount[(int) _type] = count;
 	}
 
 	public virtual void CheckCombine(WeaponType _type) {
-		bool numFlag = false;
-		int num = this.weaponCount[(int) _type];
+		bool hadCombo = false;
+		int countBefore = this.weaponCount[(int) _type];
 		if (this.weaponCount[(int) _type] >= 3) {
-			numFlag = true;
+			hadCombo = true;
 		}
 		GetCount(_type);
-		bool numFlag2 = false;
-		if (this.weaponCount[(int) _type] >= num) {
-			numFlag2 = true;
+		bool noCatLost = false;
+		if (this.weaponCount[(int) _type] >= countBefore) {
+			noCatLost = true;
 		} else {
-			numFlag2 = false;
+			noCatLost = false;
 		}
 		if (this.weaponCount[(int) _type] < 3
-				&& numFlag != false) {
+				&& hadCombo) {
 			this.sm.ResetCombo();
 			this.sm.AddComboCount();
 			PowerDown(_type);
 			ComboReinforcementMgr.Instance().Reset();
 		}
 		else if (this.weaponCount[(int) _type] >= 3) {
-			if (numFlag2) {
+			if (noCatLost) {
 				this.sm.AddCombo();
 				PowerUp(_type);
 				ComboReinforcementMgr.Instance().Check(_type);
@@ -156,7 +156,7 @@ public class InputManager : MonoBehaviour
 	
 	public virtual void RemoveBackFunction(object _func) {
 		foreach(Boo.Lang.ICallable i in this.backAction) {
-			if (RuntimeServices.EqualityOperator((object) i, RuntimeServices.Coerce(_func, typeof(Boo.Lang.ICallable)))) {
+			if (RuntimeServices.EqualityOperator(i, RuntimeServices.Coerce(_func, typeof(Boo.Lang.ICallable)))) {
 				this.backAction.Remove(i);
 				break;
 			}
@@ -177,10 +177,10 @@ public class InputManager : MonoBehaviour
 	
 	public virtual void Update ()
 	{
-		bool flag = false;
+		bool tapped = false;
 		if(Input.GetMouseButtonDown(0)) {
 			this.mouseDown = true;
-			flag = true;
+			tapped = true;
 		}
 		if (Input.GetMouseButtonUp(0)) {
 			this.mouseDown = false;
@@ -195,23 +195,23 @@ public class InputManager : MonoBehaviour
 			}
 		}
 		if (!CameraFade.Instance().IsFading()) {
-			if (flag)
+			if (tapped)
 			{
 				ray = Camera.main.ScreenPointToRay(mousePos);
 				layerMask = (1 << 8);
-				RaycastHit[] array = null;
-				array = Physics.SphereCastAll(ray.origin + new Vector3(0, 0, -500), 50f, new Vector3(0, 0, 1), 2000f + 500f, layerMask);
+				RaycastHit[] hits = null;
+				hits = Physics.SphereCastAll(ray.origin + new Vector3(0, 0, -500), 50f, new Vector3(0, 0, 1), 2000f + 500f, layerMask);
 				int index = 0;
-				SortByDistance(array);
-				while (index < array.Length)
+				SortByDistance(hits);
+				while (index < hits.Length)
 				{
-					hit = array[index];
+					hit = hits[index];
 					if (hit.collider.CompareTag("Enemy"))
 					{
-						Enemy item = hit.collider.GetComponent(typeof(Enemy)) as Enemy;
-						if (!RuntimeServices.EqualityOperator(item.tapFunc, null))
+						Enemy enemy = hit.collider.GetComponent(typeof(Enemy)) as Enemy;
+						if (!RuntimeServices.EqualityOperator(enemy.tapFunc, null))
 						{
-							item.tapFunc.Call(new object[0]);
+							enemy.tapFunc.Call(new object[0]);
 						}
 						else
 						{
@@ -227,14 +227,14 @@ public class InputManager : MonoBehaviour
 					}
 					if (hit.collider.CompareTag("CustomButton"))
 					{
-						CustomButton item2 = hit.collider.GetComponent(typeof(CustomButton)) as CustomButton;
-						item2.Tap();
-						if (item2.block) return;
+						CustomButton button = hit.collider.GetComponent(typeof(CustomButton)) as CustomButton;
+						button.Tap();
+						if (button.block) return;
 					}
 					if (hit.collider.CompareTag("DragItem"))
 					{
-						DragItem item3 = hit.collider.gameObject.GetComponent(typeof(DragItem)) as DragItem;
-						item3.Tap();
+						DragItem dragItem = hit.collider.gameObject.GetComponent(typeof(DragItem)) as DragItem;
+						dragItem.Tap();
 						break;
 					}
 					index++;
@@ -246,22 +246,22 @@ public class InputManager : MonoBehaviour
 	public virtual void SortByDistance (RaycastHit[] _hits)
 	{
 		RaycastHit raycastHit = default(RaycastHit);
-		CameraController instance = CameraController.Instance();
-		bool num = default(bool);
+		CameraController cam = CameraController.Instance();
+		bool swapped = default(bool);
 		while (true)
 		{
-			num = false;
+			swapped = false;
 			for (int i = 0; i < (_hits.Length - 1); i++)
 			{
-				if ((_hits[i].collider.transform.position.z - instance.transform.position.z) > (_hits[i + 1].collider.transform.position.z - instance.transform.position.z))
+				if ((_hits[i].collider.transform.position.z - cam.transform.position.z) > (_hits[i + 1].collider.transform.position.z - cam.transform.position.z))
 				{
 					raycastHit = _hits[i];
 					_hits[i] = _hits[i + 1];
 					_hits[i + 1] = raycastHit;
-					num = true;
+					swapped = true;
 				}
 			}
-			if (!num)
+			if (!swapped)
 			{
 				break;
 			}
