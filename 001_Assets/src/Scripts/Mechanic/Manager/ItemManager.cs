@@ -92,24 +92,24 @@ public class ItemManager : MonoBehaviour
 	}
 
 	public virtual int GetItemNumInBag(Item _item) {
-		int num = 0;
-		while (num < Database.Instance().itemsDataList.Count) {
-			if (Database.Instance().itemsDataList[num].type == _item.type && Database.Instance().itemsDataList[num].catType == _item.catType 
-					&& Database.Instance().itemsDataList[num].foodType == _item.foodType && Database.Instance().itemsDataList[num].shipID == _item.shipID) {
-				return Database.Instance().itemsDataList[num].num;
+		int i = 0;
+		while (i < Database.Instance().itemsDataList.Count) {
+			if (Database.Instance().itemsDataList[i].type == _item.type && Database.Instance().itemsDataList[i].catType == _item.catType 
+					&& Database.Instance().itemsDataList[i].foodType == _item.foodType && Database.Instance().itemsDataList[i].shipID == _item.shipID) {
+				return Database.Instance().itemsDataList[i].num;
 			}
-			num++;
+			i++;
 		}
 		return 0;
 	}
 	
 	public virtual int GetItemNumInBag(string _id) {
-		int num = 0;
-		while (num < Database.Instance().itemsDataList.Count) {
-			if (Database.Instance().itemsDataList[num].itemID == _id) {
-				return Database.Instance().itemsDataList[num].num;
+		int i = 0;
+		while (i < Database.Instance().itemsDataList.Count) {
+			if (Database.Instance().itemsDataList[i].itemID == _id) {
+				return Database.Instance().itemsDataList[i].num;
 			}
-			num++;
+			i++;
 		}
 		return 0;
 	}
@@ -126,7 +126,7 @@ public class ItemManager : MonoBehaviour
 	}
 
 	public virtual void AddItemToBag(Item _item) {
-		bool flag = false;
+		bool found = false;
 		int index = 0;
 		while (index < Database.Instance().itemsDataList.Count) {
 			if (Database.Instance().itemsDataList[index].type == _item.type && 
@@ -134,12 +134,12 @@ public class ItemManager : MonoBehaviour
 					Database.Instance().itemsDataList[index].foodType == _item.foodType &&
 					Database.Instance().itemsDataList[index].shipID == _item.shipID) {
 				Database.Instance().itemsDataList[index].num++;
-				flag = true;
+				found = true;
 				break;
 			}
 			index++;
 		}
-		if (!flag) {
+		if (!found) {
 			Database.Instance().itemsDataList.Add (_item);
 			Database.Instance().itemsDataList[index].num++;
 			Database.Instance().itemsDataList[index].isNew = true;
@@ -150,7 +150,7 @@ public class ItemManager : MonoBehaviour
 		if (_num == 0) {
 			return;
 		}
-		bool flag = false;
+		bool found = false;
 		int index = 0;
 		while (index < Database.Instance().itemsDataList.Count) {
 			if (Database.Instance().itemsDataList[index].type == _item.type && 
@@ -158,12 +158,12 @@ public class ItemManager : MonoBehaviour
 					Database.Instance().itemsDataList[index].foodType == _item.foodType &&
 					Database.Instance().itemsDataList[index].shipID == _item.shipID) {
 				Database.Instance().itemsDataList[index].num+= _num;
-				flag = true;
+				found = true;
 				break;
 			}
 			index++;
 		}
-		if (!flag) {
+		if (!found) {
 			Database.Instance().itemsDataList.Add (_item);
 			Database.Instance().itemsDataList[index].num+= _num;
 			Database.Instance().itemsDataList[index].isNew = true;
@@ -234,15 +234,15 @@ public class ItemManager : MonoBehaviour
 	}
 
 	public virtual Item GetNormalItem(bool addItemToBag) {
-		string[] array = null;
-		array = new string[] {
+		string[] itemIDs = null;
+		itemIDs = new string[] {
 			"ITEM_0",
 			"ITEM_1",
 			"ITEM_2",
 			"ITEM_3"
 		};
 		int index = UnityEngine.Random.Range(0, 4);
-		ItemData itemData = Database.Instance().GetItemData(array[index]);
+		ItemData itemData = Database.Instance().GetItemData(itemIDs[index]);
 		Item result;
 		if (!RuntimeServices.EqualityOperator(itemData, null)) {
 			if (addItemToBag) {
@@ -255,15 +255,15 @@ public class ItemManager : MonoBehaviour
 	}
 
 	public virtual Item GetFoodItem(bool addItemToBag) {
-		string[] array = null;
-		array = new string[] {
+		string[] itemIDs = null;
+		itemIDs = new string[] {
 			"ITEM_100",
 			"ITEM_101",
 			"ITEM_102"
 		};
 		int index = UnityEngine.Random.Range(0, 3);
 
-		ItemData itemData = Database.Instance().GetItemData(array[index]);
+		ItemData itemData = Database.Instance().GetItemData(itemIDs[index]);
 		Item result;
 		if (!RuntimeServices.EqualityOperator(itemData, null)) {
 			if (addItemToBag) {
@@ -276,8 +276,8 @@ public class ItemManager : MonoBehaviour
 	}
 
 	public virtual Item GetBluePrintItem(bool addItemToBag) {
-		string[] array = null;
-		array = new string[] {
+		string[] itemIDs = null;
+		itemIDs = new string[] {
 			"ITEM_200",
 			"ITEM_201",
 			"ITEM_202",
@@ -286,7 +286,7 @@ public class ItemManager : MonoBehaviour
 			"ITEM_205"
 		};
 		int index = UnityEngine.Random.Range(0, 6);
-		ItemData itemData = Database.Instance().GetItemData(array[index]);
+		ItemData itemData = Database.Instance().GetItemData(itemIDs[index]);
 		Item result;
 		if (!RuntimeServices.EqualityOperator(itemData, null)) {
 			if (addItemToBag) {
@@ -299,8 +299,8 @@ public class ItemManager : MonoBehaviour
 	}
 
 	public virtual Item GetFossilItem(bool addItemToBag) {
-		string[] array = null;
-		array = new string[] {
+		string[] fossilIDs = null;
+		fossilIDs = new string[] {
 			"ITEM_300",
 			"ITEM_301",
 			"ITEM_302",
@@ -317,8 +317,8 @@ public class ItemManager : MonoBehaviour
 			"ITEM_313",
 			"ITEM_314"
 		};
-		int index = UnityEngine.Random.Range(0, array.Length);
-		ItemData itemData = Database.Instance().GetItemData(array[index]);
+		int index = UnityEngine.Random.Range(0, fossilIDs.Length);
+		ItemData itemData = Database.Instance().GetItemData(fossilIDs[index]);
 		Item result;
 		if (!RuntimeServices.EqualityOperator(itemData, null)) {
 			if (addItemToBag) {
@@ -331,8 +331,8 @@ public class ItemManager : MonoBehaviour
 	}
 
 	public virtual Item GetItemInfoFromCatType(WeaponType _type) {
-		string[] array = null;
-		array = new string[] {
+		string[] fossilIDs = null;
+		fossilIDs = new string[] {
 			"ITEM_300",
 			"ITEM_301",
 			"ITEM_302",
@@ -349,8 +349,8 @@ public class ItemManager : MonoBehaviour
 			"ITEM_313",
 			"ITEM_314"
 		};
-		for (int i = 0; i < array.Length; i++) {
-			ItemData itemData = Database.Instance().GetItemData(array[i]);
+		for (int i = 0; i < fossilIDs.Length; i++) {
+			ItemData itemData = Database.Instance().GetItemData(fossilIDs[i]);
 			if (!RuntimeServices.EqualityOperator(itemData, null) && itemData.item.catType == _type) {
 				return itemData.item;
 			}
@@ -360,8 +360,8 @@ public class ItemManager : MonoBehaviour
 	
 	public virtual int GetFossilNumFromCatType(WeaponType _type) 
 	{
-		string[] array = null;
-		array = new string[] {
+		string[] fossilIDs = null;
+		fossilIDs = new string[] {
 			"ITEM_300",
 			"ITEM_301",
 			"ITEM_302",
@@ -378,11 +378,10 @@ public class ItemManager : MonoBehaviour
 			"ITEM_313",
 			"ITEM_314"
 		};
-		for (int i = 0; i < array.Length; i++) {
-			ItemData data = Database.Instance().GetItemData(array[i]);
+		for (int i = 0; i < fossilIDs.Length; i++) {
+			ItemData data = Database.Instance().GetItemData(fossilIDs[i]);
 			if (!RuntimeServices.EqualityOperator(data, null) && data.item.catType == _type) {
-				string text = data.item.itemID;
-				return GetItemNumInBag(text);
+				return GetItemNumInBag(data.item.itemID);
 			}
 		}
 		return 0;
@@ -390,8 +389,8 @@ public class ItemManager : MonoBehaviour
 	
 	public virtual int GetFossilRedeemNumFromCatType(WeaponType _type) 
 	{
-		string[] array = null;
-		array = new string[] {
+		string[] fossilIDs = null;
+		fossilIDs = new string[] {
 			"ITEM_300",
 			"ITEM_301",
 			"ITEM_302",
@@ -408,8 +407,8 @@ public class ItemManager : MonoBehaviour
 			"ITEM_313",
 			"ITEM_314"
 		};
-		for (int i = 0; i < array.Length; i++) {
-			ItemData data = Database.Instance().GetItemData(array[i]);
+		for (int i = 0; i < fossilIDs.Length; i++) {
+			ItemData data = Database.Instance().GetItemData(fossilIDs[i]);
 			if (!RuntimeServices.EqualityOperator(data, null) && data.item.catType == _type) {
 				return data.item.redeemNum;
 			}
