@@ -99,9 +99,9 @@ public class CountDownMenu : BasePanel
 		countDownFreeBtn.gameObject.SetActive(true);
 		bool canPayFish = true;
 		bool canWatchVideo = true;
-		if (database.player.GetFish() < fishPrice || Database.Instance().tutorials[2] == 1)
+		if (database.player.GetFish() < fishPrice || Database.Instance().tutorials[(int)TutorialStage.SlotCat] == 1)
 			canPayFish = false;
-		if (WatchVideoManager.Instance().GetFreeButtonStatus(Placement.reborn) != FreeButtonStatus.show || playerController.continueCount >= 2 || Database.Instance().tutorials[2] == 1)
+		if (WatchVideoManager.Instance().GetFreeButtonStatus(Placement.reborn) != FreeButtonStatus.show || playerController.continueCount >= 2 || Database.Instance().tutorials[(int)TutorialStage.SlotCat] == 1)
 			canWatchVideo = false;
 		Vector3 noBtnPos = countDownNoBtn.transform.localPosition;
 		noBtnPos.y = -110f;

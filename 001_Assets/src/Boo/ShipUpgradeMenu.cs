@@ -206,7 +206,7 @@ public class ShipUpgradeMenu : BasePanel
     {
         MenuSystem menuSystem = MenuSystem.Instance();
 
-        if (Database.Instance().tutorials[2] != 0 && !TutorialManager.Instance().InTutorial(TutorialStage.SlotCat))
+        if (Database.Instance().tutorials[(int)TutorialStage.SlotCat] != 0 && !TutorialManager.Instance().InTutorial(TutorialStage.SlotCat))
         {
             int curMission = MissionManager.Instance().curMissionIndex;
             int requiredMission = 3;

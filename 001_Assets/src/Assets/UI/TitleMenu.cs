@@ -136,7 +136,7 @@ public class TitleMenu : GameMenu
 
 	public virtual void GotoReadyMenu()
 	{
-		if (data.tutorials[0] == 1) // go to tutorial
+		if (data.tutorials[(int)TutorialStage.Gameplay] == 1) // go to tutorial
 		{
 			HideMenu();
 			GameManager.Instance().TutorialStart();

@@ -310,7 +310,7 @@ public class GameManager : MonoBehaviour
 		GameFinished();	
 		if (EnemyManager.Instance().GetCurLevel().mode == GameMode.Story)
 		{
-			if (data.tutorials[1] == 1 || data.tutorials[4] == 1 || data.tutorials[2] == 1 || TutorialManager.Instance().CheckExchangeNewCat()|| CheckShowPresentMenu())
+			if (data.tutorials[(int)TutorialStage.UpgradeCat] == 1 || data.tutorials[(int)TutorialStage.FeedCat] == 1 || data.tutorials[(int)TutorialStage.SlotCat] == 1 || TutorialManager.Instance().CheckExchangeNewCat()|| CheckShowPresentMenu())
 			{
 				MoveToReadyMenu();
 			}
@@ -412,7 +412,7 @@ public class GameManager : MonoBehaviour
         {
             string _levelName = EnemyManager.Instance().GetCurLevel().name;
             Analytics.FailLevel(_levelName);
-            if (data.tutorials[1] == 1 || data.tutorials[4] == 1 || data.tutorials[2] == 1)
+            if (data.tutorials[(int)TutorialStage.UpgradeCat] == 1 || data.tutorials[(int)TutorialStage.FeedCat] == 1 || data.tutorials[(int)TutorialStage.SlotCat] == 1)
                 SlideToGotobase();
             else
                 MenuSystem.Instance().storyModeFailMenu.ShowMenu();

@@ -355,7 +355,7 @@ public class PlayerController : MonoBehaviour {
         amount = (int) Mathf.Pow(2, continueCount);
         amount = Mathf.Clamp(amount, 0, 32);
         
-        if(Database.Instance().tutorials[2]==1){
+        if(Database.Instance().tutorials[(int)TutorialStage.SlotCat]==1){
             GameOver();
         }else{
             // display reborn menu

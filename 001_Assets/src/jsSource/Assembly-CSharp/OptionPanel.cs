@@ -163,13 +163,13 @@ public class OptionPanel : BasePanel
 
 	public virtual void TutorialOn()
 	{
-		Database.Instance().tutorials[0] = 1;
+		Database.Instance().tutorials[(int)TutorialStage.Gameplay] = 1;
 		Database.Instance().Save();
 	}
 
 	public virtual void TutorialOff()
 	{
-		Database.Instance().tutorials[0] = 0;
+		Database.Instance().tutorials[(int)TutorialStage.Gameplay] = 0;
 		Database.Instance().Save();
 	}
 
@@ -261,7 +261,7 @@ public class OptionPanel : BasePanel
 		{
 			sfxBtn.SetOn(false);
 		}
-		if (Database.Instance().tutorials[0] == 1)
+		if (Database.Instance().tutorials[(int)TutorialStage.Gameplay] == 1)
 		{
 			tutorialBtn.SetOn(true);
 		}

@@ -133,7 +133,7 @@ public class ReadyMenu : GameMenu {
 	}
 	
 	public virtual void SlideToCatMenu(){
-		if(Database.Instance().tutorials[1] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat)){
+		if(Database.Instance().tutorials[(int)TutorialStage.UpgradeCat] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat)){
 			SlideTo(ui.catsMenu);
 			Analytics.LogEvent("TapCatMenuInTutorial");
 		}else{
@@ -147,7 +147,7 @@ public class ReadyMenu : GameMenu {
 	
 	
 	public virtual void SlideToCatSlotMenu(){
-		if(Database.Instance().tutorials[2] != 0 && !TutorialManager.Instance().InTutorial(TutorialStage.SlotCat)){
+		if(Database.Instance().tutorials[(int)TutorialStage.SlotCat] != 0 && !TutorialManager.Instance().InTutorial(TutorialStage.SlotCat)){
 			var curIndex = MissionManager.Instance().curMissionIndex;
 			var catSlotMenuIndex = 3;
 			var message = Language.Get("UnlockTip1","Tip");
@@ -196,7 +196,7 @@ public class ReadyMenu : GameMenu {
 		}else if(tutorial.CheckTutorialSelectNewCat()){
 			
 		}else if(tutorial.CheckExchangeNewCat()){
-			tutorial.curTutorial = tutorial.flows[10];
+			tutorial.curTutorial = tutorial.flows[(int)TutorialStage.ExchangeNewCat];
 			tutorial.curTutorial.StartTutorial();	
 		}
 		else if(tutorial.CheckTutorialItem()){
@@ -217,7 +217,7 @@ public class ReadyMenu : GameMenu {
 		}
 		if(ui.lastMenu == ui.readyMenu && !TutorialManager.Instance().InTutorial()){
 		}
-		if(Database.Instance().tutorials[1] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat)){
+		if(Database.Instance().tutorials[(int)TutorialStage.UpgradeCat] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeCat)){
 			catsBtn.gameObject.SetActive(true);
 			catsEmptyBtn.gameObject.collider.enabled = false;
 		}else{
@@ -237,12 +237,12 @@ public class ReadyMenu : GameMenu {
 			}
 		}
 		
-		if(Database.Instance().tutorials[3] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip)){
+		if(Database.Instance().tutorials[(int)TutorialStage.UpgradeShip] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.UpgradeShip)){
 			shipsEmptyBtn.gameObject.collider.enabled = false;
 		}else
 			shipsBtn.gameObject.SetActive(false);
 		
-		if(Database.Instance().tutorials[2] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.SlotCat)){
+		if(Database.Instance().tutorials[(int)TutorialStage.SlotCat] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.SlotCat)){
 			catSlotBtn.gameObject.SetActive(true);
 			catSlotEmptyBtn.gameObject.collider.enabled = false;
 		}else{
@@ -250,7 +250,7 @@ public class ReadyMenu : GameMenu {
 			catSlotEmptyBtn.gameObject.collider.enabled = true;
 		}
 		
-		if(Database.Instance().tutorials[5] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.Item)){
+		if(Database.Instance().tutorials[(int)TutorialStage.Item] == 0 || TutorialManager.Instance().InTutorial(TutorialStage.Item)){
 			itemBtn.gameObject.SetActive(true);
 			itemEmptyBtn.gameObject.collider.enabled = false;
 		}else{
