@@ -71,7 +71,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	
 	public virtual void SaveGameDataDirectly(string _fileName) {
 		string filePath = GetDataPath()+"/"+_fileName;
-		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(data.itemsDataList, null) == false && data.itemsDataList.Count > 0)
+		if(!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(data.itemsDataList, null) && data.itemsDataList.Count > 0)
 			gameData.playerData.itemsData = data.itemsDataList.ToArray();
 		
 		String content = XmlSaver.SerializeObject(gameData, typeof(GameData));
@@ -79,7 +79,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 
 	}
 	public virtual void SaveGameData(string _fileName, bool _gameLoaded) {
-		if(_gameLoaded == false) return;
+		if(!_gameLoaded) return;
 		
 		gameData.playerData = data.player.Decode();
 		
@@ -93,7 +93,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		gameData.transactions = new TransactionRecord[ShopManager.Instance().transactions.Count];
 
 		gameData.tutorials = new int[data.tutorials.Length];
-		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(data.itemsDataList, null) == false && data.itemsDataList.Count > 0)
+		if(!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(data.itemsDataList, null) && data.itemsDataList.Count > 0)
 			gameData.playerData.itemsData = data.itemsDataList.ToArray();
 		int i;
 		for (i = 0; i < data.tutorials.Length; i++) {
@@ -129,7 +129,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		String contentWithEncrypt = XmlSaver.Encrypt(content);
 		
 		MessageManager msgMger = MessageManager.Instance();
-		if (File.Exists(filePath) == true) {
+		if (File.Exists(filePath)) {
 			string END = "DATAEND";
 			string contentWithEncryptAndTag;
 			contentWithEncryptAndTag = contentWithEncrypt + END;
@@ -193,7 +193,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 				}
 			}
 
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.tutorials, null) == false) {
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.tutorials, null)) {
 				for (int i = 0; i < gameData.tutorials.Length; i++) {
 					data.tutorials[i] = gameData.tutorials[i];
 				}
@@ -204,7 +204,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 			
 			int n;
 			for (int i = 0; i < gameData.ships.Length; i++) {
-				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.ships[i].team, null) == false) {
+				if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.ships[i].team, null)) {
 					for (n = 0; n < data.ships[i].team.weapons.Length; n++) {
 						if(n < gameData.ships[i].team.weapons.Length )
 							data.ships[i].team.weapons[n] = gameData.ships[i].team.weapons[n];
@@ -218,10 +218,10 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 				data.ships[i].useTimes = gameData.ships[i].useTimes;
 			}
 			
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.curTransaction, null) == false) {
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.curTransaction, null)) {
 				ShopManager.Instance().curTransaction = gameData.curTransaction;
 			}
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.transactions, null) == false) {
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.transactions, null)) {
 				ShopManager.Instance().transactions = new List<TransactionRecord>();
 				for (int i = 0; i < gameData.transactions.Length; i++) {
 					ShopManager.Instance().transactions.Add(gameData.transactions[i]);
@@ -235,7 +235,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 				data.player.newData = NEW_DATA_VERSION;
 				MessageManager.Instance().AddMessage(Language.Get("Message", "Menu"), String.Format(Language.Get("UpdateGame_GetFish", "Tip"), 50));
 			}
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.updateBonus, null) == false) {
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.updateBonus, null)) {
 				for (int i = 0; i < gameData.updateBonus.Length; i++) {
 					data.bonusRecords[i] = gameData.updateBonus[i];
 				}
@@ -247,7 +247,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 			dm.mostRecentRewardGivenTime = gameData.dailyRewardData.mostRecentRewardGivenTime;
 			dm.previousRewardTime = gameData.dailyRewardData.previousRewardTime;
 			
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.playerData.itemsData, null) == false) {
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gameData.playerData.itemsData, null)) {
 				if (gameData.playerData.itemsData.Length > 0) {
 					data.itemsDataList = new List<Item>();
 					Item[] arrayItem = gameData.playerData.itemsData;
@@ -271,7 +271,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	public virtual void ResetGameData() {
 		MessageManager msgMger = MessageManager.Instance();
 		string filePath = GetDataPath()+"/"+initFileName;
-		if (XmlSaver.CheckDataValid(filePath) == true) {
+		if (XmlSaver.CheckDataValid(filePath)) {
 			LoadGameDataFromFile(filePath);
 		} else {
 			msgMger.AddMessage(Language.Get("Message", "Menu"), Language.Get("SaveData_Error", "Menu"));
@@ -290,11 +290,11 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		
 		ShopManager.Instance().transactions = new List<TransactionRecord>();
 		
-		if (gameLoaded == false) {
+		if (!gameLoaded) {
 			SaveGameData(initFileName,true);
 		}
 		
-		if (XmlSaver.hasFile(filePath) == true && XmlSaver.CheckDataValid(filePath) == true) {
+		if (XmlSaver.hasFile(filePath) && XmlSaver.CheckDataValid(filePath)) {
 			LoadGameDataFromFile(filePath);
 		}
 		else {
@@ -311,11 +311,11 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 					UnityEngine.PlayerPrefs.Save();
 				}
 				
-				if (XmlSaver.hasFile(oldSaveDataFilePath) == true && XmlSaver.CheckDataValid(oldSaveDataFilePath) == true) {
+				if (XmlSaver.hasFile(oldSaveDataFilePath) && XmlSaver.CheckDataValid(oldSaveDataFilePath)) {
 					LoadGameDataFromFile(oldSaveDataFilePath);
 					SaveGameData(oldSaveDataFileName2, gameLoaded);
 				}
-				if (XmlSaver.hasFile(oldSaveDataFilePath2) == true && XmlSaver.CheckDataValid(oldSaveDataFilePath2) == true) {
+				if (XmlSaver.hasFile(oldSaveDataFilePath2) && XmlSaver.CheckDataValid(oldSaveDataFilePath2)) {
 					LoadGameDataFromFile(oldSaveDataFilePath2);
 					SaveGameData(dataFileName, gameLoaded);
 				}
@@ -362,7 +362,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	
 	public virtual void SaveDataWithCloud() {
 		SaveData();
-		if (Account.Instance().isSyncDone == false) return;
+		if (!Account.Instance().isSyncDone) return;
 		string path = GetDataPath()+"/"+dataFileName;
 		if (XmlSaver.hasFile(path)) {
 			string localData;
@@ -414,7 +414,8 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(endTime, null) == true) return null;
 		string timeStr = endTime["iso"] as string;
 		
-		return DateTime.Parse(timeStr);
+		DateTime t = DateTime.Parse(timeStr);
+		return t;
 	}
 	
 	public virtual Hashtable getDiscountInfoByIndex(int index) {
@@ -442,7 +443,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		ParseClass parseClass = new ParseClass(_name);
 		ParseInstance pi = null;
 		pi = parseClass.RunCloudCode(new Boo.Lang.Hash() { { "playerObjId", playerObjId } }, null);
-		while (pi.isDone == false) yield return null;
+		while (!pi.isDone) yield return null;
 		
 		if (pi.error == null) {
 			string result = pi.json["result"] as string;
@@ -630,7 +631,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 
 		if (UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable) {
 			if (REMOTE_SAVE_DATA_ENABLE) {
-				while (gameLoaded==false) yield return null;
+				while (!gameLoaded) yield return null;
 				Account account = Account.Instance();
 				account.onConflict = onSaveDateConflict;
 				account.onConflictResolved = onConflictResolved;
@@ -640,12 +641,12 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 				if (XmlSaver.hasFile(path)) {
 					string localData = XmlSaver.LoadXML(path);
 					StartCoroutine(account.InitPlayerAndDevice(localData));
-					while (account.isSyncDone==false) yield return null;
+					while (!account.isSyncDone) yield return null;
 					synDone = true;
 				}
 			}
 			if (REMOTE_DISCOUNT_ENABLE) {
-				while (Account.Instance().isSyncDone == false) {
+				while (!Account.Instance().isSyncDone) {
 					yield return null;
 				}
 				StartCoroutine_Auto(checkDiscount(discountCheckDoneCalback));
@@ -654,8 +655,8 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 			if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer) {
 				Account account = Account.Instance();
 				if(account.IsAccountBound("account2")){
-					while (account.IsBindAccountDone()==false) yield return null;
-					while (account.IsFBInitLogin()==false) yield return null;
+					while (!account.IsBindAccountDone()) yield return null;
+					while (!account.IsFBInitLogin()) yield return null;
 					CheckBindAccount(account.GetFBId(),"account1");
 				}
 			}
@@ -736,7 +737,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		}
 		for (int i = 0; i < ch.shipConfig.configData.Length; i++) {
 			ShipData ship = db.GetShipByID(ch.shipConfig.configData[i].id);
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(ship, null) == false) {
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(ship, null)) {
 				ship.LoadConfig(ch.shipConfig.configData[i]);
 			}
 		}
@@ -896,7 +897,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 			enemyTypeIndex = (int)enemyTypes.Current;
 			EnemyStatus status = new EnemyStatus();
 			status.status = UnityEngine.PlayerPrefs.GetInt((((EnemyType)enemyTypeIndex).ToString ()) + "_status", 0);
-			if (em.enemyStatusDict.ContainsKey(((EnemyType)enemyTypeIndex)) == false) {
+			if (!em.enemyStatusDict.ContainsKey(((EnemyType)enemyTypeIndex))) {
 				em.enemyStatusDict.Add(((EnemyType)enemyTypeIndex), status);
 			}
 		}
@@ -943,7 +944,7 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 	}
 	
 	void onTaskSyncDone(SyncTask task, bool isSuccess) {
-		if (task.hasConflict==true && MenuSystem.Instance().inGameMenu.activeInHierarchy==false) {
+		if (task.hasConflict && !MenuSystem.Instance().inGameMenu.activeInHierarchy) {
 			if (isSuccess) {
 				string path = GetDataPath()+"/"+dataFileName;
 				if (XmlSaver.hasFile(path)) {
