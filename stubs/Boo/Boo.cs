@@ -1,5 +1,5 @@
 // Stand-in for the Boo and UnityScript runtimes that Unity shipped for UnityScript code: ICallable, Hash,
-// RuntimeServices (Boo's dynamic operators), UnityScript.Lang.Array and Extensions.
+// RuntimeServices (Boo's dynamic operators), UnityScript.Lang.Array.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -96,10 +96,5 @@ namespace UnityScript.Lang
 		public object this[int index] { get => InnerList[index]; set => InnerList[index] = value; }
 		public int length => Count;
 		public void Add(object o) => InnerList.Add(o);
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) => a.Length;
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 using System;
 
 [System.Serializable]
@@ -60,7 +59,7 @@ public class StoryModeFailMenu : MonoBehaviour
 		this.shipUpgradeBtnNum.ShowWithNum(shipLevelUpTime);
 		int weaponLevelUpTime  =  0;
 		int i = 0;
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length(Database.Instance().GetCurTeam().weapons); i++)
+		for (i = 0; i < Database.Instance().GetCurTeam().weapons.Length; i++)
 			if (Database.Instance().GetCurTeam().weapons[i] != WeaponType.None) weaponLevelUpTime = weaponLevelUpTime + WeaponManager.Instance().weapons[(int)Database.Instance().GetCurTeam().weapons[i]].GetAvailableLevelUpTimes();
 		this.catUpgradeBtnNum.ShowWithNum(weaponLevelUpTime);
 	}
