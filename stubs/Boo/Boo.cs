@@ -57,24 +57,6 @@ namespace Boo.Lang.Runtime
 
 		static bool IsNumber(object o) => o is int || o is long || o is float || o is double || o is short || o is byte || o is decimal || o is uint;
 
-		/// <summary>Boo's +: strings concatenate with anything, numbers add.</summary>
-		// With a string on either side the sum is a string (UnityScript assigned it to string members, e.g. a label's text).
-		public static string op_Addition(string a, string b) => string.Concat(a, b);
-		public static string op_Addition(string a, object b) => string.Concat(a, b);
-		public static string op_Addition(object a, string b) => string.Concat(a, b);
-		public static object op_Addition(object a, object b)
-		{
-			if (a is string || b is string) return string.Concat(a, b);
-			if (a is int ia && b is int ib) return ia + ib;
-			if (IsNumber(a) && IsNumber(b))
-			{
-				if (a is double || b is double) return Convert.ToDouble(a) + Convert.ToDouble(b);
-				if (a is float || b is float) return Convert.ToSingle(a) + Convert.ToSingle(b);
-				return Convert.ToInt64(a) + Convert.ToInt64(b);
-			}
-			throw new InvalidOperationException("Cannot add " + a?.GetType() + " and " + b?.GetType());
-		}
-
 		public static bool ToBool(object o)
 		{
 			if (o == null) return false;

@@ -67,7 +67,7 @@ public class CountDownMenu : BasePanel
 		int fishPrice = (int)Mathf.Pow(2f, (float)playerController.continueCount);
 		fishPrice = Mathf.Clamp(fishPrice, 0, 32);
 		countDownFreeBtn.gameObject.SetActive(false);
-		fishText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("x", fishPrice.ToString());
+		fishText.text = "x" + fishPrice.ToString();
 		tReborn.text = Language.Get("YES", "Menu");
 		tReborn.gameObject.SetActive(false);
 		countDownYesBtn.releaseFunc = new CallableAction(playerController.RebornWithFish);

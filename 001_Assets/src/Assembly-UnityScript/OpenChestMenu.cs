@@ -103,7 +103,7 @@ public class OpenChestMenu : MonoBehaviour
 				{
 					if (openIndex / slotLength <= page && openIndex < chestsNum)
 					{
-						Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("playAnim", openIndex));
+						Debug.Log("playAnim" + openIndex);
 						timePassed = 0;
 						chestSlots[openIndex - slotLength * page].PlayAnim();
 						chestSlots[openIndex - slotLength * page].afterOpenAnim = AfterOpenAnimFunction(openIndex);
@@ -251,7 +251,7 @@ public class OpenChestMenu : MonoBehaviour
 	{
 		System.Action value = delegate
 		{
-			Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("open", _index));
+			Debug.Log("open" + _index);
 			isOpened[_index] = true;
 			ChestUpdate();
 		};
@@ -262,7 +262,7 @@ public class OpenChestMenu : MonoBehaviour
 	{
 		System.Action value = delegate
 		{
-			Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("anim", _index));
+			Debug.Log("anim" + _index);
 			if (_index == chestsNum - 1)
 			{
 				stage = 2;
@@ -309,7 +309,7 @@ public class OpenChestMenu : MonoBehaviour
 					if (i == selectedChestIndex)
 					{
 						chestSlots[i].SetSelected(true);
-						descriptionTitle.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("金币 x", chest.GetNum().ToString());
+						descriptionTitle.text = "金币 x" + chest.GetNum().ToString();
 						descriptionDetail.text = "好多金灿灿的金币！>_<";
 					}
 					continue;
@@ -323,7 +323,7 @@ public class OpenChestMenu : MonoBehaviour
 					if (i == selectedChestIndex)
 					{
 						chestSlots[i].SetSelected(true);
-						descriptionTitle.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("鱼币 x", chest.GetNum().ToString());
+						descriptionTitle.text = "鱼币 x" + chest.GetNum().ToString();
 						descriptionDetail.text = "好多亮闪闪的鱼币！>_<";
 					}
 					continue;

@@ -59,8 +59,7 @@ public class MissionPanel : BasePanel
 			if(progressBar != null)
 			{
 				progressBar.SetValue(1);
-				textProgress.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(
-				Boo.Lang.Runtime.RuntimeServices.op_Addition(curMission.goal, "/"), curMission.goal);
+				textProgress.text = curMission.goal + "/" + curMission.goal;
 			}
 		}
 		else
@@ -69,8 +68,7 @@ public class MissionPanel : BasePanel
 			if(progressBar != null)
 			{
 				progressBar.SetValue(mm.GetProgress(curMission));
-				textProgress.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(
-				Boo.Lang.Runtime.RuntimeServices.op_Addition(curMission.progress, "/"), curMission.goal);
+				textProgress.text = curMission.progress + "/" + curMission.goal;
 			}
 		}
 		

@@ -106,8 +106,8 @@ public class OptionPanel : BasePanel
 		database.Save();
 		database.UpdateCatsMood();
 		MenuSystem.Instance().bagPanel.ResetAllBagItemInfos();
-		Debug.Log(RuntimeServices.op_Addition("deviceId: ", profileManager.GetGameData().deviceId));
-		Debug.Log(RuntimeServices.op_Addition("playerObjId: ", profileManager.GetGameData().playerObjId));
+		Debug.Log("deviceId: " + profileManager.GetGameData().deviceId);
+		Debug.Log("playerObjId: " + profileManager.GetGameData().playerObjId);
 		MessageManager.Instance().AddOKMessage(Language.Get("Message", "Menu"), Language.Get("ResetDoneTip", "Tip"), new MenuCallback(GobackTitle));
 	}
 
