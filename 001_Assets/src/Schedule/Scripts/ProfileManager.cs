@@ -570,13 +570,13 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		string no = Language.Get("AccountConflictButtonStay", "Menu");
 
 		MessageManager.Instance().AddYNMessage(title, content,new CallableAction(delegate() {
-			string str, str2;
-			str = Language.Get("AccountConflictContent1.2", "Menu");
-			str = String.Format(str, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
-			str2 = Language.Get("AccountConflictContent1.3", "Menu");
-			str2 = String.Format(str2, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
-			MessageManager.Instance().AddYNMessage(title,str,new CallableAction(delegate(){
-				MessageManager.Instance().AddYNMessage(title ,str2,new CallableAction(delegate(){
+			string secondMessage, thirdMessage;
+			secondMessage = Language.Get("AccountConflictContent1.2", "Menu");
+			secondMessage = String.Format(secondMessage, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
+			thirdMessage = Language.Get("AccountConflictContent1.3", "Menu");
+			thirdMessage = String.Format(thirdMessage, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
+			MessageManager.Instance().AddYNMessage(title,secondMessage,new CallableAction(delegate(){
+				MessageManager.Instance().AddYNMessage(title ,thirdMessage,new CallableAction(delegate(){
 					StartCoroutine(Account.Instance().BindAccount(account,accountColumn));
 				}),new CallableAction(delegate() {
 					onBindAccountOverwrite(account,accountColumn,remoteDataStr,localDataStr);
@@ -604,13 +604,13 @@ public class ProfileManager : UnityEngine.MonoBehaviour {
 		content = Language.Get("AccountConflictContent2.1", "Menu");
 		content = String.Format(content, (accountName));
 		MessageManager.Instance().AddYNMessage(title, content,new CallableAction(delegate() {
-			string str, str2;
-			str = Language.Get("AccountConflictContent2.2", "Menu");
-			str = String.Format(str, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
-			str2 = Language.Get("AccountConflictContent2.3", "Menu");
-			str2 = String.Format(str2, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
-			MessageManager.Instance().AddYNMessage(title,str,new CallableAction(delegate(){
-				MessageManager.Instance().AddYNMessage(title ,str2,new CallableAction(delegate(){
+			string secondMessage, thirdMessage;
+			secondMessage = Language.Get("AccountConflictContent2.2", "Menu");
+			secondMessage = String.Format(secondMessage, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
+			thirdMessage = Language.Get("AccountConflictContent2.3", "Menu");
+			thirdMessage = String.Format(thirdMessage, (localData.playerData.level+1), localData.playerData.coins, localData.playerData.fish);
+			MessageManager.Instance().AddYNMessage(title,secondMessage,new CallableAction(delegate(){
+				MessageManager.Instance().AddYNMessage(title ,thirdMessage,new CallableAction(delegate(){
 					StartCoroutine(Account.Instance().BindAccount(account,accountColumn));
 				}),new CallableAction(delegate() {
 					onBindAccountNewData(account,accountColumn,localDataStr);
