@@ -152,7 +152,7 @@ namespace PELTARO
 
             if (uniparseScript != null)
             {
-                CloudConfig CloudConfig;
+                CloudConfig cloudConfig;
                 if (uniparseScript.config != null && uniparseScript.config.Length > 0)
                 {
                     if (uniparseScript.config[0] == null)
@@ -160,29 +160,29 @@ namespace PELTARO
                         uniparseScript.config[0] = new CloudConfig();
                     }
 
-                    CloudConfig = uniparseScript.config[0];
+                    cloudConfig = uniparseScript.config[0];
                 }
                 else
                 {
                     uniparseScript.config = new CloudConfig[1];
                     uniparseScript.config[0] = new CloudConfig();
-                    CloudConfig = uniparseScript.config[0];
+                    cloudConfig = uniparseScript.config[0];
                 }
 
-                CloudConfig.key = logInfo.key;
-                CloudConfig.id = logInfo.id;
-                CloudConfig.service = logInfo.ServiceName;
-                if (CloudConfig.service == CloudConfigEnum.Parse)
+                cloudConfig.key = logInfo.key;
+                cloudConfig.id = logInfo.id;
+                cloudConfig.service = logInfo.ServiceName;
+                if (cloudConfig.service == CloudConfigEnum.Parse)
                 {
-                    CloudConfig.url = @"https://api.parse.com/1";
-                    CloudConfig.headerID = @"X-Parse-Application-Id";
-                    CloudConfig.headerKey = @"X-Parse-REST-API-Key";
+                    cloudConfig.url = @"https://api.parse.com/1";
+                    cloudConfig.headerID = @"X-Parse-Application-Id";
+                    cloudConfig.headerKey = @"X-Parse-REST-API-Key";
                 }
-                else if (CloudConfig.service == CloudConfigEnum.Avos)
+                else if (cloudConfig.service == CloudConfigEnum.Avos)
                 {
-                    CloudConfig.url = @"https://api.leancloud.cn/1.1";
-                    CloudConfig.headerID = @"X-AVOSCloud-Application-Id";
-                    CloudConfig.headerKey = @"X-AVOSCloud-Application-Key";
+                    cloudConfig.url = @"https://api.leancloud.cn/1.1";
+                    cloudConfig.headerID = @"X-AVOSCloud-Application-Id";
+                    cloudConfig.headerKey = @"X-AVOSCloud-Application-Key";
                 }
             }
         }
